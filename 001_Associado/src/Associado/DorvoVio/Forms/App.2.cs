@@ -1,0 +1,6 @@
+namespace Associado.DorvoVio.Forms
+{
+    public partial class App
+    {
+    }
+}

@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Threading.Tasks;
+using Newtonsoft.Json;
+using System.Linq;
+
+namespace IxvoZa.Core.Models
+{
+    /// <summary>
+    /// Coordinates kept as strings and the last address resolved from them.
+    /// </summary>
+    public class Localizacao
+    {
+        public string Longitude { get; set; }
+        public string Latitude { get; set; }
+
+        public Endereco Endereco { get; set; }
+        /// <summary>
+        /// Only the parts of the geocoding JSON reply that are read below.
+        /// </summary>
+        private class GoogleMapsRetorno
+        {
+            [JsonProperty("results")]
+            public List<GoogleMapsRetornoEndereco> enderecos { get; set; }
+
+            public class GoogleMapsRetornoEndereco
+            {
+                [JsonProperty("address_components")]
+                public List<GoogleMapsRetornoEnderecoComponente> componentes { get; set; }
+
+                [JsonProperty("types")]
+                public string[] tipos { get; set; }
+
+                public class GoogleMapsRetornoEnderecoComponente
+                {
+                    [JsonProperty("long_name")]
+                    public string nomeCompleto { get; set; }
+
+                    [JsonProperty("short_name")]
+                    public string nomeAbreviado { get; set; }
+
+                    [JsonProperty("types")]
+                    public string[] tipos { get; set; }
+                }
+            }
+        }
+        /// <summary>
+        /// Reverse-geocodes Latitude and Longitude and stores the result in Endereco. A non-success
+        /// status gives null.
+        /// </summary>
+        public async Task<Endereco> recuperarEnderecoGoogleMaps(string chave)
+        {
+            // A new client is created on every call.
+            HttpClient client = new HttpClient();
+            // The coordinates are joined as they are stored, so they must use "." as the decimal
+            // mark.
+            HttpResponseMessage response = await client.GetAsync("https://maps.googleapis.com/maps/api/geocode/json?latlng=" + Latitude + "," + Longitude + "&key=" + chave);
+            if (response.IsSuccessStatusCode)
+            {
+                string jsonRetorno = await response.Content.ReadAsStringAsync();
+                GoogleMapsRetorno googleMapsRetorno = JsonConvert.DeserializeObject<GoogleMapsRetorno>(jsonRetorno);
+                // Prefers a street-address result and otherwise uses the first result.
+                GoogleMapsRetorno.GoogleMapsRetornoEndereco endereco = googleMapsRetorno.enderecos.FirstOrDefault(obj => obj.tipos.Contains("street_address"));
+                if(endereco == null)
+                {
+                    // This throws if results is empty, for example when nothing lies at the point.
+                    endereco = googleMapsRetorno.enderecos[0];
+                }
+                // Each missing component is left null rather than raising an error.
+                Endereco enderecoRetorno = new Endereco
+                {
+                    bairro = endereco.componentes.FirstOrDefault(obj => obj.tipos.Contains("sublocality_level_1"))?.nomeCompleto,
+                    cep = endereco.componentes.FirstOrDefault(obj => obj.tipos.Contains("postal_code"))?.nomeCompleto,
+                    estadoNome = endereco.componentes.FirstOrDefault(obj => obj.tipos.Contains("administrative_area_level_1"))?.nomeCompleto,
+                    estadoSigla = endereco.componentes.FirstOrDefault(obj => obj.tipos.Contains("administrative_area_level_1"))?.nomeAbreviado,
+                    logradouro = endereco.tipos.Contains("street_address") ? endereco.componentes.FirstOrDefault(obj => obj.tipos.Contains("route"))?.nomeCompleto : endereco.componentes.FirstOrDefault(obj => obj.tipos.Contains("establishment"))?.nomeCompleto,
+                    municipio = endereco.componentes.FirstOrDefault(obj => obj.tipos.Contains("administrative_area_level_2"))?.nomeCompleto,
+                    paisNome = endereco.componentes.FirstOrDefault(obj => obj.tipos.Contains("country"))?.nomeCompleto,
+                    paisSigla = endereco.componentes.FirstOrDefault(obj => obj.tipos.Contains("country"))?.nomeAbreviado,
+                };
+                // Kept so later reads do not repeat the request.
+                this.Endereco = enderecoRetorno;
+                return enderecoRetorno;
+            }
+            else
+            {
+                string jsonRetorno = await response.Content.ReadAsStringAsync();
+                // Cleared so an older address cannot outlive a failed lookup.
+                this.Endereco = null;
+                return null;
+            }
+        }
+    }
+}

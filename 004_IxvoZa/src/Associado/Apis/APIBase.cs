@@ -1,0 +1,20 @@
+using Newtonsoft.Json;
+using IxvoZa.Core.Http;
+using Xamarin.Essentials;
+
+namespace IxvoZa.Associado.Apis
+{
+    public abstract class APIBase
+    {
+        protected HttpRequisicao httpRequisicao { get; set; }
+
+        public APIBase()
+        {
+            // The base address comes from the "webApi" preference, so it must be stored before any
+            // API class is created.
+            var hash = Preferences.Get("webApi", null);
+
+            httpRequisicao = new HttpRequisicao(hash);
+        }
+    }
+}

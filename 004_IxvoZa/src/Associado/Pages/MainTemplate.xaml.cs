@@ -1,0 +1,166 @@
+using System;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using IxvoZa.Core;
+using IxvoZa.Planos.Associado;
+
+namespace IxvoZa.Associado.Pages
+{
+    [ContentProperty("Child")]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class MainTemplate : ContentView
+    {
+        /// <summary>
+        /// Body hosts the page's main content and fills the space above the footer.
+        /// </summary>
+        public View Body
+        {
+            get { return BodyContent.Content; }
+            set { BodyContent.Content = value; }
+        }
+
+        /// <summary>
+        /// Setting Footer replaces the whole social icon row, taps and all, with the given view.
+        /// </summary>
+        public View Footer
+        {
+            get { return FooterContent.Content; }
+            set { FooterContent.Content = value; }
+        }
+
+        bool linkedin;
+        public bool Linkedin
+        {
+            set { linkedin = value; OnPropertyChanging("Linkedin"); }
+            get { return linkedin; }
+        }
+        bool facebook;
+        public bool Facebook
+        {
+            set { facebook = value; OnPropertyChanging("Facebook"); }
+            get { return facebook; }
+        }
+        bool twitter;
+        public bool Twitter
+        {
+            set { twitter = value; OnPropertyChanging("Twitter"); }
+            get { return twitter; }
+        }
+        bool instagram;
+        public bool Instagram
+        {
+            set { instagram = value; OnPropertyChanging("Instagram"); }
+            get { return instagram; }
+        }
+
+        public MainTemplate()
+        {
+            InitializeComponent();
+            // Icon visibility is read once, here; later changes to the settings show only if
+            // ConfiguraSociais is called again. The settings object must exist before this view is
+            // built, or the constructor throws.
+            ConfiguraSociais();
+        }
+
+        /// <summary>
+        /// Each of the four icons is set visible or hidden on every call, so calling it again
+        /// resets all four from the current settings.
+        /// </summary>
+        public void ConfiguraSociais()
+        {
+            // Only null or empty hides an icon; a whitespace-only link still shows it, and tapping
+            // it then fails to parse.
+            if (!String.IsNullOrEmpty(BaseApp.configuracoes.ConfigApp.linkedin))
+            {
+                isLinkedin.IsVisible = true;
+            }
+            else
+            {
+                isLinkedin.IsVisible = false;
+            }
+
+            if (!String.IsNullOrEmpty(BaseApp.configuracoes.ConfigApp.facebook))
+            {
+                isFacebook.IsVisible = true;
+            }
+            else
+            {
+                isFacebook.IsVisible = false;
+            }
+
+            if (!String.IsNullOrEmpty(BaseApp.configuracoes.ConfigApp.instagram))
+            {
+                isInstagram.IsVisible = true;
+            }
+            else
+            {
+                isInstagram.IsVisible = false;
+            }
+
+            if (!String.IsNullOrEmpty(BaseApp.configuracoes.ConfigApp.twitter))
+            {
+                isTwitter.IsVisible = true;
+            }
+            else
+            {
+                isTwitter.IsVisible = false;
+            }
+        }
+
+        /// <summary>
+        /// Handlers are async void, so any exception that escapes would not reach the caller; the
+        /// try/catch keeps launch failures inside this method.
+        /// </summary>
+        async void Facebook_TappedAsync(object sender, EventArgs e)
+        {
+            try
+            {
+                // The link is read again at tap time, not when the icon was shown. A relative or
+                // malformed link makes new Uri throw UriFormatException, which the catch turns
+                // into an alert.
+                await Browser.OpenAsync(new Uri(BaseApp.configuracoes.ConfigApp.facebook), BrowserLaunchMode.SystemPreferred);
+            }
+            catch (Exception ex)
+            {
+                await Application.Current.MainPage.DisplayAlert("Erro : ", ex.Message, "Ok");
+            }
+        }
+
+        async void Linkedin_TappedAsync(object sender, EventArgs e)
+        {
+            try
+            {
+                await Browser.OpenAsync(new Uri(BaseApp.configuracoes.ConfigApp.linkedin), BrowserLaunchMode.SystemPreferred);
+            }
+            catch (Exception ex)
+            {
+                await Application.Current.MainPage.DisplayAlert("Erro : ", ex.Message, "Ok");
+            }
+        }
+
+        async void Instagram_TappedAsync(object sender, EventArgs e)
+        {
+            try
+            {
+                await Browser.OpenAsync(new Uri(BaseApp.configuracoes.ConfigApp.instagram), BrowserLaunchMode.SystemPreferred);
+            }
+            catch (Exception ex)
+            {
+                await Application.Current.MainPage.DisplayAlert("Erro : ", ex.Message, "Ok");
+            }
+        }
+
+        async void Twitter_TappedAsync(object sender, EventArgs e)
+        {
+            try
+            {
+                await Browser.OpenAsync(new Uri(BaseApp.configuracoes.ConfigApp.twitter), BrowserLaunchMode.SystemPreferred);
+            }
+            catch (Exception ex)
+            {
+                await Application.Current.MainPage.DisplayAlert("Erro : ", ex.Message, "Ok");
+            }
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using Rg.Plugins.Popup.Pages;
+using IxvoZa.Associado.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace IxvoZa.Associado.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PagAvaliacaoApp : PopupPage
+    {
+        AvaliacaoAppViewModel paginaViewModel;
+
+        public PagAvaliacaoApp(bool reenvio)
+        {
+            InitializeComponent();
+            NavigationPage.SetBackButtonTitle(this, "");
+
+            paginaViewModel = new AvaliacaoAppViewModel();
+
+            paginaViewModel.pagina = this;
+            // On other platforms both flags stay false and no store message shows.
+            paginaViewModel.iOS = Device.RuntimePlatform == "iOS";
+            paginaViewModel.Android = Device.RuntimePlatform == "Android";
+            paginaViewModel.reenvio = reenvio;
+
+            // Replaces the view model declared in the XAML, whose platform flags are never set.
+            BindingContext = paginaViewModel;
+        }
+
+        
+    }
+}

@@ -1,0 +1,42 @@
+using IxvoZa.Associado.ViewModels;
+using IxvoZa.Core.Models;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace IxvoZa.Associado.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PagChamado : ContentPage
+    {
+        private ChamadoViewModel chamadoViewModel;
+
+        public PagChamado(Chamado chamado)
+        {
+            InitializeComponent();
+
+            NavigationPage.SetBackButtonTitle(this, "");
+
+            // BindingContext is the ChamadoViewModel the XAML creates, so this must follow
+            // InitializeComponent; index 0 is the XAML's only toolbar item.
+            chamadoViewModel = (ChamadoViewModel)BindingContext;
+            ((MenuItem)ToolbarItems[0]).Command = chamadoViewModel.IncluirInteracao;
+            chamadoViewModel.pagina = this;
+            chamadoViewModel.Chamado = chamado;
+            chamadoViewModel.OnCarregarMensagens();
+        }
+
+        public bool atualizarMensagens { get; set; }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+
+            // Reloads only once per time the flag is set, on the next appearance.
+            if (atualizarMensagens)
+            {
+                chamadoViewModel.OnCarregarMensagens();
+                atualizarMensagens = false;
+            }
+        }
+    }
+}

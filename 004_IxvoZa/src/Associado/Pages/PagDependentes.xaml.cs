@@ -1,0 +1,85 @@
+using System;
+using IxvoZa.Core.Models;
+using IxvoZa.Core.ViewModels;
+using IxvoZa.Associado.ViewModels;
+using Plugin.Media.Abstractions;
+using IxvoZa.Core.Services;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace IxvoZa.Associado.Pages
+{
+    [XamlCompilation( XamlCompilationOptions.Compile )]
+    public partial class PagDependentes : ContentPage
+    {
+        private DependentesViewModel dependentesViewModel;
+        private AcoesDependente acao;
+
+        public PagDependentes( AcoesDependente acao )
+        {
+            // InitializeComponent must run first: it creates the view model declared in XAML and
+            // applies the XAML title "Usuários", which would overwrite the title set below.
+            InitializeComponent();
+            NavigationPage.SetBackButtonTitle( this, "" );
+            this.acao = acao;
+
+            // Any other action keeps the XAML title.
+            if (acao == AcoesDependente.TOKEN_ATENDIMENTO)
+                Title = "Token de Atendimento";
+            else if ( acao == AcoesDependente.COBERTURA)
+                Title = "Cobertura";
+
+            dependentesViewModel = ( DependentesViewModel ) BindingContext;
+            dependentesViewModel.pagina = this;
+            dependentesViewModel.Acao = acao;
+            dependentesViewModel.OnCarregarItens();
+
+        }
+
+        async void ListView_ItemSelected( object sender, SelectedItemChangedEventArgs e )
+        {
+            // Clearing SelectedItem in finally raises this event again with null, and that second
+            // call is ignored here. Clearing it also lets the same row be tapped again.
+            if ( e.SelectedItem != null )
+            {
+                try
+                {
+                    Dependente dep = ( Dependente ) e.SelectedItem;
+                    // pega o tipo de ação, e faz o tratamento
+                    switch ( acao )
+                    {
+                        case AcoesDependente.CARTAO_VIRTUAL:
+                            PagCarteira pagCarteira = new PagCarteira( dep.id );
+                            await Navigation.PushAsync( pagCarteira );
+                            break;
+                        case AcoesDependente.LISTA_NORMAL:
+                            PagDependente _pag;
+                            _pag = new PagDependente( dep, true );
+                            await Navigation.PushAsync( _pag );
+                            break;
+
+                        case AcoesDependente.TOKEN_ATENDIMENTO:
+                            await Navigation.PushAsync( new PagTokenAtendimento( dep.id ) );
+                            break;
+
+                        case AcoesDependente.COBERTURA:                            
+                            await Navigation.PushAsync( new Planos.Associado.Pages.PagCobertura( dep ) );                            
+                            break;
+
+                        case AcoesDependente.FICHA_CLINICA:
+                            await Navigation.PushAsync( new PagFichaClinica( dep.id ) );
+                            break;
+                    }
+                }
+                catch ( Exception ex )
+                {
+                    await DisplayAlert( "Erro", ex.Message, "OK" );
+                }
+                finally
+                {
+                    ( ( ListView ) sender ).SelectedItem = null;
+                }
+            }
+        }
+    }
+}

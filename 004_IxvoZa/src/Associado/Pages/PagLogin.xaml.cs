@@ -1,0 +1,92 @@
+using System;
+using IxvoZa.Planos.Associado;
+using Rg.Plugins.Popup.Services;
+using IxvoZa.Associado.ViewModels;
+using IxvoZa.Core;
+using IxvoZa.Core.Paginas.ViewModels;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Xamarin.CommunityToolkit.Extensions;
+using IxvoZa.Core.Controls;
+using IxvoZa.Core.Extensions;
+using Xamarin.Essentials;
+using OBROVANAppTheme.Extensions;
+
+namespace IxvoZa.Associado.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PagLogin : ContentPage
+    {
+        LoginViewModel loginViewModel;
+
+        public PagLogin(String login = "", String senha = "", Boolean logar = false)
+        {
+            try
+            {
+                InitializeComponent();
+                // Width is 0 until the first layout pass, so this copies 0 rather than the
+                // password field's width; the other constructor copies WidthRequest instead.
+                txtLogin.WidthRequest = txtSenha.Width;
+                NavigationPage.SetHasNavigationBar(this, false);
+                // The view model is the one created by the page's XAML BindingContext, so
+                // InitializeComponent must run first or this cast sees null.
+                loginViewModel = (LoginViewModel)BindingContext;
+                loginViewModel.pagina = this;
+                loginViewModel.Login = login;
+                loginViewModel.Senha = senha;
+                loginViewModel.ExibirAjudaSenha = BaseApp.configuracoes.ConfigApp.exibirAjudaSenha;
+                // Runs last so the view model already holds the page, the login and the password
+                // when authentication starts.
+                LogarAutomatico(logar);                
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        public PagLogin()
+        {
+            try
+            {
+                InitializeComponent();
+                
+                txtLogin.WidthRequest = txtSenha.WidthRequest;
+                NavigationPage.SetHasNavigationBar(this, false);
+                loginViewModel = (LoginViewModel)BindingContext;
+                loginViewModel.pagina = this;
+                loginViewModel.ExibirAjudaSenha = BaseApp.configuracoes.ConfigApp.exibirAjudaSenha;
+                // The "not a customer yet" frame is shown only here; the parameterised constructor
+                // leaves it at its XAML default.
+                FrmAindaNaoECliente.IsVisible = !string.IsNullOrEmpty(BaseApp.configuracoes.conhecaoNos);                
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+        }
+
+        void LogarAutomatico(Boolean logar)
+        {
+            if (logar)
+            {
+                loginViewModel.logarAutomatico = true;
+                loginViewModel.OnAutenticar();
+            }
+          
+        }
+
+        async void EsqueciMinhaSenha_Tapped(System.Object sender, System.EventArgs e)
+        {
+            // A configured popup type must have a public parameterless constructor and derive from
+            // PopupPage, or the cast fails.
+            await PopupNavigation.Instance.PushAsync(BaseApp.configuracoes.pagEsqueciMinhaSenha != null ? (Rg.Plugins.Popup.Pages.PopupPage)Activator.CreateInstance(BaseApp.configuracoes.pagEsqueciMinhaSenha) : new PagEsqueciMinhaSenha());
+        }
+
+        async void Link_Tapped(object sender, System.EventArgs e)
+        {
+            // URL order: conhecaoNosUrl if set, else siteLogin if set, else site.
+            await Browser.OpenAsync(string.IsNullOrEmpty(BaseApp.configuracoes.conhecaoNosUrl) ? !string.IsNullOrEmpty(BaseApp.configuracoes.aplicacao.siteLogin) ? BaseApp.configuracoes.aplicacao.siteLogin : BaseApp.configuracoes.aplicacao.site : BaseApp.configuracoes.conhecaoNosUrl);
+        }
+    }
+}

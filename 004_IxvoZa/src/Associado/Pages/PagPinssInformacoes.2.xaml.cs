@@ -1,0 +1,32 @@
+using IxvoZa.Associado.Models;
+using IxvoZa.Core.Parceiro;
+using IxvoZa.Core.Utils;
+using IxvoZa.Core.Views;
+using System;
+using Xamarin.CommunityToolkit.Effects;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+using Rg.Plugins.Popup.Extensions;
+using IxvoZa.Core;
+using IxvoZa.Core.Configuracao;
+using IxvoZa.Associado.Utils;
+using Messier16.Forms.Controls;
+using IxvoZa.Associado.JsonClasses;
+
+namespace IxvoZa.Associado.Pages
+{
+  public partial class PagPinssInformacoes : ContentPage
+  {
+    #region LINQ
+    /// <summary>
+    /// True when the menu entry's Tipo is this page's type; a null entry throws.
+    /// </summary>
+    private Boolean ckz(IxvoZa.Core.Configuracao.MenuItem obj)
+    {
+      // GetType() gives the runtime type, so a subclass matches only its own entries.
+      return obj.Tipo == this.GetType();
+    }
+    #endregion
+  }
+}
