@@ -28,7 +28,7 @@ namespace IxvoZa.Core.Controls
         public EventHandler<EventArgs<bool>> CheckedChanged;
         public bool Checked
         {
-            get { return GetValue<bool>(CheckedProperty); }
+            get { return this.GetValue<bool>(CheckedProperty); }
             set
             {
                 SetValue(CheckedProperty, value);
@@ -41,7 +41,7 @@ namespace IxvoZa.Core.Controls
 
         public string Text
         {
-            get { return GetValue<string>(TextProperty); }
+            get { return this.GetValue<string>(TextProperty); }
             set
             {
                 SetValue(TextProperty, value);
@@ -50,7 +50,7 @@ namespace IxvoZa.Core.Controls
 
         public Color TextColor
         {
-            get { return GetValue<Color>(TextColorProperty); }
+            get { return this.GetValue<Color>(TextColorProperty); }
             set { SetValue(TextColorProperty, value); }
         }
     }

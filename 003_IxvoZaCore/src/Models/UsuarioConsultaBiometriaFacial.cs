@@ -2,7 +2,6 @@ using System;
 using Xamarin.Forms;
 using System.Drawing;
 using System.IO;
-using System.Drawing.Imaging;
 using IxvoZa.Core.Models;
 using Xamarin.Essentials;
 
