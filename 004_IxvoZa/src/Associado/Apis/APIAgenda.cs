@@ -11,7 +11,7 @@ namespace IxvoZa.Associado.Apis
     /// <summary>
     /// Esta classe é a responsável pela comunicação da API da agenda
     /// </summary>
-    public class APIAgenda : Core.APIBase
+    public class APIAgenda : APIBase
     {
         /// <summary>
         /// Método para buscar dependentes que poder efetuar um agendamento

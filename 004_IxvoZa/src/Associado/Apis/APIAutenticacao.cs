@@ -12,7 +12,7 @@ using IxvoZa.Core.Http;
 
 namespace IxvoZa.Associado.Apis
 {
-    public class APIAutenticacao : Core.APIBase
+    public class APIAutenticacao : APIBase
     {
         /// <summary>
         /// Método que realiza a comunicação com a webapi, do login de um associado

@@ -1,3 +1,4 @@
+using IxvoZa.Core;
 using System;
 using IxvoZa.Core.Http;
 using IxvoZa.Core.Models;

@@ -1,3 +1,4 @@
+using IxvoZa.Core;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
-using IxvoZa.Associado.Utilitarios;
 using IxvoZa.Core.Http;
 using IxvoZa.Core.Models;
 using IxvoZa.Planos.Associado;

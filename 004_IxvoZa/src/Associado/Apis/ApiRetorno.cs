@@ -1,14 +1,7 @@
+using IxvoZa.Core;
+
 namespace IxvoZa.Associado.Apis
 {
-    public enum ApiTiposRetorno
-    {
-        /// <summary>
-        /// Values match the HTTP status codes they name, so resultCode deserializes straight from
-        /// the numeric code.
-        /// </summary>
-        GeneralError = 400, OK = 200, UserAuthenticationRequired = 401, NoAccess = 403, NotFound = 404
-    }
-
     public class ApiRetorno
     {
         [Newtonsoft.Json.JsonProperty("isTrue")]

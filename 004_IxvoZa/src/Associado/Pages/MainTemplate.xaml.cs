@@ -7,7 +7,6 @@ using IxvoZa.Planos.Associado;
 
 namespace IxvoZa.Associado.Pages
 {
-    [ContentProperty("Child")]
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MainTemplate : ContentView
     {

@@ -1,5 +1,4 @@
 using Newtonsoft.Json;
-using Rg.Plugins.Popup.Extensions;
 using IxvoZa.Core;
 using IxvoZa.Core.Models;
 using Xamarin.Forms;

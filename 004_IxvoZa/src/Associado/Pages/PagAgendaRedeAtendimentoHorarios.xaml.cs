@@ -1,9 +1,5 @@
 using IxvoZa.Associado.ViewModels;
 using IxvoZa.Core.Models;
-using IxvoZa.Core.Repository;
-using IxvoZa.Core.Services;
-using IxvoZa.Core.Utils;
-using IxvoZa.Core.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

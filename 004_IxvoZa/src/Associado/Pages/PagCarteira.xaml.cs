@@ -1,10 +1,8 @@
 using System.Linq;
 using IxvoZa.Associado.ViewModels;
-using IxvoZa.Core.Computacional;
 using IxvoZa.Planos.Associado;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using XamarinPayCard;
 
 namespace IxvoZa.Associado.Pages
 {

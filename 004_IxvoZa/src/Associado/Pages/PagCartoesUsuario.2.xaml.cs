@@ -7,16 +7,10 @@ using Xamarin.Forms.Xaml;
 
 namespace IxvoZa.Associado.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PagCartoesUsuario : ContentPage
     {
         private Grid grdCartaoRecorrente;
         private Grid lvtCartoes;
-
-        public PagCartoesUsuario()
-        {
-            InitializeComponent();
-        }
 
         private void InitializeComponent()
         {
@@ -119,7 +113,7 @@ namespace IxvoZa.Associado.Pages
             grdArmazenados.SetBinding(IsVisibleProperty, "IsVisibleArmazenadosDispositivo");
             grdArmazenados.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
             grdArmazenados.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            grdArmazenados.Children.Add(CriarListaCartoes(CriarItemCartaoDispositivo));
+            grdArmazenados.Children.Add(CriarListaCartoes(CriarCelulaCartao));
             grdArmazenados.Children.Add(CriarGradeBotao("AddCartao"));
             grdRecorrencia.Children.Add(grdArmazenados);
 
@@ -242,7 +236,7 @@ namespace IxvoZa.Associado.Pages
             lvtCartoes.SetBinding(IsVisibleProperty, "MenuCartoesPadrao");
             lvtCartoes.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
             lvtCartoes.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            lvtCartoes.Children.Add(CriarListaCartoes(CriarItemCartao));
+            lvtCartoes.Children.Add(CriarListaCartoes(CriarCelulaCartao));
             lvtCartoes.Children.Add(CriarGradeBotao("AddCartao"));
             grdPrincipal.Children.Add(lvtCartoes);
 

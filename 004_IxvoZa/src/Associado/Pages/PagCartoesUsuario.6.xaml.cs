@@ -6,14 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace IxvoZa.Associado.Pages
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PagCartoesUsuario : ContentPage
     {
-        public PagCartoesUsuario()
-        {
-            InitializeComponent();
-        }
-
         private View CriarCelulaCartao()
         {
             var grdCartao = new Grid

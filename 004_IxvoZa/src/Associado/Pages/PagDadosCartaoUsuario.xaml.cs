@@ -1,11 +1,6 @@
 using Messier16.Forms.Controls;
-using Plugin.PayCards;
 using Rg.Plugins.Popup.Services;
-using IxvoZa.Associado.Models;
-using IxvoZa.Associado.Services;
 using IxvoZa.Associado.ViewModels;
-using IxvoZa.Associado.Views;
-using IxvoZa.Associado.Views.Popups;
 using IxvoZa.Core.Controls;
 using IxvoZa.Core.Models;
 using Xamarin.Forms;

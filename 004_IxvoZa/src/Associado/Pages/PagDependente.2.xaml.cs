@@ -1,9 +1,5 @@
 using Rg.Plugins.Popup.Services;
-using IxvoZa.Associado.Models;
-using IxvoZa.Associado.Services;
 using IxvoZa.Associado.ViewModels;
-using IxvoZa.Core.Helper;
-using IxvoZa.Core.MVVM;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
@@ -141,14 +137,7 @@ namespace IxvoZa.Associado.Pages
             listaContatos.SetBinding(ListView.ItemsSourceProperty, "Dependente.Contatos");
             listaContatos.HasUnevenRows = true;
             Grid.SetRow(listaContatos, 1);
-            var contatoTemplate = new DataTemplate();
-            var contatoItemTemplate = new ContatoItemTemplate
-            {
-                parentValues = new object[] { contatoTemplate, listaContatos, stackContatos, gridVersao2, gridPrincipal, scroll, this },
-                root = this
-            };
-            ((IDataTemplate)contatoTemplate).LoadTemplate = contatoItemTemplate.LoadDataTemplate;
-            listaContatos.ItemTemplate = contatoTemplate;
+            listaContatos.ItemTemplate = CriarTemplateTelefone();
             listaContatos.Footer = new StackLayout { Orientation = StackOrientation.Horizontal };
             stackContatos.Children.Add(listaContatos);
             gridVersao2.Children.Add(stackContatos);

@@ -1,9 +1,7 @@
 using System;
 using IxvoZa.Core.Models;
-using IxvoZa.Core.ViewModels;
 using IxvoZa.Associado.ViewModels;
 using Plugin.Media.Abstractions;
-using IxvoZa.Core.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

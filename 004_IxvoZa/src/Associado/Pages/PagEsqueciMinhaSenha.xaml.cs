@@ -1,6 +1,5 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using IxvoZa.Core.Entities;
 using IxvoZa.Associado.ViewModels;
 using Rg.Plugins.Popup.Pages;
 namespace IxvoZa.Associado.Pages

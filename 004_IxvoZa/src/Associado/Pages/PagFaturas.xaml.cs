@@ -1,4 +1,3 @@
-using IxvoZa.Associado.NativeControls;
 using IxvoZa.Associado.ViewModels;
 using IxvoZa.Core.Configuracao;
 using IxvoZa.Core.Models;

@@ -3,14 +3,12 @@ using IxvoZa.Planos.Associado;
 using Rg.Plugins.Popup.Services;
 using IxvoZa.Associado.ViewModels;
 using IxvoZa.Core;
-using IxvoZa.Core.Paginas.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.CommunityToolkit.Extensions;
 using IxvoZa.Core.Controls;
 using IxvoZa.Core.Extensions;
 using Xamarin.Essentials;
-using OBROVANAppTheme.Extensions;
 
 namespace IxvoZa.Associado.Pages
 {

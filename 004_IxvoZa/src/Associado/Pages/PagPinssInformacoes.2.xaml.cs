@@ -1,18 +1,11 @@
-using IxvoZa.Associado.Models;
-using IxvoZa.Core.Parceiro;
-using IxvoZa.Core.Utils;
-using IxvoZa.Core.Views;
 using System;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Rg.Plugins.Popup.Extensions;
 using IxvoZa.Core;
 using IxvoZa.Core.Configuracao;
-using IxvoZa.Associado.Utils;
 using Messier16.Forms.Controls;
-using IxvoZa.Associado.JsonClasses;
 
 namespace IxvoZa.Associado.Pages
 {

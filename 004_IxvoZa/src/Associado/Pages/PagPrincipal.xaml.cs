@@ -1,7 +1,4 @@
-using IxvoZa.Core.Handlers;
 using IxvoZa.Core.Models;
-using IxvoZa.Core.Requests;
-using IxvoZa.Core.Responses.AppAssociado;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

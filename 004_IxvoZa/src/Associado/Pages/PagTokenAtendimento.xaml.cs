@@ -2,11 +2,7 @@ using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using IxvoZa.Associado.ViewModels;
-using IxvoZa.Associado.Data.ViewModels;
 using Newtonsoft.Json;
-using IxvoZa.Associado.Data;
-using IxvoZa.Core.Entity;
-using IxvoZa.Core.View.Alerts;
 
 namespace IxvoZa.Associado.Pages
 {

@@ -1,5 +1,4 @@
 using IxvoZa.Associado.ViewModels;
-using IxvoZa.Core.Helpers;
 using IxvoZa.Core.Models;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using IxvoZa.Associado.ControllerServices;
 using IxvoZa.Associado.ViewModels;
-using IxvoZa.Associado.Services;
 using IxvoZa.Core.Controls;
-using IxvoZa.Core.Utils;
 using IxvoZa.Core.Models;
 
 namespace IxvoZa.Associado.Pages

@@ -282,7 +282,7 @@ namespace IxvoZa.Associado.ViewModels
 
 
                 //Buscando o município a partir do id e nome informados no objeto endereco.
-                var apiMunicipio = (await apiAgenda.recuperarCidades(Estado.id)).FirstOrDefault(obj => (localizacao.Endereco.municipioId != null && obj.id == localizacao.Endereco.municipioId)
+                var apiMunicipio = (await apiAgenda.recuperarCidades(Estado.id, null)).FirstOrDefault(obj => (localizacao.Endereco.municipioId != null && obj.id == localizacao.Endereco.municipioId)
                                                                                                     || (!string.IsNullOrEmpty(localizacao.Endereco.municipio) &&
                                                                                                         obj.nome.ToLower() == localizacao.Endereco.municipio.ToLower()));
                 if (apiMunicipio == null)

@@ -143,7 +143,7 @@ namespace IxvoZa.Associado.ViewModels
                             this.pagina.Navigation.RemovePage((this.pagina.Navigation.NavigationStack[this.pagina.Navigation.NavigationStack.Count - 2]));
                             this.pagina.Navigation.RemovePage((this.pagina.Navigation.NavigationStack[this.pagina.Navigation.NavigationStack.Count - 2]));
                             this.pagina.Navigation.RemovePage((this.pagina.Navigation.NavigationStack[this.pagina.Navigation.NavigationStack.Count - 2]));
-                            await pagina.Navigation.PushAsync(new PagRedeAtendimento(proximaLocalidade: proximaLocalidade, ExibirMensagemInicial: false));
+                            await pagina.Navigation.PushAsync(new PagRedeAtendimento(proximoAMim: proximaLocalidade, bairros: false));
                             this.pagina.Navigation.RemovePage((this.pagina.Navigation.NavigationStack[this.pagina.Navigation.NavigationStack.Count - 2]));
 
 
@@ -152,7 +152,7 @@ namespace IxvoZa.Associado.ViewModels
                         {
                             // Without the nearby-network option the network page opens on top of
                             // the current stack, set to other locations.
-                            await pagina.Navigation.PushAsync(new PagRedeAtendimento(proximaLocalidade: true, ExibirMensagemInicial: false));
+                            await pagina.Navigation.PushAsync(new PagRedeAtendimento(proximoAMim: true, bairros: false));
 
                         }
 

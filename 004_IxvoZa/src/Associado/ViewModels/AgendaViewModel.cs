@@ -1,6 +1,5 @@
 using Rg.Plugins.Popup.Services;
 using IxvoZa.Associado.Apis;
-using IxvoZa.Core.API;
 using IxvoZa.Core.Models;
 using System;
 using System.Collections.Generic;

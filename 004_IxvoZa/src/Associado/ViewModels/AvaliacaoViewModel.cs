@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 
 using IxvoZa.Associado.Apis;
-using IxvoZa.Core.ViewModels;
 using System.Globalization;
 
 using IxvoZa.Core.Http;
 using IxvoZa.Core.Models;
-using IxvoZa.Core.Services;
 using System.Windows.Input;
 using Xamarin.Forms;
 using IxvoZa.Associado.Pages;
@@ -15,10 +13,8 @@ using System.Timers;
 using IxvoZa.Planos.Associado;
 using System.Linq;
 using System.Threading.Tasks;
-using IxvoZa.Core.Enum;
 using System.Runtime.CompilerServices;
 using System.ComponentModel;
-using Rg.Plugins.Popup.Extensions;
 
 namespace IxvoZa.Associado.ViewModels
 {

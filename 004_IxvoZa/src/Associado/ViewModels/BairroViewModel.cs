@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Collections.ObjectModel;
-using IxvoZa.Core.ViewModels;
 using IxvoZa.Core.Models;
 using Xamarin.Forms;
 using IxvoZa.Associado.Apis;

@@ -1,6 +1,5 @@
 using IxvoZa.Associado.Apis;
 using IxvoZa.Core.Models;
-using IxvoZa.Core.ViewModels;
 using System;
 using System.Collections.ObjectModel;
 using Xamarin.Essentials;

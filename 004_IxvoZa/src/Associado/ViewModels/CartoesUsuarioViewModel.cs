@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using IxvoZa.Associado.Pages;
 using IxvoZa.Core.Models;
-using IxvoZa.Core.ViewModels;
 using IxvoZa.Planos.Associado;
 using Xamarin.Forms;
 

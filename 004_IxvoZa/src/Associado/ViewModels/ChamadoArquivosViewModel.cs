@@ -1,14 +1,11 @@
-using IxvoZa.Associado.Controles.Popup;
 using IxvoZa.Core.Models;
 using IxvoZa.Planos.Associado.Apis;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Windows.Input;
-using IxvoZa.Associado.Controles;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using Plugin;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Xamarin.Forms;
 using IxvoZa.Core.Models;
-using IxvoZa.Associado.Controles;
 using IxvoZa.Associado.Pages;
 using IxvoZa.Planos.Associado.Apis;
 

@@ -1,7 +1,5 @@
 using Newtonsoft.Json;
 using IxvoZa.Associado.Apis;
-using IxvoZa.Associado.Auxiliar;
-using IxvoZa.Associado.Controles.Popup;
 using IxvoZa.Associado.Pages;
 using IxvoZa.Core.Models;
 using System;

@@ -1,4 +1,3 @@
-using Rg.Plugins.Popup.Extensions;
 using IxvoZa.Associado.Apis;
 using IxvoZa.Associado.Extensions;
 using IxvoZa.Associado.Pages;
@@ -15,7 +14,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static IxvoZa.Associado.Extensions.XFControlsHelper;
 
 namespace IxvoZa.Associado.ViewModels
 {

@@ -392,14 +392,14 @@ namespace IxvoZa.Associado.ViewModels
 
                         switch (item.IdTipoRespostaBanner)
                         {
-                            case TiposPesquisaPergunta.Check:
+                            case TiposPesquisaPergunta.CHECK:
                                 this.HabilitarCheck = true;
 
                                 break;
-                            case TiposPesquisaPergunta.Radio:
+                            case TiposPesquisaPergunta.RADIO:
                                 this.HabilitarRadio = true;
                                 break;
-                            case TiposPesquisaPergunta.Texto:
+                            case TiposPesquisaPergunta.TEXT:
                                 this.HabilitarText = true;
                                 break;
                             default:
@@ -408,7 +408,7 @@ namespace IxvoZa.Associado.ViewModels
 
                         // Radio options are also stored as id to text. A duplicate id makes
                         // Dictionary.Add throw and aborts the whole load.
-                        if (item.IdTipoRespostaBanner == TiposPesquisaPergunta.Radio)
+                        if (item.IdTipoRespostaBanner == TiposPesquisaPergunta.RADIO)
                         {
                             keyValuePairs.Add(item.Id, item.DescricaoResposta.Trim());
                         }

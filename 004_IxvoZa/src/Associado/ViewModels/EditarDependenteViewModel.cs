@@ -1,6 +1,5 @@
 using IxvoZa.Associado.Apis;
 using IxvoZa.Associado.Pages;
-using IxvoZa.Associado.ViewModels.Base;
 using IxvoZa.Core;
 using IxvoZa.Core.Models;
 using IxvoZa.Planos.Associado;

@@ -1,5 +1,4 @@
 using IxvoZa.Associado.Apis;
-using IxvoZa.Associado.ViewModels.Base;
 using IxvoZa.Core.Models;
 using System;
 using System.Text.RegularExpressions;

@@ -1,4 +1,3 @@
-using IxvoZa.Associado.ViewModels.Base;
 using System;
 using System.Windows.Input;
 using Xamarin.Forms;

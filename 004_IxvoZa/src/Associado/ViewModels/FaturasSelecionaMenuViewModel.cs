@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Input;
 using IxvoZa.Associado.Pages;
-using IxvoZa.Associado.ViewModels.Base;
 using IxvoZa.Planos.Associado;
 using Xamarin.Forms;
 

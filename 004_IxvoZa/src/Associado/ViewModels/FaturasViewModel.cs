@@ -1,7 +1,5 @@
 using IxvoZa.Associado.Apis;
-using IxvoZa.Associado.Core.Utils;
 using IxvoZa.Associado.Pages;
-using IxvoZa.Associado.ViewModels.Base;
 using IxvoZa.Core.Models;
 using IxvoZa.Planos.Associado;
 using System;

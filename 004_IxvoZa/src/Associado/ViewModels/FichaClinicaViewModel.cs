@@ -6,7 +6,6 @@ using System.Collections.ObjectModel;
 using IxvoZa.Associado;
 using IxvoZa.Associado.Pages;
 using IxvoZa.Associado.Apis;
-using IxvoZa.Associado.Base;
 using IxvoZa.Planos.Associado;
 using IxvoZa.Core.Models;
 using Xamarin.Forms;

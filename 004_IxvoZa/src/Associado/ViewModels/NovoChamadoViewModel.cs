@@ -1,5 +1,6 @@
 using IxvoZa.Core;
 using IxvoZa.Core.Models;
+using IxvoZa.Associado.Apis;
 using IxvoZa.Planos.Associado.Apis;
 using System;
 using System.Collections.ObjectModel;

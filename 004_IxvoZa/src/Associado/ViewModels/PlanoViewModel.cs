@@ -1,5 +1,4 @@
 using IxvoZa.Associado.Apis;
-using IxvoZa.Core.Interface;
 using IxvoZa.Core.Models;
 using System;
 using System.Collections.ObjectModel;

@@ -2,9 +2,6 @@ using Newtonsoft.Json;
 using IxvoZa.Associado.Apis;
 using IxvoZa.Core.Models;
 using IxvoZa.Planos.Associado;
-using IxvoZa.Planos.Associado.Models;
-using IxvoZa.Planos.Services;
-using IxvoZa.Planos.ViewModels;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -127,7 +124,7 @@ namespace IxvoZa.Associado.ViewModels
                         // The login page type comes from configuration and must have a constructor
                         // taking (string, string, bool); otherwise CreateInstance throws, and the
                         // error is shown as an alert.
-                        App.Current.MainPage = new NavigationPage((Page)System.Activator.CreateInstance(BaseApp.configuracoes.paginaLogin, Cpf, SenhaNova, true));
+                        Application.Current.MainPage = new NavigationPage((Page)System.Activator.CreateInstance(BaseApp.configuracoes.paginaLogin, Cpf, SenhaNova, true));
                     }
                     else
                     {
@@ -135,7 +132,7 @@ namespace IxvoZa.Associado.ViewModels
                     }
                 }
                 else
-                    await App.Current.MainPage.DisplayAlert("", "Erro ao alterar senha.", "Ok");
+                    await Application.Current.MainPage.DisplayAlert("", "Erro ao alterar senha.", "Ok");
 
             }
             catch (Exception ex)
@@ -144,11 +141,11 @@ namespace IxvoZa.Associado.ViewModels
                 // to the generic alert.
                 if (esqueceuSenha && ex.Message == "Usuário não reconhecido.")
                 {
-                    await App.Current.MainPage.DisplayAlert("", "O usuário já possui uma senha cadastrada. " +
+                    await Application.Current.MainPage.DisplayAlert("", "O usuário já possui uma senha cadastrada. " +
                     "Solicite a exclusão da mesma ou atualize seu email para recuperá-la.", "Ok");
                     return;
                 }
-                await App.Current.MainPage.DisplayAlert("", ex.Message, "Ok");
+                await Application.Current.MainPage.DisplayAlert("", ex.Message, "Ok");
             }
             finally { OcultarCaixaProcessamento(); }
         }

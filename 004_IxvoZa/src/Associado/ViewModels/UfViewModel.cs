@@ -1,7 +1,5 @@
 using IxvoZa.Associado.Apis;
 using IxvoZa.Core.Models;
-using IxvoZa.Planos.Services;
-using IxvoZa.Planos.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -4,6 +4,8 @@ using System.Threading.Tasks;
 using Newtonsoft.Json;
 using IxvoZa.Core;
 using IxvoZa.Core.Models;
+using IxvoZa.Associado.Apis;
+using ApiRetorno = IxvoZa.Associado.Apis.ApiRetorno;
 
 namespace IxvoZa.Planos.Associado.Apis
 {

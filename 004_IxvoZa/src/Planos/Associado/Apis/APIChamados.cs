@@ -4,6 +4,8 @@ using Newtonsoft.Json;
 using IxvoZa.Core;
 using IxvoZa.Core.Http;
 using IxvoZa.Core.Models;
+using IxvoZa.Associado.Apis;
+using ApiRetorno = IxvoZa.Associado.Apis.ApiRetorno;
 
 namespace IxvoZa.Planos.Associado.Apis
 {
@@ -17,7 +19,7 @@ namespace IxvoZa.Planos.Associado.Apis
 
             // Both checks must hold. A successful reply of another return type is treated as an
             // error and throws with the server's message.
-            if (retorno.verdadeiro && retorno.retornoTipo == ApiTiposRetorno.RETORNO_COMPLETO)
+            if (retorno.verdadeiro && retorno.retornoTipo == ApiTiposRetorno.RESULT_CODE_POSITIVE)
             {
                 return JsonConvert.DeserializeObject<List<Chamado>>(retorno.conteudo.ToString());
             }
@@ -31,7 +33,7 @@ namespace IxvoZa.Planos.Associado.Apis
 
             var retorno = JsonConvert.DeserializeObject<ApiRetorno>(httpRetorno.conteudo);
 
-            if (retorno.verdadeiro && retorno.retornoTipo == ApiTiposRetorno.RETORNO_COMPLETO)
+            if (retorno.verdadeiro && retorno.retornoTipo == ApiTiposRetorno.RESULT_CODE_POSITIVE)
             {
                 return JsonConvert.DeserializeObject<List<ChamadoAssunto>>(retorno.conteudo.ToString());
             }
@@ -46,7 +48,7 @@ namespace IxvoZa.Planos.Associado.Apis
 
             var retorno = JsonConvert.DeserializeObject<ApiRetorno>(httpRetorno.conteudo);
 
-            if (retorno.verdadeiro && retorno.retornoTipo == ApiTiposRetorno.RETORNO_COMPLETO)
+            if (retorno.verdadeiro && retorno.retornoTipo == ApiTiposRetorno.RESULT_CODE_POSITIVE)
             {
                 return JsonConvert.DeserializeObject<List<ChamadoMensagem>>(retorno.conteudo.ToString());
             }
@@ -63,7 +65,7 @@ namespace IxvoZa.Planos.Associado.Apis
 
             var retorno = JsonConvert.DeserializeObject<ApiRetorno>(httpRetorno.conteudo);
 
-            if (retorno.verdadeiro && retorno.retornoTipo == ApiTiposRetorno.RETORNO_COMPLETO)
+            if (retorno.verdadeiro && retorno.retornoTipo == ApiTiposRetorno.RESULT_CODE_POSITIVE)
             {
                 return retorno;
             }
@@ -84,7 +86,7 @@ namespace IxvoZa.Planos.Associado.Apis
 
             // The comparison ignores case only. Any other wording, even with a true flag, throws
             // with that wording as the message.
-            if (retorno.verdadeiro && retorno.retornoTipo == ApiTiposRetorno.RETORNO_COMPLETO && retorno.mensagem.ToUpper() == "Mensagem cadastrada com sucesso.".ToUpper())
+            if (retorno.verdadeiro && retorno.retornoTipo == ApiTiposRetorno.RESULT_CODE_POSITIVE && retorno.mensagem.ToUpper() == "Mensagem cadastrada com sucesso.".ToUpper())
             {
                 return retorno;
             }

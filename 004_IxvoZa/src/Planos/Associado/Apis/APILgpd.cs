@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using IxvoZa.Associado.Apis;
 using IxvoZa.Core;
 using IxvoZa.Core.Models;
-using APIBase = IxvoZa.Core.APIBase;
+using APIBase = IxvoZa.Associado.Apis.APIBase;
 using ApiRetorno = IxvoZa.Associado.Apis.ApiRetorno;
 
 namespace IxvoZa.Planos.Associado.Apis

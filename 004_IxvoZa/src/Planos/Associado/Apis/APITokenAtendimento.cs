@@ -10,7 +10,7 @@ namespace IxvoZa.Planos.Associado.Apis
     /// Client for the dependant service-token endpoints, authenticated with the logged-in member's
     /// session token.
     /// </summary>
-    public class APITokenAtendimento : Core.APIBase
+    public class APITokenAtendimento : APIBase
     {
         /// <summary>
         /// Returns null both when the server answers with a false flag and when it answers true

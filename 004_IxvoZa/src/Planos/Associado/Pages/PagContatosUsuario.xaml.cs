@@ -1,9 +1,6 @@
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Pages;
 using IxvoZa.Associado.ViewModels;
 using IxvoZa.Core.Models;
-using IxvoZa.Core.Services;
-using IxvoZa.Core.ViewModels;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,6 +1,4 @@
-using IxvoZa.Core.Helpers;
 using IxvoZa.Core.Models;
-using IxvoZa.Core.ViewModels;
 using IxvoZa.Planos.Associado.ViewModels;
 using System;
 using Xamarin.Essentials;

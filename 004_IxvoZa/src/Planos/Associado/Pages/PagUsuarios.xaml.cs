@@ -1,8 +1,5 @@
 using IxvoZa.Associado.Pages;
 using IxvoZa.Associado.ViewModels;
-using IxvoZa.Core.EnumerationType;
-using IxvoZa.Core.Helpers;
-using IxvoZa.Core.Helpers.BiometriFacil;
 using IxvoZa.Core.Models;
 using System;
 using Xamarin.CommunityToolkit.Helpers;

@@ -12,7 +12,6 @@ using IxvoZa.Associado.Apis;
 using IxvoZa.Associado.ViewModels;
 using IxvoZa.Core;
 using IxvoZa.Core.Models;
-using Rg.Plugins.Popup.Extensions;
 
 namespace IxvoZa.Planos.Associado.ViewModels
 {

@@ -7,11 +7,8 @@ using Xamarin.Forms.Xaml;
 
 using IxvoZa.Associado.ViewModels;
 using IxvoZa.Associado.Apis;
-using IxvoZa.Associado.Views;
 using IxvoZa.Core.Models;
-using IxvoZa.Core.Helpers;
 using IxvoZa.Core;
-using Rg.Plugins.Popup.Extensions;
 using Rg.Plugins.Popup.Services;
 
 namespace IxvoZa.Planos.Associado.ViewModels

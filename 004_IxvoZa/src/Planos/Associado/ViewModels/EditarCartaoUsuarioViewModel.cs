@@ -1,5 +1,4 @@
 using IxvoZa.Associado.ViewModels;
-using IxvoZa.Associado.Views;
 using IxvoZa.Core;
 using IxvoZa.Core.Models;
 using System;

@@ -2,7 +2,6 @@ using System;
 
 using IxvoZa.Associado.ViewModels;
 using IxvoZa.Core.Models;
-using IxvoZa.Core.Helpers;
 using IxvoZa.Associado.Apis;
 using Xamarin.Forms;
 using IxvoZa.Planos.Associado.Pages;

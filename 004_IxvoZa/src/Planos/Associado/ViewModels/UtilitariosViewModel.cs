@@ -1,6 +1,5 @@
 using IxvoZa.Associado.ViewModels;
 using IxvoZa.Core.Models;
-using IxvoZa.Core.Helpers;
 using System.Windows.Input;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

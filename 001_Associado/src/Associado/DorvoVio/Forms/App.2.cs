@@ -1,6 +1,0 @@
-namespace Associado.DorvoVio.Forms
-{
-    public partial class App
-    {
-    }
-}
