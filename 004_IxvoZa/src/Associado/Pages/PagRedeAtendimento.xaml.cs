@@ -171,7 +171,7 @@ namespace IxvoZa.Associado.Pages
         }
         
         /// <summary>
-        /// No city id is passed to the region picker.
+        /// The region picker lists the regions of the chosen city.
         /// </summary>
         private async void ProcurarRegiaoMunicipio_Tapped(object sender, EventArgs e)
         {
@@ -181,7 +181,7 @@ namespace IxvoZa.Associado.Pages
                 regiaoMunicopio.Text = string.Empty;
                 redeAtendimento.RegiaoMunicipioId = 0;
 
-                RegiaoMunicipioPage RegiaoMunicipioPage = new RegiaoMunicipioPage();
+                RegiaoMunicipioPage RegiaoMunicipioPage = new RegiaoMunicipioPage(redeAtendimento.CidadeId);
                 RegiaoMunicipioPage.ModalHandler += (object o, EventArgs args) =>
                 {
                     RegiaoMunicipio RegiaoMunicipio = (RegiaoMunicipio)o;

@@ -13,13 +13,14 @@ namespace IxvoZa.Associado.Pages
 
         public event EventHandler ModalHandler;
 
-        public RegiaoMunicipioPage()
+        public RegiaoMunicipioPage(int cidadeId)
         {
             InitializeComponent();
 
             NavigationPage.SetBackButtonTitle(this, "");
-            BindingContext = regiaoMunicipioViewModel = new RegiaoMunicipioViewModel();
+            BindingContext = regiaoMunicipioViewModel = new RegiaoMunicipioViewModel(cidadeId);
             this.regiaoMunicipioViewModel.pagina = this;
+            regiaoMunicipioViewModel.CarregaRegiaoMunicipio("");
         }
 
         private async void RegiaoMunicipio_Tapped(object sender, ItemTappedEventArgs e)
