@@ -3,7 +3,6 @@ using IxvoZa.Core.Configuracao;
 using IxvoZa.Planos.Associado;
 using System;
 using System.Linq;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using MenuItem = IxvoZa.Core.Configuracao.MenuItem;

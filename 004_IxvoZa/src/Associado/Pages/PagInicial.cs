@@ -394,16 +394,6 @@ namespace IxvoZa.Associado.Pages
             await Navigation.PushAsync(new PagRedeAtendimento(toast, false),true);
         }
 
-        void Handle_PositionSelected(object sender, CarouselView.FormsPlugin.Abstractions.PositionSelectedEventArgs e)
-        {
-
-
-        }
-
-        void Handle_Scrolled(object sender, CarouselView.FormsPlugin.Abstractions.ScrolledEventArgs e)
-        {
-        }
-
         async void ImageButton_Clicked(object sender, EventArgs e)
         {
             

@@ -5,7 +5,6 @@ using IxvoZa.Associado.ViewModels;
 using IxvoZa.Core;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.CommunityToolkit.Extensions;
 using IxvoZa.Core.Controls;
 using IxvoZa.Core.Extensions;
 using Xamarin.Essentials;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using IxvoZa.Associado.ViewModels;
-using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -1,5 +1,4 @@
 using IxvoZa.Associado.Apis;
-using IxvoZa.Associado.Extensions;
 using IxvoZa.Associado.Pages;
 using IxvoZa.Core.Models;
 using IxvoZa.Planos.Associado;

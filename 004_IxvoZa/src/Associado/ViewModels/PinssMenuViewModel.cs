@@ -6,7 +6,6 @@ using System.Windows.Input;
 using IxvoZa.Associado.Pages;
 using IxvoZa.Associado.Apis;
 using System.Net.Mail;
-using Xamarin.CommunityToolkit.ObjectModel;
 using IxvoZa.Planos.Associado;
 using Xamarin.Forms;
 using IxvoZa.Planos.Associado.Pages;

@@ -4,7 +4,6 @@ using IxvoZa.Core.Models;
 using IxvoZa.Planos.Associado;
 using IxvoZa.Planos.Associado.Apis;
 using System;
-using Xamarin.CommunityToolkit.Core;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
