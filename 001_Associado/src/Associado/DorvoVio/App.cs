@@ -1,6 +1,9 @@
 using IxvoZa.Associado.Pages;
 using IxvoZa.Core.Configuracao;
 using IxvoZa.Planos.Associado;
+using Xamarin.Forms.Xaml;
+
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
 
 namespace Associado.DorvoVio
 {

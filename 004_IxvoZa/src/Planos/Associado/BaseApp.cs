@@ -11,6 +11,9 @@ using IxvoZa.Core.Models;
 using Newtonsoft.Json;
 using Xamarin.Essentials;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+[assembly: XamlCompilation(XamlCompilationOptions.Compile)]
 
 namespace IxvoZa.Planos.Associado
 {
@@ -70,6 +73,8 @@ namespace IxvoZa.Planos.Associado
         public BaseApp(Configuracoes configuracoes)
         {
             BaseApp.configuracoes = configuracoes;
+            // The pages use the toolkit's expander and effects from XAML.
+            Xamarin.CommunityToolkit.Helpers.XCT.Init();
             CriarRecursos();
         }
 
