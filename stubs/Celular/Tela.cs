@@ -285,7 +285,7 @@ namespace Celular
                     desenho.Alvos.Add(new Alvo(Alvo.Campo, data, data.IsEnabled, null, NomeXaml(data), desenho.Rotulo));
                     break;
                 case Picker picker:
-                    desenho.Linhas.Add($"{{{picker.Title ?? NomeXaml(picker) ?? desenho.Rotulo}}} v {picker.SelectedItem ?? (picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "_")}");
+                    desenho.Linhas.Add($"{{{picker.Title ?? NomeXaml(picker) ?? desenho.Rotulo}}} v {(picker.SelectedIndex >= 0 && picker.SelectedIndex < picker.Items.Count ? picker.Items[picker.SelectedIndex] : "_")}");
                     desenho.Alvos.Add(new Alvo(Alvo.Lista, picker, picker.IsEnabled, null));
                     break;
                 case Button botao:
