@@ -1,6 +1,8 @@
 using IxvoZa.Associado.Pages;
+using System.Collections.Generic;
 using IxvoZa.Core.Configuracao;
 using IxvoZa.Planos.Associado;
+using IxvoZa.Planos.Associado.Pages;
 using Xamarin.Forms.Xaml;
 
 [assembly: XamlCompilation(XamlCompilationOptions.Compile)]
@@ -36,6 +38,9 @@ namespace Associado.DorvoVio
 
                 conhecaoNos = "CONHEÇA A ODONTOVIDA",
 
+                // The clinical record entry opens the dependants' list for a titular.
+                PermiteTitularVisualizarFichaClinicaDependentes = true,
+
                 aplicacao = new Aplicacao()
                 {
                     corPadrao = "#b00e15",
@@ -48,7 +53,33 @@ namespace Associado.DorvoVio
                         usuarioFundoCor = "#b00e15",
                         usuarioTextoCor = "#ffffff",
                         textoCor = "#000000",
-                        rodapeTextoCor = "#000000"
+                        rodapeTextoCor = "#000000",
+
+                        // One entry for each command and page the menu opens, drawer and home grid alike.
+                        itens = new List<MenuItem>
+                        {
+                            new MenuItem { Titulo = "Meus Dados", Icone = "dependente2", Tipo = typeof(PagDependente) },
+                            new MenuItem { Titulo = "Beneficiários", Icone = "dependente2", Tipo = typeof(PagDependentes), Parametros = new object[] { AcoesDependente.LISTA_NORMAL } },
+                            new MenuItem { Titulo = "Usuários do Plano", Icone = "dependente2", Tipo = typeof(PagUsuarios) },
+                            new MenuItem { Titulo = "Carteirinha Virtual", Icone = "iconeCartoes", Comando = "cartao_virtual", Tipo = typeof(PagCarteira) },
+                            new MenuItem { Titulo = "Token de Atendimento", Icone = "solicitacao", Comando = "token_atendimento" },
+                            new MenuItem { Titulo = "Agendamento", Icone = "localizacao", Tipo = typeof(PagAgenda) },
+                            new MenuItem { Titulo = "Rede de Atendimento", Icone = "localizacao", Comando = "rede_atendimento" },
+                            new MenuItem { Titulo = "Cobertura", Icone = "carencia_cobertura", Comando = "cobertura" },
+                            new MenuItem { Titulo = "Ficha Clínica", Icone = "utilizacao", Comando = "ficha_clinica", Tipo = typeof(PagFichaClinica) },
+                            new MenuItem { Titulo = "Financeiro", Icone = "iconeFaturas", Comando = "financeiro", Tipo = typeof(PagFaturas) },
+                            new MenuItem { Titulo = "Chamados", Icone = "solicitacao", Tipo = typeof(PagChamados) },
+                            new MenuItem { Titulo = "Imposto de Renda", Icone = "download", Tipo = typeof(PagIr) },
+                            new MenuItem { Titulo = "Fale Conosco", Icone = "fone", Tipo = typeof(PagContato) },
+                            new MenuItem { Titulo = "Convênios", Icone = "pagamentos", Tipo = typeof(PagConvenio) },
+                            new MenuItem { Titulo = "Utilitários", Icone = "download", Tipo = typeof(PagUtilitarios) },
+                            new MenuItem { Titulo = "Clube de Vantagens", Icone = "star", Tipo = typeof(PagClubeDeVantagens), Parametros = new object[] { "https://odontovida.example/clube-de-vantagens" } },
+                            new MenuItem { Titulo = "PIN-SS", Icone = "infopin", Comando = "pinss", Tipo = typeof(PagPinssMenu) },
+                            new MenuItem { Titulo = "Trocar Senha", Icone = "logosenha", Tipo = typeof(PagTrocarSenha) },
+                            new MenuItem { Titulo = "Atendimento Online", Icone = "email", Tipo = typeof(PagChat) },
+                            new MenuItem { Titulo = "Chat", Icone = "email" },
+                            new MenuItem { Titulo = "Sair", Icone = "seta" },
+                        }
                     },
                 }
             };
