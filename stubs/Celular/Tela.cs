@@ -208,9 +208,10 @@ namespace Celular
             var barra = new StringBuilder();
             foreach (var item in cadeia.SelectMany(p => p.ToolbarItems))
             {
-                barra.Append($"[ {item.Text} ] ");
+                // An item with only an icon is shown and found by the icon's name.
+                barra.Append($"[ {(string.IsNullOrEmpty(item.Text) ? $"<{NomeImagem(item.IconImageSource)}>" : item.Text)} ] ");
                 var menu = item;
-                desenho.Alvos.Add(new Alvo(Alvo.Toque, menu, menu.IsEnabled, () => ((IMenuItemController)menu).Activate(), menu.Text));
+                desenho.Alvos.Add(new Alvo(Alvo.Toque, menu, menu.IsEnabled, () => ((IMenuItemController)menu).Activate(), menu.Text, menu.IconImageSource == null ? null : NomeImagem(menu.IconImageSource)));
             }
             if (barra.Length > 0)
                 desenho.Linhas.Add("barra: " + barra.ToString().TrimEnd());
@@ -277,8 +278,12 @@ namespace Celular
                 case InputView campo:
                     string nome = NomeXaml(campo);
                     string valor = string.IsNullOrEmpty(campo.Text) ? "_" : campo is Entry senha && senha.IsPassword ? "****" : Limpo(campo.Text);
-                    desenho.Linhas.Add($"{{{nome ?? campo.Placeholder ?? desenho.Rotulo}}} {valor}");
-                    desenho.Alvos.Add(new Alvo(Alvo.Campo, campo, campo.IsEnabled && !campo.IsReadOnly, null, nome, campo.Placeholder, desenho.Rotulo));
+                    // A field with no name, placeholder or label before it goes by its type (e.g. SearchBar).
+                    string nomeCampo = nome ?? campo.Placeholder ?? desenho.Rotulo;
+                    if (string.IsNullOrEmpty(nomeCampo))
+                        nomeCampo = campo.GetType().Name;
+                    desenho.Linhas.Add($"{{{nomeCampo}}} {valor}");
+                    desenho.Alvos.Add(new Alvo(Alvo.Campo, campo, campo.IsEnabled && !campo.IsReadOnly, null, nome, campo.Placeholder, desenho.Rotulo, nomeCampo));
                     break;
                 case DatePicker data:
                     desenho.Linhas.Add($"{{{NomeXaml(data) ?? desenho.Rotulo}}} {data.Date.ToString(data.Format)}");

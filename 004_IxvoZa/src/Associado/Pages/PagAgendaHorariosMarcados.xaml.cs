@@ -53,5 +53,10 @@ namespace IxvoZa.Associado.Pages
             paginaViewModel.OnAbrirMapa(clinica);
         }
 
+        void Confirmar_Clicked(System.Object sender, System.EventArgs e)
+        {
+            paginaViewModel.OnConfirmar(int.Parse(((Button)sender).CommandParameter.ToString()));
+        }
+
     }
 }

@@ -109,7 +109,7 @@ namespace IxvoZa.Associado.Pages
         {
             try
             {
-                // Changing the state invalidates city and neighbourhood, so all three are cleared
+                // Changing the state invalidates city, region and neighbourhood, so all are cleared
                 // together.
                 uf.Text = string.Empty;
                 redeAtendimento.UfId = 0;
@@ -117,6 +117,8 @@ namespace IxvoZa.Associado.Pages
                 redeAtendimento.CidadeId = 0;
                 bairro.Text = string.Empty;
                 redeAtendimento.BairroId = 0;
+                regiaoMunicopio.Text = string.Empty;
+                redeAtendimento.RegiaoMunicipioId = 0;
 
                 UfPage UfPage = new UfPage();
                 UfPage.ModalHandler += (object o, EventArgs args) =>
@@ -144,6 +146,8 @@ namespace IxvoZa.Associado.Pages
                     redeAtendimento.CidadeId = 0;
                     bairro.Text = string.Empty;
                     redeAtendimento.BairroId = 0;
+                    regiaoMunicopio.Text = string.Empty;
+                    redeAtendimento.RegiaoMunicipioId = 0;
 
                     // The specialty id is passed along too, so it should be picked before the
                     // city.
@@ -177,7 +181,7 @@ namespace IxvoZa.Associado.Pages
         {
             try
             {
-                // The region id resets to 0, but picking another city does not clear it.
+                // The region id resets to 0; picking another state or city clears it too.
                 regiaoMunicopio.Text = string.Empty;
                 redeAtendimento.RegiaoMunicipioId = 0;
 

@@ -31,5 +31,10 @@ namespace IxvoZa.Associado.Pages
 
             await Navigation.PopModalAsync();
         }
+
+        private async void Plano_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            await planoViewModel.CarregaPlanos(((SearchBar)sender).Text);
+        }
     }
 }

@@ -44,9 +44,8 @@ namespace IxvoZa.Associado.ViewModels
 
                 if (!string.IsNullOrEmpty(filtro))
                 {
-                    // Only Id and Nome are copied into the filtered items; other Cidade fields
-                    // keep their defaults.
-                    var lista = retorno.Where(x => x.Nome.ToUpper().Contains(filtro.ToUpper())).Select(x => new Cidade { Id = x.Id, Nome = x.Nome }).ToList();
+                    // Id, Nome and ExigeRegiaoCep are copied into the filtered items.
+                    var lista = retorno.Where(x => x.Nome.ToUpper().Contains(filtro.ToUpper())).Select(x => new Cidade { Id = x.Id, Nome = x.Nome, ExigeRegiaoCep = x.ExigeRegiaoCep }).ToList();
                     CidadeCollection = new ObservableCollection<Cidade>(lista);
                 }
                 else
