@@ -55,29 +55,30 @@ namespace Associado.DorvoVio
                         textoCor = "#000000",
                         rodapeTextoCor = "#000000",
 
-                        // One entry for each command and page the menu opens, drawer and home grid alike.
+                        // One entry for each command and page the menu opens, drawer and home grid alike; each
+                        // with its own icon, the home grid's button.
                         itens = new List<MenuItem>
                         {
                             new MenuItem { Titulo = "Meus Dados", Icone = "dependente2", Tipo = typeof(PagDependente) },
-                            new MenuItem { Titulo = "Beneficiários", Icone = "dependente2", Tipo = typeof(PagDependentes), Parametros = new object[] { AcoesDependente.LISTA_NORMAL } },
-                            new MenuItem { Titulo = "Usuários do Plano", Icone = "dependente2", Tipo = typeof(PagUsuarios) },
+                            new MenuItem { Titulo = "Beneficiários", Icone = "beneficiarios", Tipo = typeof(PagDependentes), Parametros = new object[] { AcoesDependente.LISTA_NORMAL } },
+                            new MenuItem { Titulo = "Usuários do Plano", Icone = "usuarios", Tipo = typeof(PagUsuarios) },
                             new MenuItem { Titulo = "Carteirinha Virtual", Icone = "iconeCartoes", Comando = "cartao_virtual", Tipo = typeof(PagCarteira) },
-                            new MenuItem { Titulo = "Token de Atendimento", Icone = "solicitacao", Comando = "token_atendimento" },
-                            new MenuItem { Titulo = "Agendamento", Icone = "localizacao", Tipo = typeof(PagAgenda) },
+                            new MenuItem { Titulo = "Token de Atendimento", Icone = "token", Comando = "token_atendimento" },
+                            new MenuItem { Titulo = "Agendamento", Icone = "agenda", Tipo = typeof(PagAgenda) },
                             new MenuItem { Titulo = "Rede de Atendimento", Icone = "localizacao", Comando = "rede_atendimento" },
                             new MenuItem { Titulo = "Cobertura", Icone = "carencia_cobertura", Comando = "cobertura" },
                             new MenuItem { Titulo = "Ficha Clínica", Icone = "utilizacao", Comando = "ficha_clinica", Tipo = typeof(PagFichaClinica) },
                             new MenuItem { Titulo = "Financeiro", Icone = "iconeFaturas", Comando = "financeiro", Tipo = typeof(PagFaturas) },
                             new MenuItem { Titulo = "Chamados", Icone = "solicitacao", Tipo = typeof(PagChamados) },
-                            new MenuItem { Titulo = "Imposto de Renda", Icone = "download", Tipo = typeof(PagIr) },
-                            new MenuItem { Titulo = "Fale Conosco", Icone = "fone", Tipo = typeof(PagContato) },
+                            new MenuItem { Titulo = "Imposto de Renda", Icone = "imposto_renda", Tipo = typeof(PagIr) },
+                            new MenuItem { Titulo = "Fale Conosco", Icone = "fale_conosco", Tipo = typeof(PagContato) },
                             new MenuItem { Titulo = "Convênios", Icone = "pagamentos", Tipo = typeof(PagConvenio) },
                             new MenuItem { Titulo = "Utilitários", Icone = "download", Tipo = typeof(PagUtilitarios) },
                             new MenuItem { Titulo = "Clube de Vantagens", Icone = "star", Tipo = typeof(PagClubeDeVantagens), Parametros = new object[] { "https://odontovida.example/clube-de-vantagens" } },
                             new MenuItem { Titulo = "PIN-SS", Icone = "infopin", Comando = "pinss", Tipo = typeof(PagPinssMenu) },
                             new MenuItem { Titulo = "Trocar Senha", Icone = "logosenha", Tipo = typeof(PagTrocarSenha) },
                             new MenuItem { Titulo = "Atendimento Online", Icone = "email", Tipo = typeof(PagChat) },
-                            new MenuItem { Titulo = "Chat", Icone = "email" },
+                            new MenuItem { Titulo = "Chat", Icone = "chat" },
                             new MenuItem { Titulo = "Sair", Icone = "seta" },
                         }
                     },

@@ -141,6 +141,8 @@ namespace IxvoZa.Associado.Pages
         {
             if (e.SelectedItem is MenuItem item)
             {
+                try
+                {
                 // Logout is recognised by the title, compared case-insensitively with "sair", not
                 // by Comando.
                 if (!string.IsNullOrEmpty(item.Titulo) && item.Titulo.ToLower() == "sair")
@@ -412,6 +414,13 @@ namespace IxvoZa.Associado.Pages
                         var page = (Page)construtor.Invoke(argumentos);
                         await this.Detail.Navigation.PushAsync(page);
                     }
+                }
+                }
+                catch (Exception ex)
+                {
+                    // As on the home grid, any failure of a menu action (reflection, network) is
+                    // shown to the member as its message text.
+                    await DisplayAlert("Erro", ex.Message, "OK");
                 }
                 // Clears the selection and closes the drawer after navigating, so the menu is
                 // ready for the next tap.
