@@ -24,12 +24,18 @@ namespace Associado.DorvoVio.Droid
                 DependencyService.Register<IDispositivo, Dispositivo>();
                 DependencyService.Register<IAplicacao, Aplicacao>();
                 DependencyService.Register<ILocalFileProvider, ProvedorArquivoLocal>();
+                DependencyService.Register<IClickActionValue, ClickActionValue>();
 
                 var app = new App();
                 AplicarEnderecoApi(BaseApp.configuracoes, Environment.GetEnvironmentVariable("ASSOCIADO_API"));
 
-                // The push service hands each notification to the app as its code expects.
-                Telefone.Tela.AoReceberPush = (titulo, corpo) => new NotificacaoViewModel().Noticacao(corpo, titulo);
+                // The push service hands each notification to the app as its code expects, its click
+                // action kept where the app reads it.
+                Telefone.Tela.AoReceberPush = (titulo, corpo, acao) =>
+                {
+                    DependencyService.Get<IClickActionValue>().Set(acao);
+                    new NotificacaoViewModel().Noticacao(corpo, titulo);
+                };
 
                 // What the platform does once the activity starts.
                 app.SendStart();

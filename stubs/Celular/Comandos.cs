@@ -1,6 +1,7 @@
 // Phone stand-in: plays the user's finger on the phone. Each command line acts on what the screen
 // (Tela.cs) draws, on the main thread, the way the platform would: a tap clicks, taps a gesture or a
-// list row; typing focuses a field, sets its text, completes and leaves it; back is the hardware key.
+// list row; typing focuses a field, sets its text, completes and leaves it; back is the hardware key;
+// pull drags a list down to refresh it.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -24,7 +25,7 @@ namespace Celular
             string resto = espaco < 0 ? "" : comando.Substring(espaco + 1).Trim();
             try
             {
-                if (AguardaUsuario && (verbo == "tap" || verbo == "type" || verbo == "pick" || verbo == "back" || verbo == "menu"))
+                if (AguardaUsuario && (verbo == "tap" || verbo == "type" || verbo == "pick" || verbo == "back" || verbo == "pull" || verbo == "menu"))
                     verbo = "responda";
                 switch (verbo)
                 {
@@ -36,6 +37,7 @@ namespace Celular
                     case "pick": Telefone.NoMainThread(() => Escolher(resto)); break;
                     case "answer": Telefone.NoMainThread(() => Responder(resto)); break;
                     case "back": Telefone.NoMainThread(Voltar); break;
+                    case "pull": Telefone.NoMainThread(Puxar); break;
                     case "menu": Telefone.NoMainThread(AbrirMenu); break;
                     case "push": ReceberPush(resto); break;
                     case "wait": Esperar(resto); break;
@@ -44,7 +46,7 @@ namespace Celular
                     case "":
                         break;
                     default:
-                        Aviso("comando desconhecido: " + comando + " (tap, type, pick, answer, back, menu, push, wait, show, quit)");
+                        Aviso("comando desconhecido: " + comando + " (tap, type, pick, answer, back, pull, menu, push, wait, show, quit)");
                         break;
                 }
             }
@@ -153,6 +155,16 @@ namespace Celular
             finally { controle.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false); }
         }
 
+        // "pull": pulls the list on screen down, as a finger does to refresh it.
+        private void Puxar()
+        {
+            var alvo = Desenhar().Alvos.FirstOrDefault(a => a.Tipo == Alvo.Puxar && a.Habilitado);
+            if (alvo == null)
+                Aviso("nenhuma lista para atualizar");
+            else
+                alvo.Tocar();
+        }
+
         private void Escolher(string texto)
         {
             var pickers = Desenhar().Alvos.Where(a => a.Tipo == Alvo.Lista && a.Habilitado).Select(a => (Picker)a.Elemento).ToList();
@@ -239,16 +251,17 @@ namespace Celular
             Aviso("esta tela não tem menu");
         }
 
+        // "push <title>|<body>[|<click action>]": what a push service delivers of a notification.
         private void ReceberPush(string resto)
         {
-            int barra = resto.IndexOf('|');
-            string titulo = barra < 0 ? resto : resto.Substring(0, barra).Trim();
-            string corpo = barra < 0 ? "" : resto.Substring(barra + 1).Trim();
+            var partes = resto.Split(new[] { '|' }, 3).Select(p => p.Trim()).ToArray();
+            string corpo = partes.Length > 1 ? partes[1] : "";
+            string acao = partes.Length > 2 && partes[2].Length > 0 ? partes[2] : null;
             var receptor = AoReceberPush;
             if (receptor == null)
                 Aviso("nenhum receptor de push registrado (AoReceberPush)");
             else
-                Telefone.NoMainThread(() => receptor(titulo, corpo));
+                Telefone.NoMainThread(() => receptor(partes[0], corpo, acao));
         }
 
         // "wait <seconds>": moves the clock, running each timer that falls due on the main thread.

@@ -11,6 +11,7 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
@@ -28,14 +29,15 @@ namespace Celular
         private readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> visoes =
             new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
         private List<Page> mostradas = new List<Page>();
+        private readonly ConditionalWeakTable<NavigationPage, object> pilhas = new ConditionalWeakTable<NavigationPage, object>();
 
         internal Tela()
         {
             Relogio = DateTime.Now;
         }
 
-        /// <summary>Receives a push notification (title, body) delivered with the `push` command.</summary>
-        public Action<string, string> AoReceberPush { get; set; }
+        /// <summary>Receives a push notification (title, body, click action or null) delivered with the `push` command.</summary>
+        public Action<string, string, string> AoReceberPush { get; set; }
 
         /// <summary>Every one-line device action so far (browser, dialer, e-mail, clipboard...).</summary>
         public IReadOnlyList<string> Acoes
@@ -113,12 +115,26 @@ namespace Celular
             foreach (var pagina in agora)
             {
                 pagina.IsPlatformEnabled = true;
+                if (pagina is NavigationPage pilha && !pilhas.TryGetValue(pilha, out _))
+                {
+                    pilhas.Add(pilha, null);
+                    ((INavigationPageController)pilha).PopRequested += Retirar;
+                }
                 if (!mostradas.Contains(pagina))
                     Seguro(pagina.SendAppearing);
             }
             mostradas = agora;
             if (!PaginasAtivas().SequenceEqual(agora))
                 Telefone.Linha.Post(_ => { }, null);
+        }
+
+        // As a device's renderer does, a pop ends after its own turn (here: the main thread's next one),
+        // so what the app does right after a pop it does not await still finds the page in the stack.
+        private static void Retirar(object pilha, NavigationRequestedEventArgs e)
+        {
+            var fim = new TaskCompletionSource<bool>();
+            Telefone.Linha.Post(_ => fim.SetResult(true), null);
+            e.Task = fim.Task;
         }
 
         private void Seguro(Action acao)
@@ -306,13 +322,19 @@ namespace Celular
                     break;
                 case CheckBox caixa:
                     desenho.Linhas.Add(caixa.IsChecked ? "[x]" : "[ ]");
+                    // A tap toggles it; it is found by the texts of the labels beside it.
+                    desenho.Alvos.Add(new Alvo(Alvo.Toque, caixa, caixa.IsEnabled,
+                        () => ((IElementController)caixa).SetValueFromRenderer(CheckBox.IsCheckedProperty, !caixa.IsChecked),
+                        caixa.Parent == null ? new string[0] : Visiveis(caixa.Parent).OfType<Label>().Select(Texto).ToArray()));
                     break;
                 case Image imagem when TemToque(imagem):
-                    desenho.Linhas.Add($"<{NomeImagem(imagem.Source)}>");
+                    desenho.Linhas.Add($"<{NomeImagem(imagem.Source)}> {imagem.AutomationId}".Trim());
                     break;
                 case WebView web:
+                    // A web view with no Source but a Uri (the head's PDF view) shows the document its renderer loads.
                     var fonte = web.Source is UrlWebViewSource url ? url.Url
-                        : (web.Source as HtmlWebViewSource)?.Html?.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Length > 0);
+                        : (web.Source as HtmlWebViewSource)?.Html?.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.Length > 0)
+                        ?? web.GetType().GetProperty("Uri", typeof(string))?.GetValue(web) as string;
                     desenho.Linhas.Add("[web] " + fonte);
                     break;
                 case ListView lista:
@@ -358,6 +380,8 @@ namespace Celular
         // from ItemTemplate, footer. A row is tapped as the platform does, through NotifyRowTapped.
         private void VisitarLista(ListView lista, Desenho desenho)
         {
+            if (lista.IsPullToRefreshEnabled)
+                desenho.Alvos.Add(new Alvo(Alvo.Puxar, lista, lista.IsEnabled, ((IListViewController)lista).SendRefreshing));
             if (lista.HeaderElement != null)
                 Visitar(lista.HeaderElement, desenho);
             var celulas = (ITemplatedItemsList<Cell>)lista.TemplatedItems;
@@ -465,7 +489,8 @@ namespace Celular
 
         private static bool TemToque(View vista) => vista.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
 
-        // A tappable view is found by its own text or image, else by its first label, field or image.
+        // A tappable view is found by its own text or image, else by its first label, field or image,
+        // or by its AutomationId.
         private static List<string> NomesDoToque(View vista)
         {
             var nomes = new List<string>();
@@ -476,6 +501,7 @@ namespace Celular
                 nomes.AddRange(new[] { NomeXaml(campo), campo.Placeholder, campo.Text });
             if (descendentes.OfType<Image>().FirstOrDefault() is Image imagem)
                 nomes.Add(NomeImagem(imagem.Source));
+            nomes.Add(vista.AutomationId);
             return nomes.Where(n => !string.IsNullOrEmpty(n)).ToList();
         }
 
@@ -526,7 +552,7 @@ namespace Celular
 
         private sealed class Alvo
         {
-            public const string Toque = "toque", Campo = "campo", Lista = "lista";
+            public const string Toque = "toque", Campo = "campo", Lista = "lista", Puxar = "puxar";
 
             public Alvo(string tipo, object elemento, bool habilitado, Action tocar, params string[] nomes)
             {

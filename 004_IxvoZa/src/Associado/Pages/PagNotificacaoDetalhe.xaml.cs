@@ -24,6 +24,8 @@ namespace IxvoZa.Associado.Pages
 
             this.BindingContext = this.detalhesNotificacaoViewModel = new DetalheNotificacaoViewModel(notificacao);
             this.detalhesNotificacaoViewModel.pagina = this;
+            // A notification that carries a survey shows its questions above the message.
+            this.detalhesNotificacaoViewModel.CarregaPerguntaAsync();
         }
 
         private void CheckBox_CheckedChanged(object sender, CheckedChangedEventArgs e)

@@ -216,6 +216,7 @@ namespace IxvoZa.Associado.ViewModels
             // free-text answer.
             PerguntaPesquisaPost = new PerguntaPesquisaPost { Id = notificacao.Id, Token = Planos.Associado.BaseApp.usuarioLogado.tokenSessao };
             Descricao = notificacao.Descricao;
+            IsMensagem = true;
             Titulo = notificacao.Titulo;
             DataCadastro = notificacao.DataCadastro;
             // A null click action becomes an empty string, so the Contains checks below never run
@@ -379,6 +380,7 @@ namespace IxvoZa.Associado.ViewModels
                 List<PerguntaPesquisa> perguntasPesquisa = await apiPerg.PerguntasAsync(PerguntaPesquisaPost);
                 if (perguntasPesquisa.Count > 0)
                 {
+                    IsBanner = true;
                     Dictionary<int, string> keyValuePairs = new Dictionary<int, string>();
                     ObservableCollection<PerguntaPesquisa> lista = new ObservableCollection<PerguntaPesquisa>();
                     foreach (PerguntaPesquisa item in perguntasPesquisa)

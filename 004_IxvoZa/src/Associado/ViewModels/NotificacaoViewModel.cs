@@ -67,10 +67,12 @@ namespace IxvoZa.Associado.ViewModels
         {
             // The list is null, not empty, when nothing is stored; a non-empty store with no
             // matching CPF still gives an empty list and leaves IsVisible true.
-            var listaNotificacoes = BaseApp.Notificacoes != null && BaseApp.Notificacoes.Count > 0 ? BaseApp.Notificacoes.Where(x => BaseApp.usuarioLogado.cpf != null && BaseApp.usuarioLogado.cpf.Equals(x.cpfCnpjUsuario)).ToList() : null;
+            var listaNotificacoes = BaseApp.Notificacoes != null && BaseApp.Notificacoes.Count > 0 ? BaseApp.Notificacoes.Where(x => BaseApp.usuarioLogado?.cpf != null && BaseApp.usuarioLogado.cpf.Equals(x.cpfCnpjUsuario)).ToList() : null;
             if (listaNotificacoes != null)
             {
                 IsVisible = true;
+                // Notifications stored for others only: the "none for you" message.
+                LblISVisible = listaNotificacoes.Count == 0;
 
                 // Unread items are shown in bold.
                 listaNotificacoes.ForEach(item => { item.FontAttribute = item.Lida ? Xamarin.Forms.FontAttributes.None : Xamarin.Forms.FontAttributes.Bold; });
@@ -84,8 +86,9 @@ namespace IxvoZa.Associado.ViewModels
         }
 
         /// <summary>
-        /// Records an incoming push. The title must start with the numeric id before a dash, e.g.
-        /// "17 - Reminder" gives Id 17; any other shape makes int.Parse throw.
+        /// Records an incoming push for the signed-in CPF, with the click action the platform
+        /// stored for it. The title must start with the numeric id before a dash, e.g.
+        /// "17 - Reminder" gives Id 17 and Titulo "Reminder"; any other shape makes int.Parse throw.
         /// </summary>
         public void Noticacao(string body, string title)
         {
@@ -98,7 +101,10 @@ namespace IxvoZa.Associado.ViewModels
 
 
             obj.Id = int.Parse(title.Split('-')[0].Trim());
+            obj.Titulo = title.Substring(title.IndexOf('-') + 1).Trim();
             obj.Descricao = body;
+            obj.cpfCnpjUsuario = BaseApp.usuarioLogado?.cpf;
+            obj.clickActionValue = DependencyService.Get<IxvoZa.Core.IClickActionValue>()?.Get();
 
             notificacoes.Add(obj);
 

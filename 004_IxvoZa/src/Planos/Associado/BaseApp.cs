@@ -140,7 +140,10 @@ namespace IxvoZa.Planos.Associado
         }
 
         /// <summary>
-        /// Opens the page a campaign or push notification names in its click action.
+        /// Opens the page a campaign or push notification names in its click action, e.g.
+        /// "pagAvaliacao_ultimo-data=05/03/2024", "pagfichaclinica_realizados" (the done procedures,
+        /// of the day after "-data=" when given), "pagagenda-data=05/03/2024" (the booking of that
+        /// day) or a web address.
         /// </summary>
         public static async Task AcionaCampanha(string clickActionValue, bool abrirPagina)
         {
@@ -148,12 +151,15 @@ namespace IxvoZa.Planos.Associado
                 return;
 
             var acao = clickActionValue.ToLower();
+            var data = acao.Contains("-data=") ? clickActionValue.Split('=')[1] : "";
             Page pagina;
 
             if (acao.Contains("pagavaliacao"))
                 pagina = new PagAvaliacao(clickActionValue, true);
             else if (acao.Contains("pagfichaclinica"))
-                pagina = new PagFichaClinica();
+                pagina = new PagFichaClinica(true, data != "", data);
+            else if (acao.Contains("pagagenda"))
+                pagina = new PagAgendaHorariosMarcados(data, false);
             else if (Uri.IsWellFormedUriString(clickActionValue, UriKind.Absolute))
             {
                 await Browser.OpenAsync(clickActionValue);
