@@ -80,6 +80,11 @@ namespace IxvoZa.Associado.Pages
             await PopupNavigation.Instance.PushAsync(BaseApp.configuracoes.pagEsqueciMinhaSenha != null ? (Rg.Plugins.Popup.Pages.PopupPage)Activator.CreateInstance(BaseApp.configuracoes.pagEsqueciMinhaSenha) : new PagEsqueciMinhaSenha());
         }
 
+        async void PrimeiroAcesso_Tapped(object sender, System.EventArgs e)
+        {
+            await Navigation.PushAsync(new IxvoZa.Planos.Associado.Pages.PagPrimeiroAcesso());
+        }
+
         async void Link_Tapped(object sender, System.EventArgs e)
         {
             // URL order: conhecaoNosUrl if set, else siteLogin if set, else site.

@@ -5,6 +5,8 @@ using IxvoZa.Core.Models;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using IxvoZa.Planos.Associado;
+using IxvoZa.Planos.Associado.Apis;
+using IxvoZa.Planos.Associado.Pages;
 using System;
 using System.Linq;
 using System.Windows.Input;
@@ -170,6 +172,11 @@ namespace IxvoZa.Associado.ViewModels
 
                 }
             }
+
+            // Terms of a newer LGPD version must be accepted; their popup goes on top of the others.
+            APILgpd apiLgpd = new APILgpd();
+            if (await apiLgpd.exigeAtualizarTermoLgpd())
+                await PopupNavigation.Instance.PushAsync(new PagLgpd((await apiLgpd.recuperarDados()).url), true);
 
             // Publishes the push token under the "token" message so subscribers can register it
             // for the signed-in user.
