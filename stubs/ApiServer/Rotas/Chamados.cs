@@ -8,10 +8,13 @@ namespace ApiServer.Rotas
     {
         public static void Mapear(Api api)
         {
-            // The logged member's tickets, newest first (messages and files stay out of the list).
+            // The logged member's tickets, newest first (messages and files stay out of the list);
+            // none is told as a refusal with no data.
             api.Svc("/chamadosrecuperacao", r =>
             {
                 var cpf = T(r.Sessao["cpf"]);
+                if (!api.Itens("chamados").Any(c => T(c["cpf"]) == cpf))
+                    throw new Falha("Nenhum chamado encontrado.", SemDados);
                 return Ok(new JsonArray(api.Itens("chamados").Where(c => T(c["cpf"]) == cpf).Reverse().Select(c =>
                 {
                     var copia = (JsonObject)c.DeepClone();

@@ -17,9 +17,11 @@ namespace IxvoZa.Associado.Pages
             NavigationPage.SetBackButtonTitle(this, "");
 
             // BindingContext is the ChamadoViewModel the XAML creates, so this must follow
-            // InitializeComponent; index 0 is the XAML's only toolbar item.
+            // InitializeComponent; the toolbar indexes 0 (Interação) and 1 (Arquivos) follow the
+            // XAML order.
             chamadoViewModel = (ChamadoViewModel)BindingContext;
             ((MenuItem)ToolbarItems[0]).Command = chamadoViewModel.IncluirInteracao;
+            ((MenuItem)ToolbarItems[1]).Command = chamadoViewModel.VisualizarArquivos;
             chamadoViewModel.pagina = this;
             chamadoViewModel.Chamado = chamado;
             chamadoViewModel.OnCarregarMensagens();

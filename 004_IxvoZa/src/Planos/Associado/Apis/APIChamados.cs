@@ -58,10 +58,9 @@ namespace IxvoZa.Planos.Associado.Apis
 
         public async Task<ApiRetorno> incluir(int assuntoId, int assuntoDetalhadoId, string mensagem)
         {
-            // Values are appended to the query string as given, so the message text travels in the
-            // URL.
+            // The message text travels in the URL, escaped so that "&" or "#" in it stay text.
             var httpRetorno = await httpRequisicao.post("/chamadosinclusao?token=" + BaseApp.usuarioLogado.tokenSessao + "&assuntoid=" + assuntoId +
-                "&assuntodetalhadoid=" + assuntoDetalhadoId + "&mensagem=" + mensagem);
+                "&assuntodetalhadoid=" + assuntoDetalhadoId + "&mensagem=" + System.Uri.EscapeDataString(mensagem));
 
             var retorno = JsonConvert.DeserializeObject<ApiRetorno>(httpRetorno.conteudo);
 
@@ -80,7 +79,7 @@ namespace IxvoZa.Planos.Associado.Apis
         public async Task<ApiRetorno> incluirMensagem(int chamadoId, string protocolo, string mensagem)
         {
             var httpRetorno = await httpRequisicao.post("/chamadosmensagem?token=" + BaseApp.usuarioLogado.tokenSessao + "&crmId=" + chamadoId
-                + "&protocolo=" + protocolo + "&descricao=" + mensagem);
+                + "&protocolo=" + protocolo + "&descricao=" + System.Uri.EscapeDataString(mensagem));
 
             var retorno = JsonConvert.DeserializeObject<ApiRetorno>(httpRetorno.conteudo);
 
