@@ -7,8 +7,15 @@ namespace ApiServer.Rotas
 {
     public static class Financeiro
     {
+        private static readonly string[] Cifrados = { "Numero", "Nome", "CpfTitular", "CodigoSeguranca", "Validade" };
+
         public static void Mapear(Api api)
         {
+            // The recurring cards are kept encrypted with the app's cipher (brand in clear); the data file holds them in clear.
+            foreach (var cartao in api.Itens("associados").Select(a => a["cartaoRecorrente"]).OfType<JsonObject>())
+                foreach (var campo in Cifrados)
+                    cartao[campo] = Criptografia.EncriptarInterno(T(cartao[campo]));
+
             api.Svc("/faturas", r => Ok(Copias(api.Itens("faturas").Where(f => I(f["associado"]) == r.Associado))));
 
             api.Svc("/boleto", r => Ok(T(Aberta(api, r)["linhaDigitavel"])));
@@ -31,31 +38,25 @@ namespace ApiServer.Rotas
 
             api.Svc("/verificaSeEmpresaAlteraCartaoRecorrente", r => Ok(B(r.Contrato["alteraCartaoRecorrente"])));
 
-            // The contract's recurring card, its fields encrypted with the app's cipher (brand in clear).
+            // The contract's recurring card, as stored: fields encrypted, brand in clear.
             api.Svc("/recuperaDadosCartaoUsuario", r =>
-            {
-                if (r.Contrato["cartaoRecorrente"] is not JsonObject cartao)
-                    return Envelope(true, SemDados, "Nenhum cartão cadastrado.", null, null);
-                var cifrado = new JsonObject { ["Bandeira"] = T(cartao["Bandeira"]) };
-                foreach (var campo in new[] { "Numero", "Nome", "CpfTitular", "CodigoSeguranca", "Validade" })
-                    cifrado[campo] = Criptografia.EncriptarInterno(T(cartao[campo]));
-                return Ok(cifrado);
-            });
+                r.Contrato["cartaoRecorrente"] is JsonObject cartao ? Ok(cartao) : Envelope(true, SemDados, "Nenhum cartão cadastrado.", null, null));
 
-            // Encrypted fields (decoded once, so their "%2B" is already "+"); empty or "NULL" keeps the stored value.
+            // Encrypted fields (decoded once, so their "%2B" is already "+"), stored as sent; empty or "NULL" keeps the stored value.
             api.Svc("/alteraDadosCartaoUsuario", r =>
             {
                 if (!B(r.Contrato["alteraCartaoRecorrente"]))
                     throw new Falha("Sua empresa não permite alterar o cartão recorrente.");
                 var atual = r.Contrato["cartaoRecorrente"] as JsonObject ?? new JsonObject();
                 var novo = new JsonObject();
-                foreach (var (campo, parametro) in new[] { ("Numero", "numeroCartao"), ("Nome", "nomeTitular"), ("CpfTitular", "cpfTitular"), ("CodigoSeguranca", "codigoSeguranca"), ("Validade", "validade") })
+                foreach (var (campo, parametro) in Cifrados.Zip(new[] { "numeroCartao", "nomeTitular", "cpfTitular", "codigoSeguranca", "validade" }))
                 {
                     var valor = Decifrar(r[parametro]);
-                    novo[campo] = valor == "" || valor == "NULL" ? T(atual[campo]) : valor;
+                    novo[campo] = valor == "" || valor == "NULL" ? T(atual[campo]) : r[parametro];
                 }
-                novo["Bandeira"] = Utils.VerificaBandeiraCartao(T(novo["Numero"]));
-                if (Digitos(T(novo["Numero"])).Length < 13 || T(novo["Bandeira"]) == "")
+                var numero = Decifrar(T(novo["Numero"]));
+                novo["Bandeira"] = Utils.VerificaBandeiraCartao(numero);
+                if (Digitos(numero).Length < 13 || T(novo["Bandeira"]) == "")
                     throw new Falha("Cartão inválido.");
                 r.Contrato["cartaoRecorrente"] = novo;
                 return Ok(null, "Cartão recorrente alterado com sucesso.");

@@ -108,6 +108,16 @@ namespace IxvoZa.Associado.Pages
             };
             stkExcluir.Children.Add(lblExcluir);
 
+            // Edit opens the card in PagEditarCartaoUsuario, bound the same way as the delete button.
+            var btnEditar = new ImageButton { BackgroundColor = Color.Transparent, Source = "outline_edit_black_24", HeightRequest = 55, WidthRequest = 55 };
+            btnEditar.SetBinding(ImageButton.CommandProperty, nameof(CartoesUsuarioViewModel.EditarCartao));
+            btnEditar.SetBinding(BindableObject.BindingContextProperty, new Binding("BindingContext", source: lvtCartoes));
+            btnEditar.SetBinding(ImageButton.CommandParameterProperty, new Binding("BindingContext", source: grdCartao));
+            var stkEditar = new StackLayout { Orientation = StackOrientation.Vertical, Spacing = 0 };
+            stkEditar.Children.Add(btnEditar);
+            stkEditar.Children.Add(new Label { Text = "EDITAR", FontSize = 10, FontAttributes = FontAttributes.Bold, HorizontalOptions = LayoutOptions.Center });
+
+            stkAcoes.Children.Add(stkEditar);
             stkAcoes.Children.Add(stkExcluir);
             grdCartao.Children.Add(stkAcoes);
 

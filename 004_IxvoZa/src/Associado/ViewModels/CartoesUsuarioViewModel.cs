@@ -26,6 +26,7 @@ namespace IxvoZa.Associado.ViewModels
         public string BackgroundColorBtn { get; set; } = BaseApp.configuracoes.aplicacao.corPadrao;
 
         public System.Windows.Input.ICommand EditarCartaoRecorrente { get; set; }
+        public System.Windows.Input.ICommand EditarCartao { get; set; }
         public System.Windows.Input.ICommand AddCartaoRecorrente { get; set; }
         bool isVisibleArmazenadosDispositivo { get; set; } = true;
         /// <summary>
@@ -35,6 +36,7 @@ namespace IxvoZa.Associado.ViewModels
         public CartoesUsuarioViewModel() : base()
         {
             EditarCartaoRecorrente = new Command(EditarRecorrente);
+            EditarCartao = new Command(EditarCartaoDispositivo);
             AddCartaoRecorrente = new Command(AdicionaCartaoRecorrente);
             CorTextoArmazenadosDispositivo = BaseApp.configuracoes.aplicacao.corPadrao;
             CorTextoRecorrente = "#808080";
@@ -154,6 +156,14 @@ namespace IxvoZa.Associado.ViewModels
             {
                 await pagina.DisplayAlert("Erro", ex.Message, "OK");
             }
+        }
+
+        /// <summary>
+        /// Opens a card saved on the device for editing.
+        /// </summary>
+        public virtual async void EditarCartaoDispositivo(object item)
+        {
+            await pagina.Navigation.PushAsync(new PagEditarCartaoUsuario((PagamentoCartaoCredito)item));
         }
 
         /// <summary>

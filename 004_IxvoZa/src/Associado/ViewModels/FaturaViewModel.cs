@@ -125,15 +125,14 @@ namespace IxvoZa.Associado.ViewModels
         }
 
         /// <summary>
-        /// valorFinal is expected as a currency string such as "R$ 150.00"; only the "R$ " prefix
+        /// valorFinal is expected as a currency string such as "R$ 150,00"; only the "R$ " prefix
         /// is removed before parsing, so any other prefix or symbol makes double.Parse throw.
         /// </summary>
         public FaturaViewModel(Fatura fatura, string valorFinal, bool isBoleto)
         {
             ValorFinal = valorFinal;
-            // double.Parse uses the current culture, so the decimal separator in valorFinal must
-            // match the device culture or the value is misread or the parse throws.
-            fatura.valorTitulo = double.Parse(valorFinal.Replace("R$ ", "").Trim());
+            // The server writes amounts in Brazilian format ("89,90"), whatever the device culture.
+            fatura.valorTitulo = double.Parse(valorFinal.Replace("R$ ", "").Trim(), System.Globalization.CultureInfo.CreateSpecificCulture("pt-BR"));
             IsBoleto = isBoleto;
             // fatura.vencimento must be "dd/MM/yyyy" (see DiaMesAnoExtenso); a null or shorter
             // string throws here and no view model is built.
