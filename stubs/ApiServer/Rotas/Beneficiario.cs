@@ -10,7 +10,8 @@ namespace ApiServer.Rotas
         {
             api.Svc("/dependenteLista", r => Ok(Copias(r.Familia)));
 
-            api.Svc("/dependenteBusca", r => Ok(r.Dependente(r.Int("idDependente"))));
+            // A beneficiary the member does not see comes back empty (no name): the app tells it is not found.
+            api.Svc("/dependenteBusca", r => Ok(r.Int("idDependente") == 0 ? r.Eu : r.Familia.FirstOrDefault(d => I(d["id"]) == r.Int("idDependente")) ?? new JsonObject()));
 
             api.Svc("/isResponsavel", r => Ok(B(r.Usuario["responsavel"])));
 
@@ -20,11 +21,16 @@ namespace ApiServer.Rotas
                 return Ok(new JsonObject { ["ImageBase64"] = T(api.Dados["imagens"]["carteira"]) });
             });
 
-            // The contract and its company (the recurring card stays out).
+            // The contract and its company (the recurring card stays out), with its holder and plan.
             api.Svc("/portal", r =>
             {
                 var contrato = (JsonObject)r.Contrato.DeepClone();
                 contrato.Remove("cartaoRecorrente");
+                var titular = api.Itens("dependentes").FirstOrDefault(d => I(d["cdAssociadoTitular"]) == r.Associado && I(d["cdGrauParentesco"]) == 1);
+                contrato["nome"] = T(titular?["nome"]);
+                contrato["cpf"] = T(titular?["cpf"]);
+                contrato["contrato"] = T(titular?["contrato"]);
+                contrato["plano"] = T(api.Item("planos", "id", I(contrato["idPlano"]))?["nome"]);
                 return Ok(contrato);
             });
 

@@ -208,7 +208,7 @@ namespace IxvoZa.Associado.ViewModels
                     // configuration.
                     await pagina.DisplayAlert("", "Dependente nao encontrado.", "Ok");
                     if (Planos.Associado.BaseApp.configuracoes.usarMasterPage)
-                        Xamarin.Forms.Application.Current.MainPage = new Pages.PagMaster();
+                        Xamarin.Forms.Application.Current.MainPage = new Pages.PagMaster { Detail = new NavigationPage(new Pages.PagInicial()) };
                     else
                         Xamarin.Forms.Application.Current.MainPage = new Xamarin.Forms.NavigationPage(new Pages.PagPrincipal());
 

@@ -249,7 +249,7 @@ namespace IxvoZa.Associado.ViewModels
                     await pagina.DisplayAlert("", "Dependente nao encontrado.", "Ok");
                     if (BaseApp.configuracoes.usarMasterPage)
                     {
-                        Application.Current.MainPage = new PagMaster();
+                        Application.Current.MainPage = new PagMaster { Detail = new NavigationPage(new PagInicial()) };
                     }
                     else
                     {

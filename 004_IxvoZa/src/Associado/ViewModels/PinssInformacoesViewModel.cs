@@ -61,7 +61,7 @@ namespace IxvoZa.Associado.ViewModels
                     // lands on the main screen with no back path.
                     if (BaseApp.configuracoes.usarMasterPage)
                     {
-                        Xamarin.Forms.Application.Current.MainPage = new Pages.PagMaster();
+                        Xamarin.Forms.Application.Current.MainPage = new Pages.PagMaster { Detail = new NavigationPage(new Pages.PagInicial()) };
                     }
                     else
                         Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new Pages.PagPrincipal());
@@ -102,7 +102,7 @@ namespace IxvoZa.Associado.ViewModels
                     await pagina.DisplayAlert("", "Dependente nao encontrado.", "Ok");
                     if (BaseApp.configuracoes.usarMasterPage)
                     {
-                        Xamarin.Forms.Application.Current.MainPage = new Pages.PagMaster();
+                        Xamarin.Forms.Application.Current.MainPage = new Pages.PagMaster { Detail = new NavigationPage(new Pages.PagInicial()) };
                     }
                     else
                         Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new Pages.PagPrincipal());
@@ -144,7 +144,7 @@ namespace IxvoZa.Associado.ViewModels
                     await pagina.DisplayAlert("", "Associado nao encontrado.", "Ok");
                     if (BaseApp.configuracoes.usarMasterPage)
                     {
-                        Xamarin.Forms.Application.Current.MainPage = new Pages.PagMaster();
+                        Xamarin.Forms.Application.Current.MainPage = new Pages.PagMaster { Detail = new NavigationPage(new Pages.PagInicial()) };
                     }
                     else
                         Xamarin.Forms.Application.Current.MainPage = new NavigationPage(new Pages.PagPrincipal());

@@ -134,7 +134,7 @@ namespace IxvoZa.Associado.ViewModels
                     // from the navigation stack.
                     if (BaseApp.configuracoes.usarMasterPage)
                     {
-                        Application.Current.MainPage = new PagMaster();
+                        Application.Current.MainPage = new PagMaster { Detail = new NavigationPage(new PagInicial()) };
                     }
                     else
                     {

@@ -16,7 +16,8 @@ namespace IxvoZa.Planos.Associado.Pages
         AcoesDependente acao = AcoesDependente.LISTA_NORMAL;
         /// <summary>
         /// Action and plan lookup are set on the view model before binding, and the join date
-        /// defaults to today as dd/MM/yyyy so it parses with the same format on submit.
+        /// defaults to today as dd/MM/yyyy (after binding, which would clear it) so it parses with
+        /// the same format on submit.
         /// </summary>
         public PagIncluirDependente()
         {
@@ -25,8 +26,8 @@ namespace IxvoZa.Planos.Associado.Pages
             dependentesViewModel.pagina = this;
             dependentesViewModel.Acao = acao;
             dependentesViewModel.OnSelecionarPlano();
-            dataAdesao.Text = DateTime.Now.ToString("dd/MM/yyyy");
             BindingContext = dependentesViewModel;
+            dataAdesao.Text = DateTime.Now.ToString("dd/MM/yyyy");
         }
 
 
