@@ -24,11 +24,8 @@ namespace Associado.Tests.Jobs
                 c["tusDtAtualizacao"] = "01/01/2000";
         }
 
-        // A new process starts with no member signed in; the statics of an earlier test's app would
-        // make the first access send that member's token.
         private static string PrimeiroAcesso(Sessao s, string cpf, string nome, string nascimento)
         {
-            IxvoZa.Planos.Associado.BaseApp.usuarioLogado = null;
             return s.Executar("tap Primeiro acesso", $"type cpf {cpf}", $"type etrNomeCompleto {nome}", $"type etrDataNascimento {nascimento}", "tap Avançar");
         }
 

@@ -23,6 +23,8 @@ namespace Associado.Tests.Jobs
         public Sessao()
         {
             Aparelho.PastaDeDados = pasta;
+            // A new process starts with no member signed in; an earlier test's app left its statics.
+            IxvoZa.Planos.Associado.BaseApp.usuarioLogado = null;
             Servidor = Servidor.Iniciar();
             Environment.SetEnvironmentVariable("ASSOCIADO_API", Servidor.Url);
             Tela = MainActivity.Iniciar();
