@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using System.Windows.Input;
 using IxvoZa.Associado.Pages;
 using IxvoZa.Core.Models;
@@ -140,6 +141,38 @@ namespace IxvoZa.Associado.ViewModels
         public bool IsVisibleCvv { get; set; } = true;
 
         /// <summary>
+        /// The four fields a card needs, each refused with its message; shared by adding and editing.
+        /// </summary>
+        protected async Task<bool> CartaoPreenchido()
+        {
+            if (string.IsNullOrEmpty(NomeImpresso))
+            {
+                await pagina.DisplayAlert("", "Por favor, preencha o nome impresso do cartão", "OK");
+                return false;
+            }
+
+            if (string.IsNullOrEmpty(NumeroCartao))
+            {
+                await pagina.DisplayAlert("", "Por favor, preencha o número do cartão", "OK");
+                return false;
+            }
+
+            if (string.IsNullOrEmpty(AnoMesVencimento) || AnoMesVencimento.Replace("/", "").Length < 4)
+            {
+                await pagina.DisplayAlert("", "Por favor, preencha o mês e ano de vencimento do cartão no formato MM/AA", "OK");
+                return false;
+            }
+
+            if (string.IsNullOrEmpty(CodigoSeguranca))
+            {
+                await pagina.DisplayAlert("", "Por favor, preencha o código do cartão", "OK");
+                return false;
+            }
+
+            return true;
+        }
+
+        /// <summary>
         /// Validates the form and adds the card to the list kept on the phone, then returns to
         /// the previous page, or to the invoice's payment page when there is an invoice.
         /// </summary>
@@ -147,29 +180,8 @@ namespace IxvoZa.Associado.ViewModels
         {
             try
             {
-                if (string.IsNullOrEmpty(NomeImpresso))
-                {
-                    await pagina.DisplayAlert("", "Por favor, preencha o nome impresso do cartão", "OK");
+                if (!await CartaoPreenchido())
                     return;
-                }
-
-                if (string.IsNullOrEmpty(NumeroCartao))
-                {
-                    await pagina.DisplayAlert("", "Por favor, preencha o número do cartão", "OK");
-                    return;
-                }
-
-                if (string.IsNullOrEmpty(AnoMesVencimento) || AnoMesVencimento.Replace("/", "").Length < 4)
-                {
-                    await pagina.DisplayAlert("", "Por favor, preencha o mês e ano de vencimento do cartão no formato MM/AA", "OK");
-                    return;
-                }
-
-                if (string.IsNullOrEmpty(CodigoSeguranca))
-                {
-                    await pagina.DisplayAlert("", "Por favor, preencha o código do cartão", "OK");
-                    return;
-                }
 
                 PagamentoCartaoCredito pagamentoCartao = new PagamentoCartaoCredito()
                 {

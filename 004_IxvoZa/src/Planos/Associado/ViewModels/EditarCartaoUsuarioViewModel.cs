@@ -25,29 +25,8 @@ namespace IxvoZa.Planos.Associado.ViewModels
             {
                 PagamentoCartaoCredito pagamentoCartao = pagamentoCartaoCredito;
 
-                if (string.IsNullOrEmpty(NomeImpresso))
-                {
-                    await pagina.DisplayAlert("", "Por favor, preencha o nome impresso do cartão", "OK");
+                if (!await CartaoPreenchido())
                     return;
-                }
-
-                if (string.IsNullOrEmpty(NumeroCartao))
-                {
-                    await pagina.DisplayAlert("", "Por favor, preencha o número do cartão", "OK");
-                    return;
-                }
-
-                if (string.IsNullOrEmpty(AnoMesVencimento) || AnoMesVencimento.Replace("/", "").Length < 4)
-                {
-                    await pagina.DisplayAlert("", "Por favor, preencha o mês e ano de vencimento do cartão no formato MM/AA", "OK");
-                    return;
-                }
-
-                if (string.IsNullOrEmpty(CodigoSeguranca))
-                {
-                    await pagina.DisplayAlert("", "Por favor, preencha o código do cartão", "OK");
-                    return;
-                }
 
                 // remove a entrada antiga do cartão na tela de detalhes caso exista
                 System.Collections.Generic.List<PagamentoCartaoCredito> pagamentoCartoesCredito = new System.Collections.Generic.List<PagamentoCartaoCredito>();
