@@ -160,7 +160,7 @@ namespace Associado.Tests.Jobs
         }
 
         // J21 form: the pickers' order checks, their filter boxes, the region of a city that asks
-        // for one (dropped with the city), and a search that finds nothing.
+        // for one (dropped with the city), and a search that finds nothing (an "&" in the name stays in it).
         [Fact]
         public void RedeAtendimento_FormularioChecaFiltraERefazARegiaoPelaCidade()
         {
@@ -179,7 +179,7 @@ namespace Associado.Tests.Jobs
 
             tela = s.Executar("back", "tap CIDADE", "tap Campinas", "tap Buscar");
             Assert.Contains("- NOME | Clínica Dental Cambuí", tela);
-            tela = s.Executar("back", "type NOME FANTASIA sorriso", "tap Buscar");
+            tela = s.Executar("back", "type NOME FANTASIA Dental&Sorriso", "tap Buscar");
             Assert.Contains("Busca sem resultados.", tela);
         }
     }

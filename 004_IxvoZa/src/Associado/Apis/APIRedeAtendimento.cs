@@ -29,9 +29,9 @@ namespace IxvoZa.Associado.Apis
                     Url += "&longitude=" + model.Longitude.Replace(",", ".");
                 Url += $"&plano={PlanoId}";
                 if (!string.IsNullOrEmpty(model.Dentista))
-                    Url += "&dentista=" + model.Dentista;
+                    Url += "&dentista=" + Uri.EscapeDataString(model.Dentista);
                 if (!string.IsNullOrEmpty(model.Fantasia))
-                    Url += "&fantasia=" + model.Fantasia;
+                    Url += "&fantasia=" + Uri.EscapeDataString(model.Fantasia);
                 if (model.Especialidade > 0)
                     Url += $"&especialidade={model.Especialidade}";
                 if (model.Uf > 0)
