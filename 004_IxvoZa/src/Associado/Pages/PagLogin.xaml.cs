@@ -68,7 +68,9 @@ namespace IxvoZa.Associado.Pages
             if (logar)
             {
                 loginViewModel.logarAutomatico = true;
-                loginViewModel.OnAutenticar();
+                // Queued on the main thread, so the caller makes this page the main page before the
+                // login starts: a fast answer would otherwise sign in first and be covered by it.
+                Device.BeginInvokeOnMainThread(loginViewModel.OnAutenticar);
             }
           
         }
