@@ -144,8 +144,10 @@ namespace Associado.Tests.Jobs
             using var s = new Sessao();
             Financeiro(s);
             s.Executar("tap Cartões", "tap Adicionar Cartão");
-            Preencher(s, Cartao("5555555555554444", validade: "1130"), "Adicionar");
+            s.Executar("tap Digitalizar Cartão", "answer 5555 5555 5555 4444; Maria A Silva; 11/30", "type CVV 123", "tap Adicionar");
             var tela = s.Executar("answer Ok");
+            // Scanned as if typed: the brand was looked up from the number.
+            Assert.Equal("Mastercard", BaseApp.DadosCartao.Single().cartao.Bandeira);
             Assert.Contains("- MARIA A SILVA | ************4444 | [ <outline_edit_black_24> ] | EDITAR | [ <trash> ] | EXCLUIR", tela);
 
             tela = s.Executar("tap outline_edit_black_24");

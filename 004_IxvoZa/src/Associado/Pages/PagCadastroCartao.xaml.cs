@@ -38,7 +38,7 @@ namespace IxvoZa.Associado.Pages
             BindingContext = dadosCartaoUsuarioViewModel;
         }
 
-        private async void EntryNumeroCartao_Unfocused(object sender, FocusEventArgs e)
+        internal async void EntryNumeroCartao_Unfocused(object sender, FocusEventArgs e)
         {
             
             try

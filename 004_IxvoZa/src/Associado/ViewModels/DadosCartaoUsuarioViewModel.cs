@@ -6,6 +6,7 @@ using System.Windows.Input;
 using IxvoZa.Associado.Pages;
 using IxvoZa.Core.Models;
 using IxvoZa.Planos.Associado;
+using Plugin.PayCards;
 using Xamarin.Forms;
 
 namespace IxvoZa.Associado.ViewModels
@@ -23,10 +24,12 @@ namespace IxvoZa.Associado.ViewModels
         private readonly Fatura fatura;
 
         public ICommand SalvaCartao { get; set; }
+        public ICommand ScanCommand { get; set; }
 
         public DadosCartaoUsuarioViewModel()
         {
             SalvaCartao = new Command(OnSalvarCartaoAsync);
+            ScanCommand = new Command(OnDigitalizarCartaoAsync);
         }
 
         public DadosCartaoUsuarioViewModel(Fatura fatura) : this()
@@ -170,6 +173,29 @@ namespace IxvoZa.Associado.ViewModels
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// Reads the card with the camera scanner and fills the form as if typed, brand logo
+        /// included; nothing read leaves the form as it was.
+        /// </summary>
+        public async void OnDigitalizarCartaoAsync()
+        {
+            try
+            {
+                var cartao = await CrossPayCards.Current.ScanAsync();
+                if (cartao == null)
+                    return;
+
+                NumeroCartao = cartao.CardNumber;
+                NomeImpresso = cartao.HolderName;
+                AnoMesVencimento = cartao.ExpirationDate;
+                (pagina as PagCadastroCartao)?.EntryNumeroCartao_Unfocused(null, null);
+            }
+            catch (Exception ex)
+            {
+                await pagina.DisplayAlert("Erro", ex.Message, "Ok");
+            }
         }
 
         /// <summary>
