@@ -6,6 +6,8 @@ using System.Text.Json.Nodes;
 using System.Threading;
 using IxvoZa.Associado.ViewModels;
 using IxvoZa.Planos.Associado;
+using SkiaSharp;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xunit;
 
@@ -33,7 +35,7 @@ namespace Associado.Tests.Jobs
         private static string Data(int dias) => DateTime.Today.AddDays(dias).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
 
         [Fact]
-        public void J13_MemberCard_TitularPicksADependant_ShowsTheCardImageTheServerSends()
+        public void J13_MemberCard_TitularPicksADependant_ShowsThatBeneficiarysCard()
         {
             using var s = new Sessao();
 
@@ -42,7 +44,15 @@ namespace Associado.Tests.Jobs
             Assert.Contains("- NOME | JOÃO PEDRO SILVA | CPF | ***.509.460-** | PARENTESCO | FILHO(A)", tela);
 
             Assert.StartsWith("== PagCarteira: Carteirinha Virtual ==\n[web] <html>", s.Executar("tap JOÃO"));
-            Assert.Contains("src='data:image/png;base64," + s.Servidor.Dados["imagens"]["carteira"] + "'", Modelo<CarteiraViewModel>().SourceImg.Html);
+            var joao = Preferences.Get("carteira", "");
+            Assert.Contains("src='data:image/png;base64," + joao + "'", Modelo<CarteiraViewModel>().SourceImg.Html);
+            s.Executar("back", "tap ANA");
+            var ana = Preferences.Get("carteira", "");
+
+            // Each beneficiary gets a card of their own, a PNG picture.
+            Assert.NotEqual(joao, ana);
+            foreach (var carteira in new[] { joao, ana })
+                Assert.Equal(SKEncodedImageFormat.Png, SKCodec.Create(new MemoryStream(Convert.FromBase64String(carteira))).EncodedFormat);
         }
 
         [Theory]

@@ -1,5 +1,6 @@
-// Replacement of the app's web API: beneficiaries (dependants), their contacts, card and coverage.
+// Replacement of the app's web API: beneficiaries (dependants), their contacts, card (drawn with SkiaSharp) and coverage.
 using System.Text.Json.Nodes;
+using SkiaSharp;
 using static ApiServer.Api;
 
 namespace ApiServer.Rotas
@@ -15,11 +16,7 @@ namespace ApiServer.Rotas
 
             api.Svc("/isResponsavel", r => Ok(B(r.Usuario["responsavel"])));
 
-            api.Svc("/carteira", r =>
-            {
-                r.Dependente(r.Int("idDependente"));
-                return Ok(new JsonObject { ["ImageBase64"] = T(api.Dados["imagens"]["carteira"]) });
-            });
+            api.Svc("/carteira", r => Ok(new JsonObject { ["ImageBase64"] = Convert.ToBase64String(Carteira(r.Dependente(r.Int("idDependente")))) }));
 
             // The contract and its company (the recurring card stays out), with its holder and plan.
             api.Svc("/portal", r =>
@@ -194,6 +191,29 @@ namespace ApiServer.Rotas
         }
 
         /// <summary>A beneficiary's active contacts (ContatoCompleto records).</summary>
+        // The beneficiary's member card, drawn as a PNG: name, card number, plan and contract.
+        private static byte[] Carteira(JsonObject dependente)
+        {
+            using var superficie = SKSurface.Create(new SKImageInfo(640, 400));
+            var tela = superficie.Canvas;
+            tela.Clear(SKColors.White);
+            using var fundo = new SKPaint { Color = new SKColor(0, 94, 160), IsAntialias = true };
+            tela.DrawRoundRect(10, 10, 620, 380, 24, 24, fundo);
+            using var texto = new SKPaint { Color = SKColors.White, IsAntialias = true };
+            using var rotulo = new SKFont(SKTypeface.Default, 16);
+            using var valor = new SKFont(SKTypeface.FromFamilyName(null, SKFontStyle.Bold), 26);
+            tela.DrawText("CARTEIRINHA VIRTUAL", 40, 60, rotulo, texto);
+            var campos = new[] { ("NOME", "nome"), ("CARTEIRA", "carteira"), ("PLANO", "plano"), ("CONTRATO", "contrato") };
+            for (int i = 0; i < campos.Length; i++)
+            {
+                tela.DrawText(campos[i].Item1, 40, 110 + i * 70, rotulo, texto);
+                tela.DrawText(T(dependente[campos[i].Item2]), 40, 140 + i * 70, valor, texto);
+            }
+            using var imagem = superficie.Snapshot();
+            using var png = imagem.Encode(SKEncodedImageFormat.Png, 100);
+            return png.ToArray();
+        }
+
         internal static IEnumerable<JsonObject> Contatos(Api api, int idDependente) =>
             api.Itens("contatos").Where(c => I(c["CodigoSequencial"]) == idDependente && B(c["Ativo"]));
 
