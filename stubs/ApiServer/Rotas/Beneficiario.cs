@@ -190,7 +190,6 @@ namespace ApiServer.Rotas
             });
         }
 
-        /// <summary>A beneficiary's active contacts (ContatoCompleto records).</summary>
         // The beneficiary's member card, drawn as a PNG: name, card number, plan and contract.
         private static byte[] Carteira(JsonObject dependente)
         {
@@ -214,6 +213,7 @@ namespace ApiServer.Rotas
             return png.ToArray();
         }
 
+        /// <summary>A beneficiary's active contacts (ContatoCompleto records).</summary>
         internal static IEnumerable<JsonObject> Contatos(Api api, int idDependente) =>
             api.Itens("contatos").Where(c => I(c["CodigoSequencial"]) == idDependente && B(c["Ativo"]));
 
