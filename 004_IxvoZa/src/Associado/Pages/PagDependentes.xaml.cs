@@ -30,7 +30,9 @@ namespace IxvoZa.Associado.Pages
             dependentesViewModel = ( DependentesViewModel ) BindingContext;
             dependentesViewModel.pagina = this;
             dependentesViewModel.Acao = acao;
-            dependentesViewModel.OnCarregarItens();
+            // Queued on the main thread, so the caller has pushed this page before the load can
+            // replace it in the stack: a fast answer would otherwise find no stack to insert into.
+            Device.BeginInvokeOnMainThread(dependentesViewModel.OnCarregarItens);
 
         }
 
