@@ -47,7 +47,7 @@ namespace IxvoZa.Core.Behaviors
         {
             if (!string.IsNullOrEmpty(Mask))
             {
-                entry.Keyboard = Keyboard.Numeric;
+                entry.Keyboard = Keyboard.Default;
             }
 
             entry.TextChanged -= OnEntryTextChanged;

@@ -47,15 +47,15 @@ namespace IxvoZa.Core.Models
         }
         /// <summary>
         /// Reverse-geocodes Latitude and Longitude and stores the result in Endereco. A non-success
-        /// status gives null.
+        /// status, or a reply with no result, gives null.
         /// </summary>
         public async Task<Endereco> recuperarEnderecoGoogleMaps(string chave)
         {
-            // A new client is created on every call.
-            HttpClient client = new HttpClient();
+            // A new client is created on every call, and released with its response at the end.
+            using HttpClient client = new HttpClient();
             // The coordinates are joined as they are stored, so they must use "." as the decimal
             // mark.
-            HttpResponseMessage response = await client.GetAsync("https://maps.googleapis.com/maps/api/geocode/json?latlng=" + Latitude + "," + Longitude + "&key=" + chave);
+            using HttpResponseMessage response = await client.GetAsync("https://maps.googleapis.com/maps/api/geocode/json?latlng=" + Latitude + "," + Longitude + "&key=" + chave);
             if (response.IsSuccessStatusCode)
             {
                 string jsonRetorno = await response.Content.ReadAsStringAsync();
@@ -64,8 +64,14 @@ namespace IxvoZa.Core.Models
                 GoogleMapsRetorno.GoogleMapsRetornoEndereco endereco = googleMapsRetorno.enderecos.FirstOrDefault(obj => obj.tipos.Contains("street_address"));
                 if(endereco == null)
                 {
-                    // This throws if results is empty, for example when nothing lies at the point.
-                    endereco = googleMapsRetorno.enderecos[0];
+                    // With no result at all, for example when nothing lies at the point, there is
+                    // no address.
+                    endereco = googleMapsRetorno.enderecos.FirstOrDefault();
+                    if (endereco == null)
+                    {
+                        this.Endereco = null;
+                        return null;
+                    }
                 }
                 // Each missing component is left null rather than raising an error.
                 Endereco enderecoRetorno = new Endereco

@@ -2,6 +2,7 @@ using Newtonsoft.Json;
 using IxvoZa.Core.Models;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 
 namespace IxvoZa.Core.Models
@@ -58,9 +59,9 @@ namespace IxvoZa.Core.Models
                             newTelefone += ", ";
                         }
                         string Format = "(##) ####-####";
-                        // The raw entry is only trimmed, not stripped of symbols, so more than 12
-                        // characters selects the nine-digit mobile mask.
-                        if (telef.Trim().Length > 12)
+                        // Only the digits are counted: more than 10 selects the nine-digit mobile
+                        // mask.
+                        if (telef.Count(char.IsDigit) > 10)
                         {
                             Format = "(##) #####-####";
                         }

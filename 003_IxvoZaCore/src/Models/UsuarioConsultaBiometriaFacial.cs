@@ -30,14 +30,16 @@ namespace IxvoZa.Core.Models
         {
             get
             {
-                // Rebuilt on every read from base64Image, so a value set earlier is replaced.
-                image = null;
-                // Throws if base64Image is null or not valid base64.
+                // A value set through the setter is returned as it is; with none, and no
+                // base64Image either, there is no image.
+                if (image != null || base64Image == null)
+                    return image;
+                // Otherwise it is built on every read from base64Image; throws if that is not
+                // valid base64.
                 byte[] _bytes = Convert.FromBase64String(base64Image);
                 // The factory makes a fresh stream over the same bytes each time, so the image can
                 // be loaded more than once.
-                image = ImageSource.FromStream(() => new MemoryStream(_bytes));
-                return image;
+                return ImageSource.FromStream(() => new MemoryStream(_bytes));
                 
             }
             set
