@@ -1,5 +1,6 @@
 // Stand-in for Plugin.Media.Abstractions (Xam.Plugin.Media, not served here): the camera and
 // gallery contract, the picture they hand over and the options the app passes.
+using System;
 using System.IO;
 using System.Threading.Tasks;
 
@@ -17,7 +18,7 @@ namespace Plugin.Media.Abstractions
     /// <summary>
     /// A picture handed over by the camera or the gallery.
     /// </summary>
-    public class MediaFile
+    public class MediaFile : IDisposable
     {
         private readonly byte[] conteudo;
 
@@ -30,6 +31,11 @@ namespace Plugin.Media.Abstractions
         public string Path { get; }
 
         public Stream GetStream() => new MemoryStream(conteudo, false);
+
+        // The picture is held in memory: no file to release.
+        public void Dispose()
+        {
+        }
     }
 
     public class StoreCameraMediaOptions

@@ -184,6 +184,20 @@ namespace Associado.Tests.Jobs
             Assert.Contains(Contatos(s, 1), c => (int)c["tteSequencial"] == 50 && c["Telefone"].ToString() == "maria@novo.com");
         }
 
+        [Fact]
+        public void J07_ContactCheckFailsAfterLogin_ToldOnTheHomePage()
+        {
+            using var s = new Sessao();
+            s.Entrar(Maria, "maria123");
+            // Its contacts' store broken once the plan is asked for, the server fails the contact check (HTTP 500).
+            s.Servidor.Dados["contatos"] = "indisponível";
+
+            var tela = s.Executar("answer ODONTO ESSENCIAL");
+
+            Assert.Contains("-- alerta: Erro --\n", tela);
+            Assert.StartsWith("== PagInicial", s.Executar("answer OK"));
+        }
+
         [Theory]
         [InlineData("Email", "Email inválido.")]
         [InlineData("Celular", "Celular ou fixo inválido.")]
@@ -230,6 +244,20 @@ namespace Associado.Tests.Jobs
         }
 
         [Fact]
+        public void J35_RateTheApp_DeclineFails_ToldAndThePopupStays()
+        {
+            using var s = new Sessao();
+            s.Entrar(Ana, "ana12345");
+            s.Executar("tap Aceitar");
+            s.Servidor.Dados["sessoes"].AsObject().Clear();
+
+            var tela = s.Executar("tap DEPOIS");
+
+            Assert.Contains("-- alerta: Erro --\nSessão expirada. Faça o login novamente.", tela);
+            Assert.StartsWith("== popup PagAvaliacaoApp", s.Executar("answer OK"));
+        }
+
+        [Fact]
         public void J09_SwitchPlanFromTheMenu_MovesTheSessionToTheOtherPlan()
         {
             using var s = new Sessao();
@@ -241,6 +269,25 @@ namespace Associado.Tests.Jobs
 
             Assert.Equal(1002, (int)Sessoes(s).Single()["associado"]);
             Assert.Equal(4, (int)Sessoes(s).Single()["dependente"]);
+        }
+
+        [Theory]
+        [InlineData("menu", "tap Planos Contratados")]
+        [InlineData("tap trocaplano", "show")]
+        public void J09_SwitchPlanFails_StaysOnThePlan_ASecondTrySwitches(string abrir, string tocar)
+        {
+            using var s = new Sessao();
+            s.Entrar(Maria, "maria123", "ODONTO ESSENCIAL");
+            var sessoes = s.Servidor.Dados["sessoes"].DeepClone();
+            s.Servidor.Dados["sessoes"].AsObject().Clear();
+
+            var tela = s.Executar(abrir, tocar, "answer ODONTO TOTAL");
+            Assert.Contains("-- alerta: Erro --\nSessão expirada. Faça o login novamente.", tela);
+            s.Servidor.Dados["sessoes"] = sessoes;
+            tela = s.Executar("answer OK", abrir, tocar, "answer ODONTO TOTAL");
+
+            Assert.Contains("-- alerta: Troca de Plano --\nPlano alterado com sucesso!", tela);
+            Assert.Equal(1002, (int)Sessoes(s).Single()["associado"]);
         }
 
         [Fact]

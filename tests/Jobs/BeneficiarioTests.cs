@@ -88,6 +88,8 @@ namespace Associado.Tests.Jobs
 
             tela = s.Executar("menu", "tap Usuários do Plano");
             Assert.Contains("- NOME | JOÃO PEDRO SILVA | CPF | ***.509.460-** | PARENTESCO | FILHO(A) | SITUAÇÂO | ATIVO", tela);
+            // Pulled down to refresh, the list keeps the CPFs masked.
+            Assert.Contains("- NOME | JOÃO PEDRO SILVA | CPF | ***.509.460-** |", s.Executar("pull"));
             Assert.DoesNotContain("barra:", s.Executar("tap ANA"));
 
             tela = s.Executar("menu", "tap Meus Dados");
@@ -288,6 +290,20 @@ namespace Associado.Tests.Jobs
 
             Assert.Contains($"-- alerta: Atenção --\n{mensagem}", tela);
             Assert.Contains($"{{{campo}}} _", tela);
+        }
+
+        [Fact]
+        public void J17_IncludeDependant_RelationshipsFailToLoad_ToldAndTheFieldStaysEmpty()
+        {
+            using var s = new Sessao();
+            Abrir(s, "Usuários do Plano");
+            s.Executar("tap INCLUIR");
+            s.Servidor.Dados["sessoes"].AsObject().Clear();
+
+            var tela = s.Executar("tap PARENTESCO");
+
+            Assert.Contains("-- alerta: Erro --\nSessão expirada. Faça o login novamente.", tela);
+            Assert.Contains("{parentesco} _", s.Executar("answer OK"));
         }
 
         [Fact]

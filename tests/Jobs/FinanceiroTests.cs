@@ -6,6 +6,7 @@ using Celular;
 using IxvoZa.Core;
 using IxvoZa.Core.Models;
 using IxvoZa.Planos.Associado;
+using Xamarin.Essentials;
 using Xunit;
 
 namespace Associado.Tests.Jobs
@@ -317,6 +318,26 @@ namespace Associado.Tests.Jobs
 
             Assert.DoesNotContain("RECORRENTE", tela);
             Assert.Contains("[ Adicionar Cartão ]", tela);
+        }
+
+        [Theory]
+        [InlineData("SALVOS NO DISPOSITIVO", "Adicionar Cartão", "Número impresso no cartão")]
+        [InlineData("SALVOS NO DISPOSITIVO", "outline_edit_black_24", "NÚMERO DO CARTÃO")]
+        [InlineData("RECORRENTE", "Adicionar Cartão", "NÚMERO DO CARTÃO")]
+        [InlineData("RECORRENTE", "outline_edit_black_24", "OBROVANEntryNumero")]
+        public void CardForms_TheBrandLookupFails_TheErrorIsShown(string aba, string botao, string campo)
+        {
+            using var s = new Sessao();
+            CartaoNoAparelho("4111111111111111");
+            // Only the plan with no recurring card offers to add one.
+            Financeiro(s, aba == "RECORRENTE" && botao == "Adicionar Cartão" ? Total : Essencial);
+            s.Executar("tap Cartões", "tap " + aba, "tap " + botao);
+            // The connection lost: the app's address now leads nowhere.
+            Preferences.Set("webApi", "http://127.0.0.1:1");
+
+            var tela = s.Executar($"type {campo} 5555555555554444");
+
+            Assert.Contains("-- alerta: Erro --\n", tela);
         }
 
         [Theory]

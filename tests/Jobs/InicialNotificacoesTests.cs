@@ -1,6 +1,8 @@
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
+using IxvoZa.Associado.Pages;
+using IxvoZa.Planos.Associado;
 using Xunit;
 
 namespace Associado.Tests.Jobs
@@ -58,6 +60,28 @@ namespace Associado.Tests.Jobs
             Assert.Contains("== PagContato: Fale Conosco ==\n- 11999990000 | Atendimento pelo WhatsApp\n", whatsapp);
             Assert.DoesNotContain("1140041234", whatsapp);
             Assert.StartsWith("== PagLogin", s.Executar("back", "menu", "tap Sair", "answer Sim"));
+        }
+
+        // A client's own invoices page, configured in place of the app's.
+        public class FaturasDoCliente : PagFaturas
+        {
+        }
+
+        [Fact]
+        public void J10_ConfiguredCardAndInvoicesPages_OpenForADependantFromDrawerAndGrid()
+        {
+            using var s = new Sessao();
+            s.Entrar("52998224725", "ana12345");
+            s.Executar("tap Aceitar", "tap DEPOIS");
+            BaseApp.configuracoes.paginaCarteira = typeof(PagCarteira);
+            BaseApp.configuracoes.pagFaturas = typeof(FaturasDoCliente);
+
+            foreach (var (abrir, pagina) in new[] { ("menu|tap Carteirinha Virtual", "PagCarteira"), ("tap iconeCartoes", "PagCarteira"),
+                ("menu|tap Financeiro", "FaturasDoCliente"), ("tap iconeFaturas", "FaturasDoCliente") })
+            {
+                Assert.StartsWith($"== {pagina}", s.Executar(abrir.Split('|')));
+                s.Executar("back");
+            }
         }
 
         [Theory]
@@ -123,6 +147,7 @@ namespace Associado.Tests.Jobs
         [InlineData("pagagenda-data={hoje+12}", "CLIQUE AQUI", "== PagAgendaHorariosMarcados: Agenda ==\n- CLÍNICA | Clínica Sorriso Centro")]
         [InlineData("pagagenda-data=01/01/2000", "CLIQUE AQUI", "-- alerta:  --\nConsulta já realizada ou não encontrada.")]
         [InlineData("pagAvaliacao_ultimo-data={hoje-15}", "Avaliar", "== PagAvaliacao: Avaliação ==")]
+        [InlineData("pagAvaliacao_ultimo", "Avaliar", "== PagAvaliacao: Avaliação ==")] // no date: the newest procedure
         [InlineData("pagfichaclinica_realizados-data={hoje-40}", "Avaliar", "PROCEDIMENTOS REALIZADOS\n- Consulta odontológica inicial | #81000065")]
         [InlineData("https://odontovida.example/campanhas/prevencao", "CLIQUE AQUI", "[navegador] https://odontovida.example/campanhas/prevencao\n== PagNotificacaoDetalhe")]
         public void J11_ClickAction_OpensThePageItNames(string acao, string botao, string esperado)

@@ -96,15 +96,17 @@ namespace ApiServer.Rotas
                 return Ok(null, "Você receberá um e-mail em instantes.", "Esqueci minha senha");
             }, livre: true);
 
-            // The passwords arrive in plain text here (not encrypted, unlike login).
+            // The passwords arrive in plain text here (not encrypted, unlike login), and are read
+            // from the JSON body only, never from the address.
             api.Svc("/alterarSenha", r =>
             {
-                var usuario = api.Item("usuarios", "cpf", Digitos(r["cpf"])) ?? throw new Falha("Usuário não reconhecido.");
-                if (r["senhaAtual"] != T(usuario["senha"]))
+                var corpo = r.Corpo as JsonObject;
+                var usuario = api.Item("usuarios", "cpf", Digitos(T(corpo?["cpf"]))) ?? throw new Falha("Usuário não reconhecido.");
+                if (T(corpo["senhaAtual"]) != T(usuario["senha"]))
                     throw new Falha("A senha atual não confere.");
-                if (string.IsNullOrEmpty(r["senhaNova"]))
+                if (string.IsNullOrEmpty(T(corpo["senhaNova"])))
                     throw new Falha("Informe a nova senha.");
-                usuario["senha"] = r["senhaNova"];
+                usuario["senha"] = T(corpo["senhaNova"]);
                 usuario["trocarSenha"] = false;
                 return Ok(null, "Senha alterada com sucesso");
             }, livre: true);

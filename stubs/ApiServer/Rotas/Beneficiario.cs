@@ -68,13 +68,13 @@ namespace ApiServer.Rotas
                 return Ok(null, "Dados de contato atualizados com sucesso.");
             }, livre: true);
 
-            // The payload travels as a JSON text in resultMessage with isTrue false (API.md §4).
+            // The record travels in dataObject; one the member does not see is refused (isTrue false).
             api.V2("POST", "/dependentes/buscadependente", r =>
             {
                 var id = r.Int("idDependente") > 0 ? r.Int("idDependente") : I(r.Eu["id"]);
                 var dependente = r.Familia.FirstOrDefault(d => I(d["id"]) == id);
                 if (dependente == null)
-                    return Ok(null, "Dependente não encontrado.");
+                    throw new Falha("Dependente não encontrado.", SemDados);
                 var d = (JsonObject)dependente.DeepClone();
                 d["CodigoDependente"] = id;
                 d["NomeDependente"] = T(d["nome"]);
@@ -85,8 +85,8 @@ namespace ApiServer.Rotas
                     ["Ativo"] = true, ["Codigo"] = I(c["Codigo"]), ["CodigoSequencial"] = id, ["OrigemInformacao"] = I(c["OrigemInformacao"]),
                     ["sNmContato"] = T(c["NmContato"]), ["Telefone"] = T(c["Telefone"]), ["tteSequencial"] = I(c["tteSequencial"])
                 }).ToArray());
-                return Envelope(false, 1, null, d.ToJsonString(), null);
-            }, porStatus: true);
+                return Ok(d);
+            });
 
             // Only the holder of the current contract includes a dependant; the answer is read by status.
             api.V2("POST", "/Dependentes/Incluir", r =>

@@ -5,6 +5,7 @@ using IxvoZa.Core.Models;
 using Newtonsoft.Json;
 using IxvoZa.Core;
 using System.Threading.Tasks;
+using System.Globalization;
 
 namespace IxvoZa.Associado.Apis
 {
@@ -273,7 +274,7 @@ namespace IxvoZa.Associado.Apis
         {
             // This endpoint takes the date with slashes, e.g. 03/05/2024, unlike the dashed form
             // used by marcarConsulta.
-            var result = await httpRequisicao.post($"/marcarConsultaHorarios?token={BaseApp.usuarioLogado.tokenSessao}&idDependente={dependenteId}&especialidade={especialidadeId}&idFilial={clinicaId}&idFuncionario={funcionarioId}&data={data:MM/dd/yyyy}");
+            var result = await httpRequisicao.post($"/marcarConsultaHorarios?token={BaseApp.usuarioLogado.tokenSessao}&idDependente={dependenteId}&especialidade={especialidadeId}&idFilial={clinicaId}&idFuncionario={funcionarioId}&data={data.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture)}");
 
             var apiRetorno = JsonConvert.DeserializeObject<ApiRetorno>(result.conteudo);
 

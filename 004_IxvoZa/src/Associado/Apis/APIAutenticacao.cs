@@ -114,8 +114,12 @@ namespace IxvoZa.Associado.Apis
 
                 var apiRetornoDependentesList = JsonConvert.DeserializeObject<ApiRetorno>(resultDependentesList.conteudo);
 
-                // Unlike alterarUsuario, this ignores the isTrue flag of the second reply and
-                // throws if its dataObject is null.
+                // A refused second reply throws its message; a reply with no dataObject gives an
+                // empty list.
+                if (!apiRetornoDependentesList.verdadeiro) throw new Exception(apiRetornoDependentesList.mensagem);
+
+                if (apiRetornoDependentesList.conteudo == null) return new List<Dependente>();
+
                 return JsonConvert.DeserializeObject<List<Dependente>>(apiRetornoDependentesList.conteudo.ToString());
             }
             else

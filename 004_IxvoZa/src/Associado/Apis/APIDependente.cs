@@ -35,11 +35,11 @@ namespace IxvoZa.Associado.Apis
 
                 ApiRetorno resultado = JsonConvert.DeserializeObject<ApiRetorno>(resp.conteudo);
 
-                // The record is read only when verdadeiro is false, and then from retornoMensagem.
-                // Otherwise the empty Dependente created above is returned, never null.
-                if (!resultado.verdadeiro)
+                // The record is read from conteudo on success. A refusal returns the empty
+                // Dependente created above, never null.
+                if (resultado.verdadeiro)
                 {
-                    dependente = JsonConvert.DeserializeObject<Dependente>(resultado.retornoMensagem.ToString());
+                    dependente = JsonConvert.DeserializeObject<Dependente>(resultado.conteudo.ToString());
                 }
                 return dependente;
 
@@ -74,9 +74,9 @@ namespace IxvoZa.Associado.Apis
 
                 ApiRetorno resultado = JsonConvert.DeserializeObject<ApiRetorno>(resp.conteudo);
 
-                if (!resultado.verdadeiro)
+                if (resultado.verdadeiro)
                 {
-                    dependente = JsonConvert.DeserializeObject<Dependente>(resultado.retornoMensagem.ToString());
+                    dependente = JsonConvert.DeserializeObject<Dependente>(resultado.conteudo.ToString());
                 }
                 return dependente;
 
@@ -130,20 +130,7 @@ namespace IxvoZa.Associado.Apis
             }
             catch (Exception e)
             {
-                if (MainThread.IsMainThread)
-                {
-                    resp = new HttpRetorno { status = HttpStatusCode.BadRequest, conteudo = e.Message };
-                }
-                else
-                {
-                    // Off the main thread, the assignment is queued and may run after return, so
-                    // the caller can get the empty HttpRetorno created above instead of the
-                    // BadRequest one.
-                    MainThread.BeginInvokeOnMainThread(() =>
-                    {
-                        resp = new HttpRetorno { status = HttpStatusCode.BadRequest, conteudo = e.Message };
-                    });
-                }
+                resp = new HttpRetorno { status = HttpStatusCode.BadRequest, conteudo = e.Message };
             }
 
             return resp;
@@ -259,17 +246,7 @@ namespace IxvoZa.Associado.Apis
             }
             catch (Exception e)
             {
-                if (MainThread.IsMainThread)
-                {
-                    resp = new HttpRetorno { status = HttpStatusCode.BadRequest, conteudo = e.Message };
-                }
-                else
-                {
-                    MainThread.BeginInvokeOnMainThread(() =>
-                    {
-                        resp = new HttpRetorno { status = HttpStatusCode.BadRequest, conteudo = e.Message };
-                    });
-                }
+                resp = new HttpRetorno { status = HttpStatusCode.BadRequest, conteudo = e.Message };
             }
 
             return resp;

@@ -45,7 +45,7 @@ namespace IxvoZa.Associado.Apis
                 var retorno = (await httpRequisicao.post(Url));
                 var apiRetorno = JsonConvert.DeserializeObject<ApiRetorno>(retorno.conteudo);
 
-                if (apiRetorno.verdadeiro && !string.IsNullOrEmpty(apiRetorno.conteudo.ToString()))
+                if (apiRetorno.verdadeiro && !string.IsNullOrEmpty(apiRetorno.conteudo?.ToString()))
                 {
                     var redeDeAtendimento = JsonConvert.DeserializeObject<List<RedeAtendimento>>(apiRetorno.conteudo.ToString());
                     redeDeAtendimento.ForEach(item =>

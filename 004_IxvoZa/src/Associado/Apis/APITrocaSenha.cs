@@ -13,10 +13,8 @@ namespace IxvoZa.Associado.Apis
         {
             bool ok = false;
 
-            trocaSenha.SenhaAtual = System.Uri.EscapeDataString(trocaSenha.SenhaAtual);
-            trocaSenha.SenhaNova = System.Uri.EscapeDataString(trocaSenha.SenhaNova);
-
-            var retorno = await httpRequisicao.post("/alterarSenha?cpf=" + trocaSenha.Cpf + "&senhaAtual=" + trocaSenha.SenhaAtual + "&senhaNova=" + trocaSenha.SenhaNova);
+            // The passwords travel in the JSON body, never in the address, which logs keep.
+            var retorno = await httpRequisicao.post("/alterarSenha", "application/json", trocaSenha);
             var apiRetorno = JsonConvert.DeserializeObject<ApiRetorno>(retorno.conteudo);
 
             if(apiRetorno.verdadeiro)

@@ -31,25 +31,25 @@ namespace IxvoZa.Associado.Pages
         bool linkedin;
         public bool Linkedin
         {
-            set { linkedin = value; OnPropertyChanging("Linkedin"); }
+            set { linkedin = value; OnPropertyChanged("Linkedin"); }
             get { return linkedin; }
         }
         bool facebook;
         public bool Facebook
         {
-            set { facebook = value; OnPropertyChanging("Facebook"); }
+            set { facebook = value; OnPropertyChanged("Facebook"); }
             get { return facebook; }
         }
         bool twitter;
         public bool Twitter
         {
-            set { twitter = value; OnPropertyChanging("Twitter"); }
+            set { twitter = value; OnPropertyChanged("Twitter"); }
             get { return twitter; }
         }
         bool instagram;
         public bool Instagram
         {
-            set { instagram = value; OnPropertyChanging("Instagram"); }
+            set { instagram = value; OnPropertyChanged("Instagram"); }
             get { return instagram; }
         }
 

@@ -75,7 +75,7 @@ namespace IxvoZa.Associado.Pages
             }
             catch (Exception ex)
             {
-                throw new Exception(ex.Message);
+                await DisplayAlert("Erro", ex.Message, "OK");
             }
             finally
             {

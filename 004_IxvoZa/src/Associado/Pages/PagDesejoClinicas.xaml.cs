@@ -25,7 +25,7 @@ namespace IxvoZa.Associado.Pages
             // Close the popup first; popups draw above the navigation stack, so the list would
             // otherwise open beneath it.
             await PopupNavigation.PopAsync();
-            await Navigation.PushAsync(new NavigationPage(new PagRedeAtendimento(false, false)));
+            await Navigation.PushAsync(new PagRedeAtendimento(false, false));
         }
 
         [Obsolete]

@@ -205,11 +205,11 @@ namespace IxvoZa.Associado.Pages
                             if (usuario.codigoUsuario != planoEncontrado.associadoId)
                             {
 
-                                // codigoUsuario is set before the server call, so it already holds
-                                // the new plan even if the call then fails.
-                                usuario.codigoUsuario = planoEncontrado.associadoId;
+                                // codigoUsuario is set only after the server call succeeds, so a
+                                // failed call leaves the user on the old plan.
                                 var apiAutenticacao = new APIAutenticacao();
                                 var dependente = await apiAutenticacao.alterarUsuario(Planos.Associado.BaseApp.usuarioLogado.tokenSessao, planoEncontrado.associadoId);
+                                usuario.codigoUsuario = planoEncontrado.associadoId;
                                 if(dependente != null)
                                 {
                                     usuario.codigoDependente = dependente.id;
@@ -261,13 +261,11 @@ namespace IxvoZa.Associado.Pages
                         {
                             if (Planos.Associado.BaseApp.configuracoes.paginaCarteira != null)
                             {
-                                // This branch builds item.Tipo, not paginaCarteira. Its first
-                                // constructor must take exactly two parameters: the dependent
-                                // code, and a second one that receives null.
-                                var contructor = item.Tipo.GetConstructors().FirstOrDefault();
+                                // The configured card page's first constructor must take exactly
+                                // one parameter, the dependent code.
+                                var contructor = Planos.Associado.BaseApp.configuracoes.paginaCarteira.GetConstructors().FirstOrDefault();
                                 var parametros = new object[] {
-                                        Convert.ChangeType(Planos.Associado.BaseApp.usuarioLogado.codigoDependente.Value, contructor.GetParameters()[0].ParameterType),
-                                        null
+                                        Convert.ChangeType(Planos.Associado.BaseApp.usuarioLogado.codigoDependente.Value, contructor.GetParameters()[0].ParameterType)
                                     };
                                 var dl = contructor.Invoke(parametros);
                                 await Navigation.PushAsync((Page)dl);
@@ -327,9 +325,9 @@ namespace IxvoZa.Associado.Pages
                         }
                         else
                         {
-                            // When pagFaturas is set, the page created is item.Tipo, built with
-                            // its parameterless constructor.
-                            await Navigation.PushAsync(Planos.Associado.BaseApp.configuracoes.pagFaturas != null ? (Page)Activator.CreateInstance(item.Tipo) : new PagFaturas());
+                            // When pagFaturas is set, that page is created with its
+                            // parameterless constructor.
+                            await Navigation.PushAsync(Planos.Associado.BaseApp.configuracoes.pagFaturas != null ? (Page)Activator.CreateInstance(Planos.Associado.BaseApp.configuracoes.pagFaturas) : new PagFaturas());
                         }
                     }
                     else

@@ -21,9 +21,9 @@ namespace IxvoZa.Associado.Pages
             try
             {
                 InitializeComponent();
-                // Width is 0 until the first layout pass, so this copies 0 rather than the
-                // password field's width; the other constructor copies WidthRequest instead.
-                txtLogin.WidthRequest = txtSenha.Width;
+                // Copies the requested width, as the other constructor does: Width is 0 until the
+                // first layout pass.
+                txtLogin.WidthRequest = txtSenha.WidthRequest;
                 NavigationPage.SetHasNavigationBar(this, false);
                 // The view model is the one created by the page's XAML BindingContext, so
                 // InitializeComponent must run first or this cast sees null.

@@ -281,9 +281,10 @@ namespace IxvoZa.Associado.Pages
                         // no message.
                         if (usuarioAtual.codigoUsuario != planoEscolhido.associadoId)
                         {
-                            usuarioAtual.codigoUsuario = planoEscolhido.associadoId;
                             APIAutenticacao apiAutenticacao = new APIAutenticacao();
                             var dependente = await apiAutenticacao.alterarUsuario(BaseApp.usuarioLogado.tokenSessao, planoEscolhido.associadoId);
+                            // Set only once the server has switched, so a failed call keeps the old plan.
+                            usuarioAtual.codigoUsuario = planoEscolhido.associadoId;
 
                             if (dependente != null)
                             {
@@ -328,10 +329,10 @@ namespace IxvoZa.Associado.Pages
                     {
                         if (BaseApp.configuracoes.paginaCarteira != null)
                         {
-                            // Uses the first public constructor of the item's Tipo. The dependant
-                            // code is converted to the type of that constructor's first parameter.
-                            var construtor = item.Tipo.GetConstructors().FirstOrDefault();
-                            object[] argumentos = new object[2];
+                            // Uses the first public constructor of the configured card page. The
+                            // dependant code is converted to the type of its only parameter.
+                            var construtor = BaseApp.configuracoes.paginaCarteira.GetConstructors().FirstOrDefault();
+                            object[] argumentos = new object[1];
                             argumentos[0] = Convert.ChangeType(BaseApp.usuarioLogado.codigoDependente.Value, construtor.GetParameters()[0].ParameterType);
 
                             await this.Detail.Navigation.PushAsync((Page)construtor.Invoke(argumentos));
@@ -382,7 +383,7 @@ namespace IxvoZa.Associado.Pages
                     }
                     else
                     {
-                        await this.Detail.Navigation.PushAsync(BaseApp.configuracoes.pagFaturas != null ? (Page)Activator.CreateInstance(item.Tipo) : new PagFaturas());
+                        await this.Detail.Navigation.PushAsync(BaseApp.configuracoes.pagFaturas != null ? (Page)Activator.CreateInstance(BaseApp.configuracoes.pagFaturas) : new PagFaturas());
                     }
                 }
                 else

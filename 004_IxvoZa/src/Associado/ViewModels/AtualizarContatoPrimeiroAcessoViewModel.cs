@@ -105,9 +105,7 @@ namespace IxvoZa.Associado.ViewModels
             set
             {
                 confirmarEmailText = value;
-                // The name raised here has a leading space, so bindings to ConfirmarEmailText are
-                // not told of the change.
-                OnPropertyChanged(" ConfirmarEmailText");
+                OnPropertyChanged("ConfirmarEmailText");
             }
         }
         /// <summary>

@@ -118,10 +118,9 @@ namespace IxvoZa.Associado.ViewModels
         {
             Atualizar = new Command(OnAtualizar);
 
-            // Loading starts on a pool thread without being awaited, so property changes and the
-            // processing box are raised off the UI thread, and OnAtualizar can run before the load
-            // ends.
-            Task.Run(() => CarregaContatoDependente());
+            // Loading is queued on the main thread, so property changes and the processing box are
+            // raised on the UI thread, once the constructor has returned.
+            Device.BeginInvokeOnMainThread(async () => await CarregaContatoDependente());
         }
 
 

@@ -59,14 +59,20 @@ namespace IxvoZa.Associado.ViewModels
         public bool iOS { get; set; }
 
         /// <summary>
-        /// No try/catch here; in an async void method a failed save or pop is not handled here and
-        /// propagates out of the method.
+        /// As with Avaliar, a failed save keeps the popup open with an error alert.
         /// </summary>
         public async void OnRecusar() //Recusar o App
         {
-            APIAvaliacao api = new APIAvaliacao();
-            await api.salvarDadosUsuario(reenvio);
-            await PopupNavigation.Instance.PopAsync(true);
+            try
+            {
+                APIAvaliacao api = new APIAvaliacao();
+                await api.salvarDadosUsuario(reenvio);
+                await PopupNavigation.Instance.PopAsync(true);
+            }
+            catch (Exception ex)
+            {
+                await pagina.DisplayAlert("Erro", ex.Message, "OK");
+            }
         }
     }
 }

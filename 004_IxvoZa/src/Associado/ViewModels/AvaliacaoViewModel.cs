@@ -187,7 +187,7 @@ namespace IxvoZa.Associado.ViewModels
             }
             catch (HttpException htex)
             {
-                throw new Exception(htex.Message);
+                await pagina.DisplayAlert("", htex.Message, "Ok");
             }
             catch (Exception ex)
             {
@@ -271,12 +271,6 @@ namespace IxvoZa.Associado.ViewModels
                         string[] separadorData = clickActionValue.Split('=');
                         data = separadorData.Count() > 1 ? separadorData[1] : string.Empty;
                     }
-                    else
-                    {
-                        // Without a date the page is popped here, yet the lookup below still runs
-                        // and may fill the fields afterwards.
-                        await pagina.Navigation.PopAsync();
-                    }
 
                     APIAvaliacao apiAvaliacao = new APIAvaliacao();
 
@@ -301,7 +295,7 @@ namespace IxvoZa.Associado.ViewModels
                         // opened for the rating image.
                         if (!imagemAvaliacao && consultas.avaliacao > 0)
                         {
-                            pagina.DisplayAlert("", "Consulta já avaliada!", "Ok");
+                            await pagina.DisplayAlert("", "Consulta já avaliada!", "Ok");
                             await pagina.Navigation.PopAsync();
                         }
                         else

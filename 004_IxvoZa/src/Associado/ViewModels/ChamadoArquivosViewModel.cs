@@ -75,8 +75,10 @@ namespace IxvoZa.Associado.ViewModels
                 // Null also comes back when the user backs out of the camera or the gallery.
                 if (file != null)
                 {
-                    Stream stream = file.GetStream();
                     byte[] arrayFoto;
+                    // The photo file and its stream are released once the bytes are read.
+                    using (file)
+                    using (Stream stream = file.GetStream())
                     using (var memoryStream = new MemoryStream())
                     {
                         stream.CopyTo(memoryStream);

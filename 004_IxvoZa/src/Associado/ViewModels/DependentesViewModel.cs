@@ -333,13 +333,13 @@ namespace IxvoZa.Associado.ViewModels
                 {
                     APICarteira cart = new APICarteira();
                     var isResponsavel = await cart.IsResponsavel();
-                    // A user who is not grau 1 and not a responsible party is sent to
-                    // PagTokenAtendimento here, not to the clinical record.
+                    // A user who is not grau 1 and not a responsible party goes straight to
+                    // their own clinical record.
                     if ((int)BaseApp.usuarioLogado.codigoGrauParentesco != 1 && !isResponsavel)
                     {
 
-                        PagTokenAtendimento pagToken = new PagTokenAtendimento((int)BaseApp.usuarioLogado.codigoDependente);
-                        pagina.Navigation.InsertPageBefore(pagToken, pagina);
+                        PagFichaClinica pag = new PagFichaClinica((int)BaseApp.usuarioLogado.codigoDependente);
+                        pagina.Navigation.InsertPageBefore(pag, pagina);
                         await pagina.Navigation.PopAsync(false);
 
                     }
@@ -400,8 +400,8 @@ namespace IxvoZa.Associado.ViewModels
             }
         }
         /// <summary>
-        /// Pull-to-refresh reloads the list without the masking that OnCarregarItens applies. It
-        /// also ignores Acao, so a refresh can show data that the first load had masked.
+        /// Pull-to-refresh reloads the list with the same masking that OnCarregarItens applies. It
+        /// ignores Acao and only rebuilds the list.
         /// </summary>
         public async void OnAtualizarItens()
         {
@@ -413,6 +413,23 @@ namespace IxvoZa.Associado.ViewModels
 
                 APIAutenticacao api = new APIAutenticacao();
                 List<Dependente> dependentes = await api.recuperarDependentes(); ;
+                if (BaseApp.configuracoes.ConfigApp.MascaraNomeBeneficiarioAppAssociado)
+                    dependentes.ForEach(item =>
+                    {
+                        item.nome = BaseApp.LGPDMascaraDado(item.nome, 1);
+                        item.Nome = BaseApp.LGPDMascaraDado(item.Nome, 1);
+                    });
+                if (BaseApp.configuracoes.ConfigApp.MascaraCpfBeneficiarioAppAssociado)
+                    dependentes.ForEach(item =>
+                    {
+                        item.cpf = BaseApp.LGPDMascaraDado(item.cpf, 2);
+                    });
+                if (BaseApp.configuracoes.ConfigApp.MascaraNomeMaeBeneficiarioAppAssociado)
+                    dependentes.ForEach(item =>
+                    {
+                        item.NomeDaMae = BaseApp.LGPDMascaraDado(item.NomeDaMae, 1);
+                        item.nomeMae = BaseApp.LGPDMascaraDado(item.nomeMae, 1);
+                    });
 
                 Itens = new ObservableCollection<Dependente>(dependentes);
 
@@ -568,9 +585,9 @@ namespace IxvoZa.Associado.ViewModels
                 OcultarCaixaProcessamento();
             }
 
-            // This runs only after a successful pick. If the catch ran instead, Parentesco may be
-            // null or hold an old value, and FirstOrDefault can give null here.
-            return Parentesco.FirstOrDefault().Descricao;
+            // After a failed load, Parentesco may be null or hold an earlier pick; null gives "",
+            // as a cancelled pick does.
+            return Parentesco?.FirstOrDefault()?.Descricao ?? "";
         }
 
         public async Task<string> OnSelecionarUF()
@@ -612,7 +629,7 @@ namespace IxvoZa.Associado.ViewModels
 
             // The sigla is returned upper-cased. The comparison above, by contrast, is exact and
             // case-sensitive.
-            return Uf.FirstOrDefault().sigla.ToUpper();
+            return Uf?.FirstOrDefault()?.sigla.ToUpper() ?? "";
         }
 
         public async Task<string> OnSelecionarCidades()
@@ -654,7 +671,7 @@ namespace IxvoZa.Associado.ViewModels
                 OcultarCaixaProcessamento();
             }
 
-            return Cidade.FirstOrDefault().Nome;
+            return Cidade?.FirstOrDefault()?.Nome ?? "";
         }
 
         /// <summary>

@@ -269,8 +269,8 @@ namespace IxvoZa.Associado.ViewModels
 
         /// <summary>
         /// Deactivates one contact and then reloads the current dependant, so the list no longer
-        /// shows it. The reload is not awaited, so this method's finally can hide the busy box
-        /// while the reload still runs, and the reload shows its own.
+        /// shows it. The reload is queued on the main thread, so it starts after this method's
+        /// finally has hidden the busy box, and shows its own.
         /// </summary>
         public async void DesativarContatoDependente(ContatoDep contatoDep)
         {
@@ -281,7 +281,7 @@ namespace IxvoZa.Associado.ViewModels
                 var request = await apiContato.DesativarContato(contatoDep.Codigo);                
                 // This passes the backing field, meaning the dependant from the last load, not an
                 // argument.
-                CarregaDadosDependente(dependente);               
+                Device.BeginInvokeOnMainThread(() => CarregaDadosDependente(dependente));
             }
             catch (Exception ex)
             {

@@ -73,7 +73,7 @@ namespace IxvoZa.Associado.ViewModels
         /// <summary>
         /// Runs after a successful sign-in. The user is stored globally first because the pages
         /// created below and the contact check read BaseApp.usuarioLogado. Being async void,
-        /// callers do not wait for it and exceptions thrown here do not reach their catch blocks.
+        /// callers do not wait for it, so the server checks here catch and show their own errors.
         /// </summary>
         public virtual async void liberarUsuario(Usuario usuario)
         {
@@ -107,76 +107,85 @@ namespace IxvoZa.Associado.ViewModels
                 Application.Current.MainPage = new NavigationPage(paginaInicial);
             }
 
-            // Contact update is offered only when the configuration demands it; with
-            // AtualizacaoContatosApenasTitular set, only users whose codigoGrauParentesco is 1 get
-            // it.
-            if( BaseApp.configuracoes.ConfigApp.ExigeAtualizacaoContatosAppAssociado == true )
+            // The checks below call the server; a failure there is shown on the new main page
+            // instead of escaping this async void method.
+            try
             {
-                bool liberarAtualizacao = true;
+                // Contact update is offered only when the configuration demands it; with
+                // AtualizacaoContatosApenasTitular set, only users whose codigoGrauParentesco is 1 get
+                // it.
+                if( BaseApp.configuracoes.ConfigApp.ExigeAtualizacaoContatosAppAssociado == true )
+                {
+                    bool liberarAtualizacao = true;
 
-                if(BaseApp.configuracoes.AtualizacaoContatosApenasTitular && usuario.codigoGrauParentesco != 1 )
-                    liberarAtualizacao = false;
+                    if(BaseApp.configuracoes.AtualizacaoContatosApenasTitular && usuario.codigoGrauParentesco != 1 )
+                        liberarAtualizacao = false;
 
-                if( liberarAtualizacao )
-                { 
-                    // A first access always shows the popup; otherwise the server is asked only
-                    // when a positive day interval is configured.
-                    if( usuario.primeiroAcessoApp == true )
-                    {
-                        PopupPage paginaPopup;
-                        // A configured popup type must derive from PopupPage or the cast throws.
-                        if( BaseApp.configuracoes.pagAtualizarContato != null )
-                            paginaPopup = (PopupPage) Activator.CreateInstance(BaseApp.configuracoes.pagAtualizarContato);
-                        else
-                            paginaPopup = new PagAtualizarContato();
-
-                        await PopupNavigation.Instance.PushAsync(paginaPopup, true);
-                    }
-                    else if (BaseApp.configuracoes.ConfigApp.DiasIntervaloAtualizacaoContatos.HasValue && BaseApp.configuracoes.ConfigApp.DiasIntervaloAtualizacaoContatos > 0)
-                    {
-                        APIAutenticacao api = new APIAutenticacao();
-
-                        // Assumes codigoDependente has a value; Value throws when it is null.
-                        if ( await api.exigeAtualizacaoContato( BaseApp.usuarioLogado.codigoDependente.Value ) )
+                    if( liberarAtualizacao )
+                    { 
+                        // A first access always shows the popup; otherwise the server is asked only
+                        // when a positive day interval is configured.
+                        if( usuario.primeiroAcessoApp == true )
                         {
                             PopupPage paginaPopup;
-                            if (BaseApp.configuracoes.pagAtualizarContato != null)
-                                paginaPopup = (PopupPage)Activator.CreateInstance(BaseApp.configuracoes.pagAtualizarContato);
+                            // A configured popup type must derive from PopupPage or the cast throws.
+                            if( BaseApp.configuracoes.pagAtualizarContato != null )
+                                paginaPopup = (PopupPage) Activator.CreateInstance(BaseApp.configuracoes.pagAtualizarContato);
                             else
                                 paginaPopup = new PagAtualizarContato();
 
                             await PopupNavigation.Instance.PushAsync(paginaPopup, true);
                         }
+                        else if (BaseApp.configuracoes.ConfigApp.DiasIntervaloAtualizacaoContatos.HasValue && BaseApp.configuracoes.ConfigApp.DiasIntervaloAtualizacaoContatos > 0)
+                        {
+                            APIAutenticacao api = new APIAutenticacao();
+
+                            // Assumes codigoDependente has a value; Value throws when it is null.
+                            if ( await api.exigeAtualizacaoContato( BaseApp.usuarioLogado.codigoDependente.Value ) )
+                            {
+                                PopupPage paginaPopup;
+                                if (BaseApp.configuracoes.pagAtualizarContato != null)
+                                    paginaPopup = (PopupPage)Activator.CreateInstance(BaseApp.configuracoes.pagAtualizarContato);
+                                else
+                                    paginaPopup = new PagAtualizarContato();
+
+                                await PopupNavigation.Instance.PushAsync(paginaPopup, true);
+                            }
+
+                        }
 
                     }
-
                 }
-            }
 
-            if (BaseApp.configuracoes.ConfigApp.ExibeAvaliacaoApp == true)
-            {
-                // A missing month count is sent as -1.
-                int qtdMeses = BaseApp.configuracoes.ConfigApp.QtdMesesEnvioAvaliacaoApp == null ? -1 : Convert.ToInt32(BaseApp.configuracoes.ConfigApp.QtdMesesEnvioAvaliacaoApp);
-                APIAvaliacao api = new APIAvaliacao();
-
-                AvaliacaoApp app = await api.exigeEnvioAvaliacaoApp(qtdMeses);
-                if( app.liberarEnvio == true )
+                if (BaseApp.configuracoes.ConfigApp.ExibeAvaliacaoApp == true)
                 {
-                    // A previous submission date tells the rating popup that this member already
-                    // rated once.
-                    bool jaFezEnvio = (app.dataUltimoEnvio != null);
+                    // A missing month count is sent as -1.
+                    int qtdMeses = BaseApp.configuracoes.ConfigApp.QtdMesesEnvioAvaliacaoApp == null ? -1 : Convert.ToInt32(BaseApp.configuracoes.ConfigApp.QtdMesesEnvioAvaliacaoApp);
+                    APIAvaliacao api = new APIAvaliacao();
 
-                    PagAvaliacaoApp page = new PagAvaliacaoApp(jaFezEnvio);
+                    AvaliacaoApp app = await api.exigeEnvioAvaliacaoApp(qtdMeses);
+                    if( app.liberarEnvio == true )
+                    {
+                        // A previous submission date tells the rating popup that this member already
+                        // rated once.
+                        bool jaFezEnvio = (app.dataUltimoEnvio != null);
 
-                    await PopupNavigation.Instance.PushAsync(page, true);
+                        PagAvaliacaoApp page = new PagAvaliacaoApp(jaFezEnvio);
 
+                        await PopupNavigation.Instance.PushAsync(page, true);
+
+                    }
                 }
-            }
 
-            // Terms of a newer LGPD version must be accepted; their popup goes on top of the others.
-            APILgpd apiLgpd = new APILgpd();
-            if (await apiLgpd.exigeAtualizarTermoLgpd())
-                await PopupNavigation.Instance.PushAsync(new PagLgpd((await apiLgpd.recuperarDados()).url), true);
+                // Terms of a newer LGPD version must be accepted; their popup goes on top of the others.
+                APILgpd apiLgpd = new APILgpd();
+                if (await apiLgpd.exigeAtualizarTermoLgpd())
+                    await PopupNavigation.Instance.PushAsync(new PagLgpd((await apiLgpd.recuperarDados()).url), true);
+            }
+            catch (Exception e)
+            {
+                await Application.Current.MainPage.DisplayAlert("Erro", e.Message, "OK");
+            }
 
             // Publishes the push token under the "token" message so subscribers can register it
             // for the signed-in user.

@@ -160,9 +160,9 @@ namespace IxvoZa.Associado.ViewModels
                 }
 
                 // Runs after the subject preselection because AssuntosDetalhados is only filled
-                // once a subject is selected; if no subject was matched it is still null and this
-                // line throws.
-                if (AssuntoDetalhadoId != null)
+                // once a subject is selected; if no subject was matched it is still null and the
+                // detailed subject is left for the member to pick.
+                if (AssuntoDetalhadoId != null && AssuntosDetalhados != null)
                 {
                     AssuntoDetalhadoSelecionado = AssuntosDetalhados.FirstOrDefault(obj => obj.id == AssuntoDetalhadoId.Value);
 

@@ -172,9 +172,9 @@ namespace IxvoZa.Associado.ViewModels
                 {
                     lista.ForEach(item =>
                     {
-                        // && binds tighter than ||, so a card with a null cartao still reaches the
-                        // ImagemLogo check and throws; the catch then shows the generic error.
-                        if (item.cartao != null && string.IsNullOrEmpty(item.cartao.Bandeira) || string.IsNullOrEmpty(item.cartao.ImagemLogo))
+                        // A card with a null cartao is skipped; the others get their brand when
+                        // either the brand or the logo is missing.
+                        if (item.cartao != null && (string.IsNullOrEmpty(item.cartao.Bandeira) || string.IsNullOrEmpty(item.cartao.ImagemLogo)))
                         {
                             //Bandeira
                             item.cartao.Bandeira = Core.Utils.VerificaBandeiraCartao(item.cartao.Numero.Replace(" ", ""));

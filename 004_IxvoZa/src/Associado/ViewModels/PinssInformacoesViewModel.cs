@@ -131,10 +131,8 @@ namespace IxvoZa.Associado.ViewModels
                 var apidependente = new APIDependente();
 
                 var associado = await apidependente.portalPinSS();
-                // The check reads the stored dependente field, not the loaded associado, so the
-                // result depends on whether a dependent was loaded earlier; if none was, this
-                // throws.
-                if (!string.IsNullOrEmpty(dependente.nome))
+                // An empty name in the loaded member counts as not found.
+                if (!string.IsNullOrEmpty(associado.nome))
                 {
                     Associado = new IxvoZa.Core.Models.Associado();
                     Associado = associado;

@@ -53,13 +53,12 @@ namespace IxvoZa.Planos.Associado.Apis
         {
             try
             {
-                // Email and phone go into the query string unescaped, so characters such as '+' or
-                // '&' change the request.
+                // Email and phone are escaped, so characters such as '+' or '&' stay in their values.
                 Core.Http.HttpRetorno httpRetorno = await httpRequisicao.post($"/enviarTokenAutenticacao2Fatores?tokenSessao={BaseApp.tokenSessaoSemLogin}" +
                                                                               $"&codigoDependente={codigoDependente}" +
                                                                               $"&codigoAssociado={codigoAssociado}" +
-                                                                              $"&email={email}" +
-                                                                              $"&celular={celular.Replace("(", "").Replace(")", "").Replace("-", "")}");
+                                                                              $"&email={Uri.EscapeDataString(email)}" +
+                                                                              $"&celular={Uri.EscapeDataString(celular.Replace("(", "").Replace(")", "").Replace("-", ""))}");
                 if (httpRetorno.conteudo != null)
                 {
                     var retorno = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiRetorno>(httpRetorno.conteudo);

@@ -36,8 +36,9 @@ namespace IxvoZa.Planos.Associado.Pages
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                await DisplayAlert("Erro", ex.Message, "OK");
             }
             finally
             {

@@ -27,7 +27,7 @@ namespace IxvoZa.Planos.Associado.Pages
             dependentesViewModel.Acao = acao;
             dependentesViewModel.OnSelecionarPlano();
             BindingContext = dependentesViewModel;
-            dataAdesao.Text = DateTime.Now.ToString("dd/MM/yyyy");
+            dataAdesao.Text = DateTime.Now.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
         }
 
 

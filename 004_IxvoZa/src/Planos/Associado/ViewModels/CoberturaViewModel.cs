@@ -33,12 +33,14 @@ namespace IxvoZa.Planos.Associado.ViewModels
 
         public CoberturaViewModel(Dependente dependente)
         {
-            Task.Run(async () =>
+            Especialidades = new List<EspecialidadeComCarencia>();
+            NomePlano = dependente.plano;
+            // Queued on the main thread, so the load starts once the list exists and the page has
+            // set pagina, and its updates and alerts run on the UI thread.
+            Device.BeginInvokeOnMainThread(async () =>
             {
                 await CarregaDadosPlano(dependente);
             });
-            Especialidades = new List<EspecialidadeComCarencia>();
-            NomePlano = dependente.plano;
         }
 
         public async Task CarregaDadosPlano(Dependente dependente)

@@ -91,7 +91,7 @@ namespace IxvoZa.Planos.Associado.ViewModels
                     return;
                 }
 
-                if (string.IsNullOrEmpty(AnoMesVencimento))
+                if (string.IsNullOrEmpty(AnoMesVencimento) || !AnoMesVencimento.Contains("/"))
                 {
                     await pagina.DisplayAlert("", "Por favor, preencha o mês de vencimento do cartão", "OK");
                     return;
