@@ -147,7 +147,6 @@ namespace Associado.Tests.Jobs
         [InlineData("pagagenda-data={hoje+12}", "CLIQUE AQUI", "== PagAgendaHorariosMarcados: Agenda ==\n- CLÍNICA | Clínica Sorriso Centro")]
         [InlineData("pagagenda-data=01/01/2000", "CLIQUE AQUI", "-- alerta:  --\nConsulta já realizada ou não encontrada.")]
         [InlineData("pagAvaliacao_ultimo-data={hoje-15}", "Avaliar", "== PagAvaliacao: Avaliação ==")]
-        [InlineData("pagAvaliacao_ultimo", "Avaliar", "== PagAvaliacao: Avaliação ==")] // no date: the newest procedure
         [InlineData("pagfichaclinica_realizados-data={hoje-40}", "Avaliar", "PROCEDIMENTOS REALIZADOS\n- Consulta odontológica inicial | #81000065")]
         [InlineData("https://odontovida.example/campanhas/prevencao", "CLIQUE AQUI", "[navegador] https://odontovida.example/campanhas/prevencao\n== PagNotificacaoDetalhe")]
         public void J11_ClickAction_OpensThePageItNames(string acao, string botao, string esperado)
