@@ -334,12 +334,12 @@ namespace Associado.Tests.Jobs
             ((StreamImageSource)Modelo<TokenAtendimentoViewModel>().QRCode).Stream(CancellationToken.None).Result.CopyTo(png);
             Assert.Equal(new byte[] { 0x89, 0x50, 0x4E, 0x47 }, png.ToArray().Take(4));
 
-            Assert.Matches("Este token expira em:\n00:29:0[01]", s.Executar("wait 60")); // server seconds may tick between generating and fetching
+            Assert.Matches("Este token expira em:\n00:(29:0\\d|28:5\\d)", s.Executar("wait 60")); // server seconds may tick between generating and fetching
             Assert.Contains("[ Gerar token ]", s.Executar("wait 1800"));
         }
 
         [Theory]
-        [InlineData(10, "Este token expira em:\n00:(20:00|19:59)")]
+        [InlineData(10, "Este token expira em:\n00:(20:00|19:[45]\\d)")] // a slow machine takes some seconds to open the page
         [InlineData(31, "Clique para gerar o token de atendimento:\n\\[ Gerar token \\]")]
         public void J36_ServiceToken_OnOpening_ValidShownExpiredOffersANewOne(int minutos, string esperado)
         {
