@@ -91,7 +91,6 @@ namespace IxvoZa.Core.Models
             }
             else
             {
-                string jsonRetorno = await response.Content.ReadAsStringAsync();
                 // Cleared so an older address cannot outlive a failed lookup.
                 this.Endereco = null;
                 return null;
