@@ -25,7 +25,7 @@ namespace IxvoZa.Associado.Pages
                 Title = titulo;
             }
 
-            // The view model is created by the XAML, so it can only be read after
+            // The view model is created in InitializeComponent, so it can only be read after
             // InitializeComponent has run.
             dependenteViewModel = (DependenteViewModel)this.BindingContext;
             dependenteViewModel.pagina = this;

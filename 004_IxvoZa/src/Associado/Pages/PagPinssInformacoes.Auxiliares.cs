@@ -15,7 +15,7 @@ namespace IxvoZa.Associado.Pages
     /// <summary>
     /// True when the menu entry's Tipo is this page's type; a null entry throws.
     /// </summary>
-    private Boolean ckz(IxvoZa.Core.Configuracao.MenuItem obj)
+    private Boolean EhMenuDestaPagina(IxvoZa.Core.Configuracao.MenuItem obj)
     {
       // GetType() gives the runtime type, so a subclass matches only its own entries.
       return obj.Tipo == this.GetType();
