@@ -39,16 +39,16 @@ namespace IxvoZa.Associado.Pages
             // The constructor cannot await, so the contact lookup and the banner image load start
             // together and the menu grid is built without waiting for either to finish.
             Task.WhenAll(inicialViewModel.BuscaContatos(), inicialViewModel.CarregaImagens());
-            int ButtonCount = 3;
+            int columnCount = 3;
             // Rows needed for the menu grid, rounded up. For example, 7 items across 3 columns
             // gives 7 / 3 = 2 full rows, plus 1 because 7 % 3 > 0, so 3 rows.
-            int itensCount = (Planos.Associado.BaseApp.configuracoes.aplicacao.menu.itens.Count / ButtonCount) + (Planos.Associado.BaseApp.configuracoes.aplicacao.menu.itens.Count %ButtonCount>0?1:0);
-            for (int i = 1; i <= ButtonCount; i++)
+            int rowCount = (Planos.Associado.BaseApp.configuracoes.aplicacao.menu.itens.Count / columnCount) + (Planos.Associado.BaseApp.configuracoes.aplicacao.menu.itens.Count %columnCount>0?1:0);
+            for (int i = 1; i <= columnCount; i++)
             {                
                 grdMenu.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
                 
             }
-            for (int i = 1; i <= itensCount; i++)
+            for (int i = 1; i <= rowCount; i++)
             {                
                 grdMenu.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
             }
@@ -66,7 +66,7 @@ namespace IxvoZa.Associado.Pages
                 // The wrap happens before an item is placed, so a full row moves the next item to
                 // column 0 of a new row. For example, the 4th item (index 3) lands at row 1,
                 // column 0.
-                if (columnIndex == ButtonCount)
+                if (columnIndex == columnCount)
                 {
                     rowIndex += 1;
                     columnIndex = 0;
@@ -142,10 +142,10 @@ namespace IxvoZa.Associado.Pages
 								if (Planos.Associado.BaseApp.configuracoes.desejoClinicas == null)
 								{
 									// When no clinic preference is configured, the choice is made
-									// in a popup, and cft pushes the care network page with the
+									// in a popup, and DesejoClinicasPage_ModalHandler pushes the care network page with the
 									// answer.
 									var desejoClinicasPage = new DesejoClinicasPage();
-									desejoClinicasPage.ModalHandler += cft;
+									desejoClinicasPage.ModalHandler += DesejoClinicasPage_ModalHandler;
 									await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PushAsync(desejoClinicasPage, true);
 								}
 								else
@@ -251,8 +251,7 @@ namespace IxvoZa.Associado.Pages
                                 var parametros = new object[] {
                                         Convert.ChangeType(AcoesDependente.CARTAO_VIRTUAL, contructor.GetParameters()[0].ParameterType)
                                     };
-                                var dl = contructor.Invoke(parametros);
-                                await Navigation.PushAsync((Page)dl);
+                                await Navigation.PushAsync((Page)contructor.Invoke(parametros));
                             }
                             else
                                 await Navigation.PushAsync(new PagDependentes(AcoesDependente.CARTAO_VIRTUAL));
@@ -267,8 +266,7 @@ namespace IxvoZa.Associado.Pages
                                 var parametros = new object[] {
                                         Convert.ChangeType(Planos.Associado.BaseApp.usuarioLogado.codigoDependente.Value, contructor.GetParameters()[0].ParameterType)
                                     };
-                                var dl = contructor.Invoke(parametros);
-                                await Navigation.PushAsync((Page)dl);
+                                await Navigation.PushAsync((Page)contructor.Invoke(parametros));
                             }
                             else
                             {
@@ -278,8 +276,7 @@ namespace IxvoZa.Associado.Pages
                                 var parametros = new object[] {
                                         Convert.ChangeType(Planos.Associado.BaseApp.usuarioLogado.codigoDependente.Value, contructor.GetParameters()[0].ParameterType)
                                     };
-                                var dl = contructor.Invoke(parametros);
-                                await Navigation.PushAsync((Page)dl);
+                                await Navigation.PushAsync((Page)contructor.Invoke(parametros));
                             }
                         }
                     }
@@ -361,8 +358,7 @@ namespace IxvoZa.Associado.Pages
 									parametros[i] = Convert.ChangeType(item.Parametros[i], param[i].ParameterType);
 								}
 							}
-							var dl = contructor.Invoke(parametros);
-							await Navigation.PushAsync((Page)dl);
+							await Navigation.PushAsync((Page)contructor.Invoke(parametros));
 						}
                     }
                     }
@@ -384,12 +380,12 @@ namespace IxvoZa.Associado.Pages
             }
         }
 
-        async void cft(object o, EventArgs args)
+        async void DesejoClinicasPage_ModalHandler(object o, EventArgs args)
         {
             // The popup passes its answer as the sender, which is expected to be a bool. It
             // becomes the first argument of PagRedeAtendimento.
-            var toast = (bool)o;
-            await Navigation.PushAsync(new PagRedeAtendimento(toast, false),true);
+            var outrosLocais = (bool)o;
+            await Navigation.PushAsync(new PagRedeAtendimento(outrosLocais, false),true);
         }
 
         async void ImageButton_Clicked(object sender, EventArgs e)

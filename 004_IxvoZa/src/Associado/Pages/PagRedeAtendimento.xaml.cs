@@ -20,10 +20,10 @@ namespace IxvoZa.Associado.Pages
         private readonly Associado.ViewModels.RedeDeAtendimentoViewModel redeAtendimento;
         
         /// <summary>
-        /// proximoAMim and bairros are passed unchanged to the view model; the page itself does not
+        /// outrosLocais and minhaCidade are passed unchanged to the view model; the page itself does not
         /// read them.
         /// </summary>
-        public PagRedeAtendimento(bool proximoAMim, bool bairros = false)
+        public PagRedeAtendimento(bool outrosLocais, bool minhaCidade = false)
         {
             InitializeComponent();
             // An empty back-button title makes the next page pushed from here show only the arrow.
@@ -34,8 +34,8 @@ namespace IxvoZa.Associado.Pages
             Task.Run(() => {
                 try
                 {
-                    Apis.APIAutenticacao a = new Apis.APIAutenticacao();
-                    a.registrarAcesso(Core.Models.ModeloAcesso.AcessarTelasUtilidades);
+                    Apis.APIAutenticacao apiAutenticacao = new Apis.APIAutenticacao();
+                    apiAutenticacao.registrarAcesso(Core.Models.ModeloAcesso.AcessarTelasUtilidades);
                 }
                 catch (Exception ex)
                 {
@@ -46,8 +46,7 @@ namespace IxvoZa.Associado.Pages
 
             // A menu entry whose Tipo is this page's type may supply the title; any null link in
             // the configuration chain leaves the XAML title in place.
-            var m = global::IxvoZa.Planos.Associado.BaseApp.configuracoes?.aplicacao?.menu?.itens?.FirstOrDefault(obj => obj.Tipo == GetType());
-            string title = m?.Titulo; 
+            string title = global::IxvoZa.Planos.Associado.BaseApp.configuracoes?.aplicacao?.menu?.itens?.FirstOrDefault(obj => obj.Tipo == GetType())?.Titulo;
 
             // An empty menu title is treated as absent, so the page never ends up untitled.
             if (!string.IsNullOrEmpty(title))
@@ -55,7 +54,7 @@ namespace IxvoZa.Associado.Pages
 
             // The view model must exist before the tap handlers run, since each one writes its id
             // into it.
-            BindingContext = redeAtendimento = new Associado.ViewModels.RedeDeAtendimentoViewModel(proximoAMim, bairros);
+            BindingContext = redeAtendimento = new Associado.ViewModels.RedeDeAtendimentoViewModel(outrosLocais, minhaCidade);
             redeAtendimento.pagina = this;
         }
 

@@ -125,15 +125,15 @@ namespace IxvoZa.Associado.ViewModels
 
                             // Dismissing the sheet counts as "my city", since the flag stays
                             // false.
-                            bool proximaLocalidade = false;
+                            bool outrosLocais = false;
 
                             switch (tipo_localidade)
                             {
                                 case "Minha cidade/município":
-                                    proximaLocalidade = false;
+                                    outrosLocais = false;
                                     break;
                                 case "Outros locais":
-                                    proximaLocalidade = true;
+                                    outrosLocais = true;
                                     break;
                             }
 
@@ -143,7 +143,7 @@ namespace IxvoZa.Associado.ViewModels
                             this.pagina.Navigation.RemovePage((this.pagina.Navigation.NavigationStack[this.pagina.Navigation.NavigationStack.Count - 2]));
                             this.pagina.Navigation.RemovePage((this.pagina.Navigation.NavigationStack[this.pagina.Navigation.NavigationStack.Count - 2]));
                             this.pagina.Navigation.RemovePage((this.pagina.Navigation.NavigationStack[this.pagina.Navigation.NavigationStack.Count - 2]));
-                            await pagina.Navigation.PushAsync(new PagRedeAtendimento(proximoAMim: proximaLocalidade, bairros: false));
+                            await pagina.Navigation.PushAsync(new PagRedeAtendimento(outrosLocais: outrosLocais, minhaCidade: false));
                             this.pagina.Navigation.RemovePage((this.pagina.Navigation.NavigationStack[this.pagina.Navigation.NavigationStack.Count - 2]));
 
 
@@ -152,7 +152,7 @@ namespace IxvoZa.Associado.ViewModels
                         {
                             // Without the nearby-network option the network page opens on top of
                             // the current stack, set to other locations.
-                            await pagina.Navigation.PushAsync(new PagRedeAtendimento(proximoAMim: true, bairros: false));
+                            await pagina.Navigation.PushAsync(new PagRedeAtendimento(outrosLocais: true, minhaCidade: false));
 
                         }
 

@@ -50,10 +50,10 @@ namespace IxvoZa.Associado.ViewModels
 
         public ICommand Procurar { get; set; }
 
-        public RedeDeAtendimentoViewModel(bool proximoAMim, bool bairros)
+        public RedeDeAtendimentoViewModel(bool outrosLocais, bool minhaCidade)
         {
-            OutrosLocais = proximoAMim;
-            minhaCidade = bairros;
+            OutrosLocais = outrosLocais;
+            this.minhaCidade = minhaCidade;
             Procurar = new Command(OnProcurar);
         }
 
