@@ -72,38 +72,38 @@ namespace IxvoZa.Associado.Pages
             // it then fails to parse.
             if (!String.IsNullOrEmpty(BaseApp.configuracoes.ConfigApp.linkedin))
             {
-                isLinkedin.IsVisible = true;
+                imgLinkedin.IsVisible = true;
             }
             else
             {
-                isLinkedin.IsVisible = false;
+                imgLinkedin.IsVisible = false;
             }
 
             if (!String.IsNullOrEmpty(BaseApp.configuracoes.ConfigApp.facebook))
             {
-                isFacebook.IsVisible = true;
+                imgFacebook.IsVisible = true;
             }
             else
             {
-                isFacebook.IsVisible = false;
+                imgFacebook.IsVisible = false;
             }
 
             if (!String.IsNullOrEmpty(BaseApp.configuracoes.ConfigApp.instagram))
             {
-                isInstagram.IsVisible = true;
+                imgInstagram.IsVisible = true;
             }
             else
             {
-                isInstagram.IsVisible = false;
+                imgInstagram.IsVisible = false;
             }
 
             if (!String.IsNullOrEmpty(BaseApp.configuracoes.ConfigApp.twitter))
             {
-                isTwitter.IsVisible = true;
+                imgTwitter.IsVisible = true;
             }
             else
             {
-                isTwitter.IsVisible = false;
+                imgTwitter.IsVisible = false;
             }
         }
 

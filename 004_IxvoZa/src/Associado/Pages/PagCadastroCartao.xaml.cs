@@ -49,8 +49,8 @@ namespace IxvoZa.Associado.Pages
                 // and red border stay as they were.
                 if (!string.IsNullOrEmpty(dadosCartaoUsuarioViewModel.NumeroCartao) && dadosCartaoUsuarioViewModel.NumeroCartao.Replace(" ", "").Length >= 13)
                 {
-                    var function = new APIPagamentoCartao();
-                    var bandeiraCartao = await function.VerificaBandeiraCartao(dadosCartaoUsuarioViewModel.NumeroCartao.Replace(" ", ""));
+                    var api = new APIPagamentoCartao();
+                    var bandeiraCartao = await api.VerificaBandeiraCartao(dadosCartaoUsuarioViewModel.NumeroCartao.Replace(" ", ""));
                     if (bandeiraCartao == null)
                     {
                         dadosCartaoUsuarioViewModel.NumeroBackGroundColor = Color.Red;

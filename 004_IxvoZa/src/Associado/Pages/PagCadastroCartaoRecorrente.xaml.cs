@@ -9,22 +9,22 @@ namespace IxvoZa.Associado.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PagCadastroCartaoRecorrente : ContentPage
     {
-        public CadastroCartaoRecorrenteViewModel editarCartaoUsuarioViewModel { get; set; }
+        public CadastroCartaoRecorrenteViewModel cadastroCartaoRecorrenteViewModel { get; set; }
 
         public PagCadastroCartaoRecorrente()
         {
             InitializeComponent();
 
-            editarCartaoUsuarioViewModel = new CadastroCartaoRecorrenteViewModel();
+            cadastroCartaoRecorrenteViewModel = new CadastroCartaoRecorrenteViewModel();
           
             NavigationPage.SetBackButtonTitle(this, "");
 
             maskAnoMesVencimento.Mask = "XX/XX";
 
-            this.BindingContext = editarCartaoUsuarioViewModel;
+            this.BindingContext = cadastroCartaoRecorrenteViewModel;
           
             // The view model keeps a reference back to this page.
-            editarCartaoUsuarioViewModel.pagina = this;
+            cadastroCartaoRecorrenteViewModel.pagina = this;
          
         }
        
@@ -32,34 +32,34 @@ namespace IxvoZa.Associado.Pages
         {
             try
             {
-                editarCartaoUsuarioViewModel.ExibirCaixaProcessamento();
+                cadastroCartaoRecorrenteViewModel.ExibirCaixaProcessamento();
 
                 // The entry's mask inserts spaces ("XXXX XXXX XXXX XXXX"), so they are stripped
                 // before counting digits; 13 digits is the shortest number sent for brand lookup.
-                if (!string.IsNullOrEmpty(editarCartaoUsuarioViewModel.NumeroCartao) && editarCartaoUsuarioViewModel.NumeroCartao.Replace(" ","").Length >= 13)
+                if (!string.IsNullOrEmpty(cadastroCartaoRecorrenteViewModel.NumeroCartao) && cadastroCartaoRecorrenteViewModel.NumeroCartao.Replace(" ","").Length >= 13)
                 {
 
 
                     var api = new APIPagamentoCartao();
 
-                    var cartao = await api.VerificaBandeiraCartao(editarCartaoUsuarioViewModel.NumeroCartao.Replace(" ", ""));
+                    var bandeiraCartao = await api.VerificaBandeiraCartao(cadastroCartaoRecorrenteViewModel.NumeroCartao.Replace(" ", ""));
 
-                    if (cartao == null)
+                    if (bandeiraCartao == null)
                     {
                         // The red border stays until the entry is focused again, where it is reset
                         // to transparent.
-                        editarCartaoUsuarioViewModel.NumeroBackGroundColor = Color.Red;
+                        cadastroCartaoRecorrenteViewModel.NumeroBackGroundColor = Color.Red;
 
-                        editarCartaoUsuarioViewModel.ImagemLogo = string.Empty;
-                        editarCartaoUsuarioViewModel.NumeroInvalido = true;
+                        cadastroCartaoRecorrenteViewModel.ImagemLogo = string.Empty;
+                        cadastroCartaoRecorrenteViewModel.NumeroInvalido = true;
 
                     }
                     else
                     {
                         // The logo image source is the brand name lower-cased plus "_logo", so a
                         // brand's image resource must follow that naming.
-                        editarCartaoUsuarioViewModel.ImagemLogo = cartao.ds_bandeira.ToLower() + "_logo";
-                        editarCartaoUsuarioViewModel.NumeroInvalido = false;
+                        cadastroCartaoRecorrenteViewModel.ImagemLogo = bandeiraCartao.ds_bandeira.ToLower() + "_logo";
+                        cadastroCartaoRecorrenteViewModel.NumeroInvalido = false;
 
                     }
 
@@ -68,7 +68,7 @@ namespace IxvoZa.Associado.Pages
                 {
                     // A short or empty number clears the logo but leaves NumeroInvalido and the
                     // border colour as they were.
-                    editarCartaoUsuarioViewModel.ImagemLogo = string.Empty;
+                    cadastroCartaoRecorrenteViewModel.ImagemLogo = string.Empty;
                 }
 
 
@@ -82,7 +82,7 @@ namespace IxvoZa.Associado.Pages
             finally
             {
                 // Runs on success and failure so the processing box never stays open.
-                editarCartaoUsuarioViewModel.OcultarCaixaProcessamento();
+                cadastroCartaoRecorrenteViewModel.OcultarCaixaProcessamento();
             }
 
         }
@@ -91,7 +91,7 @@ namespace IxvoZa.Associado.Pages
     
         private void EntryNumeroCartao_Focused(object sender, FocusEventArgs e)
         {
-            editarCartaoUsuarioViewModel.NumeroBackGroundColor = Color.Transparent;
+            cadastroCartaoRecorrenteViewModel.NumeroBackGroundColor = Color.Transparent;
         }
     }
 }

@@ -17,10 +17,10 @@ namespace IxvoZa.Associado.Pages
             NavigationPage.SetBackButtonTitle(this, "");
 
             // A missing config or menu entry leaves the XAML title in place.
-            var itemPagina = BaseApp.configuracoes?.aplicacao?.menu?.itens?.FirstOrDefault(obj => obj.Tipo == this.GetType())?.Titulo;
+            var titulo = BaseApp.configuracoes?.aplicacao?.menu?.itens?.FirstOrDefault(obj => obj.Tipo == this.GetType())?.Titulo;
 
-            if(!string.IsNullOrEmpty(itemPagina))
-                this.Title = itemPagina;
+            if(!string.IsNullOrEmpty(titulo))
+                this.Title = titulo;
 
             // BindingContext is the CarteiraViewModel declared in XAML, so this cast works only
             // after InitializeComponent.

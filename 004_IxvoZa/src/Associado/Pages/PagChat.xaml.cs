@@ -12,7 +12,7 @@ namespace IxvoZa.Associado.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PagChat : ContentPage
     {
-        private readonly PageViewModel pagina;
+        private readonly PageViewModel paginaViewModel;
 
         protected override void OnAppearing()
         {
@@ -44,8 +44,8 @@ namespace IxvoZa.Associado.Pages
             if (!string.IsNullOrEmpty(title))
                 Title = title;
 
-            pagina = new PageViewModel();
-            pagina.pagina = this;
+            paginaViewModel = new PageViewModel();
+            paginaViewModel.pagina = this;
 
             webView.Source = "https://chat.blip.ai/?appKey=YOUR_APP_KEY";
         }
@@ -53,12 +53,12 @@ namespace IxvoZa.Associado.Pages
         private void PagOnNavigating(object sender, WebNavigatingEventArgs e)
         {
             // Navigating and Navigated fire per page load, so the indicator brackets each one.
-            pagina.ExibirCaixaProcessamento();
+            paginaViewModel.ExibirCaixaProcessamento();
         }
 
         private void OnNavigated(object sender, WebNavigatedEventArgs e)
         {
-            pagina.OcultarCaixaProcessamento();
+            paginaViewModel.OcultarCaixaProcessamento();
         }
     }
 }

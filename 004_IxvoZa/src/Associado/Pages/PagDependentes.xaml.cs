@@ -53,9 +53,7 @@ namespace IxvoZa.Associado.Pages
                             await Navigation.PushAsync( pagCarteira );
                             break;
                         case AcoesDependente.LISTA_NORMAL:
-                            PagDependente _pag;
-                            _pag = new PagDependente( dep, true );
-                            await Navigation.PushAsync( _pag );
+                            await Navigation.PushAsync( new PagDependente( dep, true ) );
                             break;
 
                         case AcoesDependente.TOKEN_ATENDIMENTO:

@@ -10,7 +10,7 @@ namespace IxvoZa.Associado.Pages
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PagEditarCartaoRecorrenteUsuario : ContentPage
     {
-        public EditarCartaoRecorrenteUsuarioViewModel editarCartaoUsuarioViewModel { get; set; }
+        public EditarCartaoRecorrenteUsuarioViewModel editarCartaoRecorrenteUsuarioViewModel { get; set; }
 
         /// <summary>
         /// Page for replacing the recurring-payment card; the view model receives the current card
@@ -24,48 +24,48 @@ namespace IxvoZa.Associado.Pages
             // page's title.
             NavigationPage.SetBackButtonTitle(this, "");
 
-            editarCartaoUsuarioViewModel = new EditarCartaoRecorrenteUsuarioViewModel(pagamentoCartao);
-            BindingContext = editarCartaoUsuarioViewModel;
+            editarCartaoRecorrenteUsuarioViewModel = new EditarCartaoRecorrenteUsuarioViewModel(pagamentoCartao);
+            BindingContext = editarCartaoRecorrenteUsuarioViewModel;
 
-            editarCartaoUsuarioViewModel.pagina = this;
+            editarCartaoRecorrenteUsuarioViewModel.pagina = this;
         }
 
         async void EntryNumeroCartao_Unfocused(object sender, FocusEventArgs e)
         {
             try
             {
-                editarCartaoUsuarioViewModel.ExibirCaixaProcessamento();
+                editarCartaoRecorrenteUsuarioViewModel.ExibirCaixaProcessamento();
 
                 // A value containing "*" is the masked stored number, so no brand lookup runs
                 // until the user types a new one.
-                if (!editarCartaoUsuarioViewModel.NumeroCartaoOfuscado.Contains("*"))
+                if (!editarCartaoRecorrenteUsuarioViewModel.NumeroCartaoOfuscado.Contains("*"))
                 {
                     // The mask inserts spaces, so length is counted on digits only; with fewer
                     // than 13 digits the logo is cleared without calling the API.
-                    if (!string.IsNullOrEmpty(editarCartaoUsuarioViewModel.NumeroCartaoOfuscado) &&
-                        editarCartaoUsuarioViewModel.NumeroCartaoOfuscado.Replace(" ", "").Length >= 13)
+                    if (!string.IsNullOrEmpty(editarCartaoRecorrenteUsuarioViewModel.NumeroCartaoOfuscado) &&
+                        editarCartaoRecorrenteUsuarioViewModel.NumeroCartaoOfuscado.Replace(" ", "").Length >= 13)
                     {
                         APIPagamentoCartao apiPagamentoCartao = new APIPagamentoCartao();
-                        BandeiraCartao bandeiraCartao = await apiPagamentoCartao.VerificaBandeiraCartao(editarCartaoUsuarioViewModel.NumeroCartaoOfuscado.Replace(" ", ""));
+                        BandeiraCartao bandeiraCartao = await apiPagamentoCartao.VerificaBandeiraCartao(editarCartaoRecorrenteUsuarioViewModel.NumeroCartaoOfuscado.Replace(" ", ""));
 
                         // A null brand marks the number invalid: red border, no logo, error label
                         // shown.
                         if (bandeiraCartao == null)
                         {
-                            editarCartaoUsuarioViewModel.NumeroBackGroundColor = Color.Red;
-                            editarCartaoUsuarioViewModel.ImagemLogo = string.Empty;
-                            editarCartaoUsuarioViewModel.NumeroInvalido = true;
+                            editarCartaoRecorrenteUsuarioViewModel.NumeroBackGroundColor = Color.Red;
+                            editarCartaoRecorrenteUsuarioViewModel.ImagemLogo = string.Empty;
+                            editarCartaoRecorrenteUsuarioViewModel.NumeroInvalido = true;
                             return;
                         }
 
                         // The logo image name is the lowercased brand name plus "_logo", e.g.
                         // "Visa" gives "visa_logo".
-                        editarCartaoUsuarioViewModel.ImagemLogo = bandeiraCartao.ds_bandeira.ToLower() + "_logo";
-                        editarCartaoUsuarioViewModel.NumeroInvalido = false;
+                        editarCartaoRecorrenteUsuarioViewModel.ImagemLogo = bandeiraCartao.ds_bandeira.ToLower() + "_logo";
+                        editarCartaoRecorrenteUsuarioViewModel.NumeroInvalido = false;
                     }
                     else
                     {
-                        editarCartaoUsuarioViewModel.ImagemLogo = string.Empty;
+                        editarCartaoRecorrenteUsuarioViewModel.ImagemLogo = string.Empty;
                     }
                 }
             }
@@ -76,20 +76,20 @@ namespace IxvoZa.Associado.Pages
             finally
             {
                 // Runs on every path, including the early return for an invalid number.
-                editarCartaoUsuarioViewModel.OcultarCaixaProcessamento();
+                editarCartaoRecorrenteUsuarioViewModel.OcultarCaixaProcessamento();
             }
         }
 
         private void EntryNumeroCartao_Focused(object sender, FocusEventArgs e)
         {
-            editarCartaoUsuarioViewModel.NumeroBackGroundColor = Color.Transparent;
+            editarCartaoRecorrenteUsuarioViewModel.NumeroBackGroundColor = Color.Transparent;
 
             // Focusing a masked value clears it so the user types a full new number instead of
             // editing asterisks.
             if (OBROVANEntryNumero.Text.StartsWith("*"))
             {
                 OBROVANEntryNumero.Text = string.Empty;
-                editarCartaoUsuarioViewModel.ImagemLogo = string.Empty;
+                editarCartaoRecorrenteUsuarioViewModel.ImagemLogo = string.Empty;
             }
         }
 

@@ -28,10 +28,9 @@ namespace IxvoZa.Associado.Pages
             LblNenhumaFatura.IsVisible = !titular;
 
             NavigationPage.SetBackButtonTitle(this, "");
-            MenuItem menuItem = null;
             // Picks the first menu entry whose Tipo is this page or whose Comando is "financeiro";
             // any null along the configuration chain leaves menuItem null.
-            menuItem = BaseApp.configuracoes?.aplicacao?.menu?.itens?.FirstOrDefault(obj => obj.Tipo == GetType() || (!string.IsNullOrEmpty(obj.Comando) && obj.Comando.Equals("financeiro")));
+            MenuItem menuItem = BaseApp.configuracoes?.aplicacao?.menu?.itens?.FirstOrDefault(obj => obj.Tipo == GetType() || (!string.IsNullOrEmpty(obj.Comando) && obj.Comando.Equals("financeiro")));
 
             // An empty or missing title keeps whatever Title the page already has.
             if (!string.IsNullOrEmpty(menuItem?.Titulo))

@@ -24,8 +24,8 @@ namespace IxvoZa.Associado.Pages
             // regardless.
             Task.Run(() => { try { var objApi = new APIAutenticacao(); objApi.registrarAcesso(1); } catch (Exception ex) { System.Console.WriteLine(ex); } });
             // A missing setting or menu item yields null, keeping the XAML title.
-            var titulo2 = BaseApp.configuracoes?.aplicacao?.menu?.itens?.FirstOrDefault(obj => obj.Tipo == GetType())?.Titulo;
-            if (!string.IsNullOrEmpty(titulo2)) Title = titulo2;
+            var titulo = BaseApp.configuracoes?.aplicacao?.menu?.itens?.FirstOrDefault(obj => obj.Tipo == GetType())?.Titulo;
+            if (!string.IsNullOrEmpty(titulo)) Title = titulo;
             irViewModel.pagina = this;
             irViewModel.CarregaIrImpostosAnos();
             BindingContext = irViewModel;

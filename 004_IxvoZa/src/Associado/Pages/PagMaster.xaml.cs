@@ -103,9 +103,9 @@ namespace IxvoZa.Associado.Pages
                 {
                     if (BaseApp.configuracoes.aplicacao.menu.itens.FirstOrDefault(obj => obj.Comando == "inclusao_de_dependente") == null)
                     {
-                        var cpf = BaseApp.configuracoes;
+                        var configuracoes = BaseApp.configuracoes;
                         
-                        cpf.aplicacao.menu.itens.Add(
+                        configuracoes.aplicacao.menu.itens.Add(
                             new MenuItem()
                             {
                                 Icone = "outline_group_add_black_18",
@@ -115,7 +115,7 @@ namespace IxvoZa.Associado.Pages
                                 Ordem = 13
                             });
 
-                        BaseApp.configuracoes = cpf;
+                        BaseApp.configuracoes = configuracoes;
                     }
                 }
             }
@@ -264,10 +264,8 @@ namespace IxvoZa.Associado.Pages
                 {
                     var usuarioAtual = BaseApp.usuarioLogado;
 
-                    string id = await DisplayActionSheet("Selecione o plano:", "Cancelar", null,
+                    string planoSelecionado = await DisplayActionSheet("Selecione o plano:", "Cancelar", null,
                              BaseApp.usuarioLogado.listaPlanos.OrderBy(sel => sel.planoNome).Select(sel => "[" + sel.associadoId.ToString() + "] " + sel.planoNome).ToArray());
-
-                    string planoSelecionado = id;
 
                     // This rebuilds the same "[associadoId] planoNome" label that was shown, to
                     // map the chosen text back to a plan. For example, plan 123 "Ouro" appears as
@@ -400,16 +398,16 @@ namespace IxvoZa.Associado.Pages
                         // construtor is null and the call throws.
                         var construtor = item.Tipo.GetConstructors().FirstOrDefault(obj => obj.GetParameters().Length == item.Parametros.Length);
                         object[] argumentos = new object[item.Parametros.Length];
-                        var p = construtor.GetParameters();
+                        var parametros = construtor.GetParameters();
                         for (int i = 0; i < construtor.GetParameters().Length; i++)
                         {
-                            if (p[i].ParameterType.IsEnum)
+                            if (parametros[i].ParameterType.IsEnum)
                             {
-                                argumentos[i] = Enum.Parse(p[i].ParameterType, item.Parametros[i].ToString());
+                                argumentos[i] = Enum.Parse(parametros[i].ParameterType, item.Parametros[i].ToString());
                             }
                             else
                             {
-                                argumentos[i] = Convert.ChangeType(item.Parametros[i], p[i].ParameterType);
+                                argumentos[i] = Convert.ChangeType(item.Parametros[i], parametros[i].ParameterType);
                             }
                         }
                         var page = (Page)construtor.Invoke(argumentos);

@@ -32,12 +32,12 @@ namespace IxvoZa.Associado.Pages
         {
             // Relies on the item template: the CheckBox sits directly in a Grid whose second child
             // is the answer Label.
-            var c = (CheckBox)sender;
-            var gridPai = (Grid)c.Parent;
-            var lb = (Label)gridPai.Children[1]; //pegando label que contém informação da resposta
+            var checkBox = (CheckBox)sender;
+            var gridPai = (Grid)checkBox.Parent;
+            var lblResposta = (Label)gridPai.Children[1]; //pegando label que contém informação da resposta
             // Answers are matched by their text, so two answers with the same text update only the
             // first; a text with no match makes FirstOrDefault return null and throws.
-            detalhesNotificacaoViewModel.PerguntasCheck.FirstOrDefault(obj => obj.DescricaoResposta == lb.Text).Selecionado = c.IsChecked;
+            detalhesNotificacaoViewModel.PerguntasCheck.FirstOrDefault(obj => obj.DescricaoResposta == lblResposta.Text).Selecionado = checkBox.IsChecked;
             //atualiza se respota está selecionada
         }
         private void BindableRadioGroup_CheckedChanged(object sender, int e)

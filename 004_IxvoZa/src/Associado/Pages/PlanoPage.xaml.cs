@@ -20,7 +20,7 @@ namespace IxvoZa.Associado.Pages
             planoViewModel.CarregaPlanos("").ConfigureAwait(false);
         }
 
-        async void Bairro_Tapped(object sender, ItemTappedEventArgs e)
+        async void Plano_Tapped(object sender, ItemTappedEventArgs e)
         {
             // Read the plan before clearing the selection, which sets SelectedItem to null.
             Plano Plano = (sender as ListView).SelectedItem as Plano;

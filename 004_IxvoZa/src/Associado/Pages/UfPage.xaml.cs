@@ -38,8 +38,8 @@ namespace IxvoZa.Associado.Pages
 
         async void SearchBar_TextChanged(System.Object sender, TextChangedEventArgs e)
         {
-            var teste = (SearchBar)sender;
-            await ufViewModel.CarregaUf(teste.Text);
+            var searchBar = (SearchBar)sender;
+            await ufViewModel.CarregaUf(searchBar.Text);
         }
     }
 }

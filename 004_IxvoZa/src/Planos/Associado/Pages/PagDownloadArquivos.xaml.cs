@@ -26,13 +26,13 @@ namespace IxvoZa.Planos.Associado.Pages
             try
             {
                 downloadArquivosViewModel.ExibirCaixaProcessamento();
-                if (e.SelectedItem is Arquivo _lancamento)
+                if (e.SelectedItem is Arquivo arquivo)
                 {
-                    if (!String.IsNullOrEmpty(_lancamento.caminhoCompletoArquivo))
+                    if (!String.IsNullOrEmpty(arquivo.caminhoCompletoArquivo))
                     {
                         // Only non-empty addresses are opened; the busy box still shows and hides
                         // for empty ones.
-                        await Browser.OpenAsync(_lancamento.caminhoCompletoArquivo, BrowserLaunchMode.SystemPreferred);
+                        await Browser.OpenAsync(arquivo.caminhoCompletoArquivo, BrowserLaunchMode.SystemPreferred);
                     }
                 }
             }
