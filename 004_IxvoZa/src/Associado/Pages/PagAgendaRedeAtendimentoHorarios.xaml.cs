@@ -20,8 +20,8 @@ namespace IxvoZa.Associado.Pages
 			// Confirmar second in the XAML.
 			paginaViewModel = new AgendaRedeAtendimentoHorariosViewModel();
 
-			((MenuItem)ToolbarItems[0]).Command = paginaViewModel.AbrirMapa;
-			((MenuItem)ToolbarItems[1]).Command = paginaViewModel.Confirmar;
+			ToolbarItems[0].Command = paginaViewModel.AbrirMapa;
+			ToolbarItems[1].Command = paginaViewModel.Confirmar;
 
 			paginaViewModel.pagina = this;
 

@@ -20,8 +20,8 @@ namespace IxvoZa.Associado.Pages
             // InitializeComponent; the toolbar indexes 0 (Interação) and 1 (Arquivos) follow the
             // XAML order.
             chamadoViewModel = (ChamadoViewModel)BindingContext;
-            ((MenuItem)ToolbarItems[0]).Command = chamadoViewModel.IncluirInteracao;
-            ((MenuItem)ToolbarItems[1]).Command = chamadoViewModel.VisualizarArquivos;
+            ToolbarItems[0].Command = chamadoViewModel.IncluirInteracao;
+            ToolbarItems[1].Command = chamadoViewModel.VisualizarArquivos;
             chamadoViewModel.pagina = this;
             chamadoViewModel.Chamado = chamado;
             chamadoViewModel.OnCarregarMensagens();

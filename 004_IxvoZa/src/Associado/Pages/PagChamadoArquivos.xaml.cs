@@ -18,7 +18,7 @@ namespace IxvoZa.Associado.Pages
             chamadoArquivosViewModel = (ChamadoArquivosViewModel)BindingContext;
             chamadoArquivosViewModel.pagina = this;
             chamadoArquivosViewModel.Chamado = chamado;
-            ((MenuItem)ToolbarItems[0]).Command = chamadoArquivosViewModel.Incluir;
+            ToolbarItems[0].Command = chamadoArquivosViewModel.Incluir;
         }
     }
 }

@@ -29,8 +29,8 @@ namespace IxvoZa.Associado.Pages
             // read back here, and the toolbar indexes 0 (Busca) and 1 (Novo) follow the XAML
             // order.
             chamadosViewModel = (ChamadosViewModel)this.BindingContext;
-            ((MenuItem)ToolbarItems[0]).Command = chamadosViewModel.FiltrarChamados;
-            ((MenuItem)ToolbarItems[1]).Command = chamadosViewModel.CriarChamado;
+            ToolbarItems[0].Command = chamadosViewModel.FiltrarChamados;
+            ToolbarItems[1].Command = chamadosViewModel.CriarChamado;
             chamadosViewModel.pagina = this;
         }
 
@@ -55,8 +55,8 @@ namespace IxvoZa.Associado.Pages
             // Replaces the view model the XAML created, so BindingContext is reassigned at the
             // end, after the first load.
             chamadosViewModel = new ChamadosViewModel();
-            ((MenuItem)ToolbarItems[0]).Command = chamadosViewModel.FiltrarChamados;
-            ((MenuItem)ToolbarItems[1]).Command = chamadosViewModel.CriarChamado;
+            ToolbarItems[0].Command = chamadosViewModel.FiltrarChamados;
+            ToolbarItems[1].Command = chamadosViewModel.CriarChamado;
             chamadosViewModel.pagina = this;
             chamadosViewModel.AssuntoId = assuntoId;
             chamadosViewModel.AssuntoDetalhadoId = assuntoDetalhadoId;
@@ -76,8 +76,8 @@ namespace IxvoZa.Associado.Pages
 
             chamadosViewModel = (ChamadosViewModel)this.BindingContext;
             chamadosViewModel.pagina = this;
-            ((MenuItem)ToolbarItems[0]).Command = chamadosViewModel.FiltrarChamados;
-            ((MenuItem)ToolbarItems[1]).Command = chamadosViewModel.CriarChamado;
+            ToolbarItems[0].Command = chamadosViewModel.FiltrarChamados;
+            ToolbarItems[1].Command = chamadosViewModel.CriarChamado;
             // Any other tipo sets no filter and loads the unfiltered list.
             switch (tipo)
             {
@@ -100,8 +100,8 @@ namespace IxvoZa.Associado.Pages
                 Title = titulo;
 
             chamadosViewModel = (ChamadosViewModel)this.BindingContext;
-            ((MenuItem)ToolbarItems[0]).Command = chamadosViewModel.FiltrarChamados;
-            ((MenuItem)ToolbarItems[1]).Command = chamadosViewModel.CriarChamado;
+            ToolbarItems[0].Command = chamadosViewModel.FiltrarChamados;
+            ToolbarItems[1].Command = chamadosViewModel.CriarChamado;
             chamadosViewModel.pagina = this;
             chamadosViewModel.AssuntoId = assuntoId;
             chamadosViewModel.OnCarregarItens();

@@ -55,8 +55,8 @@ namespace IxvoZa.Associado.Pages
 
             dependenteViewModel.Dependente = dependente;
 
-            ((MenuItem)ToolbarItems[0]).Command = dependenteViewModel.AlteraDependente;
-            ((MenuItem)ToolbarItems[1]).Command = dependenteViewModel.ContatosUsuario;
+            ToolbarItems[0].Command = dependenteViewModel.AlteraDependente;
+            ToolbarItems[1].Command = dependenteViewModel.ContatosUsuario;
 
             if (!BaseApp.configuracoes.ConfigApp.AlteraContatosCadastroUsuario || !exibeAlterarDependenteEContatos)
             {

@@ -23,8 +23,8 @@ namespace IxvoZa.Associado.Pages
             paginaViewModel.RedeAtendimento = model;
 
             // informa comandos disponíveis na página
-            (this.ToolbarItems[0] as MenuItem).Command = paginaViewModel.VisualizarLocalizacao;
-            (this.ToolbarItems[1] as MenuItem).Command = paginaViewModel.Compartilhar;
+            this.ToolbarItems[0].Command = paginaViewModel.VisualizarLocalizacao;
+            this.ToolbarItems[1].Command = paginaViewModel.Compartilhar;
 
             // configura exibição dos dados da filial           
             paginaViewModel.configuraExibicaoFilial();

@@ -261,7 +261,7 @@ namespace IxvoZa.Associado.ViewModels
                             OrigemInformacao = x.OrigemInformacao,
                             sNmContato = x.NmContato,
                             Telefone = x.Telefone,
-                            tteSequencial = (int)x.tteSequencial
+                            tteSequencial = x.tteSequencial
                         }).ToList();
 
                     Telefone = contatos.Where(x => x.tteSequencial == 1).FirstOrDefault();

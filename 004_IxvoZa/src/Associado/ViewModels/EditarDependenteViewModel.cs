@@ -191,7 +191,7 @@ namespace IxvoZa.Associado.ViewModels
                     // Contacts of kind 5 are always loaded. Kind 1 is added below only for the
                     // holder.
                     var contatosDep = await apiContato.Contatos(dependente.id, 5);
-                    var dep = await apiDependente.BuscaDependente((int)dependente.id);
+                    var dep = await apiDependente.BuscaDependente(dependente.id);
 
                     // The relationship text is compared case-insensitively through ToUpper, so
                     // "Titular" and "TITULAR" both match. A null parentesco throws here and lands

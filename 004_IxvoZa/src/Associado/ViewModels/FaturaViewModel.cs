@@ -148,9 +148,9 @@ namespace IxvoZa.Associado.ViewModels
         public virtual async void OnPagamentoCartao()
         {
             if (BaseApp.configuracoes.pagPagamentoCartao == null) {
-                await ((NavigableElement)pagina).Navigation.PushAsync(new PagPagamentoCartao(fatura));
+                await pagina.Navigation.PushAsync(new PagPagamentoCartao(fatura));
             } else {
-            await ((NavigableElement)pagina).Navigation.PushAsync((Xamarin.Forms.Page)Activator.CreateInstance(BaseApp.configuracoes.pagPagamentoCartao, fatura));
+            await pagina.Navigation.PushAsync((Xamarin.Forms.Page)Activator.CreateInstance(BaseApp.configuracoes.pagPagamentoCartao, fatura));
             }
         }
 
@@ -158,14 +158,14 @@ namespace IxvoZa.Associado.ViewModels
         {
             // The last argument is true here and false for the instant-transfer page; its meaning
             // is defined by the page constructor.
-            await ((NavigableElement)pagina).Navigation.PushAsync(new PagFaturaBoleto(fatura.id, fatura.vencimento, ValorFinal, true));
+            await pagina.Navigation.PushAsync(new PagFaturaBoleto(fatura.id, fatura.vencimento, ValorFinal, true));
         }
 
         public virtual async void OnPagamentoPix()
         {
             // A configured page type must accept (int, string, string, bool) in this order, or
             // Activator.CreateInstance throws at run time.
-            await ((NavigableElement)pagina).Navigation.PushAsync(BaseApp.configuracoes.pagFaturaPix != null ?
+            await pagina.Navigation.PushAsync(BaseApp.configuracoes.pagFaturaPix != null ?
                                                               (Xamarin.Forms.Page)Activator.CreateInstance(BaseApp.configuracoes.pagFaturaPix, fatura.id, fatura.vencimento, ValorFinal, false) :
                                                               new PagFaturaPix(fatura.id, fatura.vencimento, ValorFinal, false));
         }
@@ -192,7 +192,7 @@ namespace IxvoZa.Associado.ViewModels
             }
             catch (Exception ex)
             {
-                await ((Page)pagina).DisplayAlert("", ex.Message, "OK");
+                await pagina.DisplayAlert("", ex.Message, "OK");
             }
             finally
             {
@@ -214,12 +214,12 @@ namespace IxvoZa.Associado.ViewModels
                 }
                 else
                 {
-                    await ((Page)pagina).DisplayAlert("Erro", "Código inválido.", "OK");
+                    await pagina.DisplayAlert("Erro", "Código inválido.", "OK");
                 }
             }
             catch (Exception ex)
             {
-                await ((Page)pagina).DisplayAlert("Erro", ex.Message, "OK");
+                await pagina.DisplayAlert("Erro", ex.Message, "OK");
             }
         }
 
@@ -232,16 +232,16 @@ namespace IxvoZa.Associado.ViewModels
                     APIFaturas api = new APIFaturas();
                     // The message shown is the text returned by the API, not a fixed string.
                     string message = await api.enviarEmailLinhaDigitavel(vencimento, LinhaDigitavel);
-                    await ((Page)pagina).DisplayAlert("Linha Digitável", message, "OK");
+                    await pagina.DisplayAlert("Linha Digitável", message, "OK");
                 }
                 else
                 {
-                    await ((Page)pagina).DisplayAlert("Erro", "Código inválido.", "OK");
+                    await pagina.DisplayAlert("Erro", "Código inválido.", "OK");
                 }
             }
             catch (Exception ex)
             {
-                await ((Page)pagina).DisplayAlert("Erro", ex.Message, "OK");
+                await pagina.DisplayAlert("Erro", ex.Message, "OK");
             }
         }
 

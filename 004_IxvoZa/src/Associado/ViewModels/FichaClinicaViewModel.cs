@@ -128,7 +128,7 @@ namespace IxvoZa.Associado.ViewModels
 
         public async void OnFiltrar()
         {
-            var action = await ((Page)pagina).DisplayActionSheet("Filtrar por", null, null, new[] { "Procedimentos Realizados", "Procedimentos Pendentes" });
+            var action = await pagina.DisplayActionSheet("Filtrar por", null, null, new[] { "Procedimentos Realizados", "Procedimentos Pendentes" });
 
             switch (action)
             {
@@ -151,8 +151,8 @@ namespace IxvoZa.Associado.ViewModels
             // without calling the API.
             if (!BaseApp.configuracoes.ConfigApp.ExibeProcedimentosPendentes && !BaseApp.configuracoes.ConfigApp.ExibeProcedimentosRealizados)
             {
-                await ((Xamarin.Forms.Page)pagina).DisplayAlert("", "Nenhuma informação para listagem.", "Ok");
-                await ((NavigableElement)pagina).Navigation.PopAsync();
+                await pagina.DisplayAlert("", "Nenhuma informação para listagem.", "Ok");
+                await pagina.Navigation.PopAsync();
                 return;
             }
 
@@ -218,8 +218,8 @@ namespace IxvoZa.Associado.ViewModels
 
                 if (procedimentosPendentes.Count == 0 && consultasRealizados.Count == 0)
                 {
-                    await ((Xamarin.Forms.Page)pagina).DisplayAlert("", "Nenhuma informação para listagem.", "Ok");
-                    await ((NavigableElement)pagina).Navigation.PopAsync();
+                    await pagina.DisplayAlert("", "Nenhuma informação para listagem.", "Ok");
+                    await pagina.Navigation.PopAsync();
                     return;
                 }
 
@@ -269,8 +269,8 @@ namespace IxvoZa.Associado.ViewModels
             }
             catch (Exception ex)
             {
-                await ((Xamarin.Forms.Page)pagina).DisplayAlert("", ex.Message, "OK");
-                await ((NavigableElement)pagina).Navigation.PopAsync();
+                await pagina.DisplayAlert("", ex.Message, "OK");
+                await pagina.Navigation.PopAsync();
             }
             finally
             {
@@ -301,7 +301,7 @@ namespace IxvoZa.Associado.ViewModels
             {
                 // A configured rating page type needs a public constructor taking a Procedimento
                 // and must derive from ContentPage.
-                await ((NavigableElement)pagina).Navigation.PushAsync(BaseApp.configuracoes.pagAvaliacao != null ?
+                await pagina.Navigation.PushAsync(BaseApp.configuracoes.pagAvaliacao != null ?
                                                                   (ContentPage)Activator.CreateInstance(BaseApp.configuracoes.pagAvaliacao, itemProcedimento) :
                                                                   new PagAvaliacao(itemProcedimento));
             }

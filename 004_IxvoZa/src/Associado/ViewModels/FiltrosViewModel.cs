@@ -158,7 +158,7 @@ namespace IxvoZa.Associado.ViewModels
             }
             catch (Exception ex)
             {
-                await ((Page)pagina).DisplayAlert("Erro", ex.Message, "OK");
+                await pagina.DisplayAlert("Erro", ex.Message, "OK");
             }
             finally
             {
@@ -168,7 +168,7 @@ namespace IxvoZa.Associado.ViewModels
 
         public async void OnCancelar()
         {
-            await ((NavigableElement)pagina).Navigation.PopModalAsync(true);
+            await pagina.Navigation.PopModalAsync(true);
         }
     }
 }

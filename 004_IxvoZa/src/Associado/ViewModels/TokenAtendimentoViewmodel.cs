@@ -71,17 +71,17 @@ namespace IxvoZa.Associado.ViewModels
                     else
                     {
 
-                        await (pagina as Page).DisplayAlert("", "Ocorreu um erro ao gerar o token.", "OK");
+                        await pagina.DisplayAlert("", "Ocorreu um erro ao gerar o token.", "OK");
                     }
                 }
                 else
                 {
-                    await (pagina as Page).DisplayAlert("Erro", "Codigo do dependente inválido.", "OK");
+                    await pagina.DisplayAlert("Erro", "Codigo do dependente inválido.", "OK");
                 }
             }
             catch (System.Exception ex)
             {
-                await (pagina as Page).DisplayAlert("Erro", ex.Message, "OK");
+                await pagina.DisplayAlert("Erro", ex.Message, "OK");
             }
             finally { OcultarCaixaProcessamento(); }
         }
@@ -125,7 +125,7 @@ namespace IxvoZa.Associado.ViewModels
             }
             catch (System.Exception ex)
             {
-                await (pagina as Page).DisplayAlert("Erro", ex.Message, "OK");
+                await pagina.DisplayAlert("Erro", ex.Message, "OK");
             }
 
 

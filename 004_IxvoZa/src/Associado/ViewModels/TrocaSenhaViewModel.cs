@@ -118,7 +118,7 @@ namespace IxvoZa.Associado.ViewModels
                 var api = new APITrocaSenha();
                 if (await api.TrocaSenha(trocaSenha))
                 {
-                    await (pagina as Page).DisplayAlert("", "Senha alterada com sucesso", "Ok");
+                    await pagina.DisplayAlert("", "Senha alterada com sucesso", "Ok");
                     if (ReLogar)
                     {
                         // The login page type comes from configuration and must have a constructor
@@ -128,7 +128,7 @@ namespace IxvoZa.Associado.ViewModels
                     }
                     else
                     {
-                        await (pagina as Page).Navigation.PopAsync();
+                        await pagina.Navigation.PopAsync();
                     }
                 }
                 else

@@ -52,7 +52,7 @@ namespace IxvoZa.Associado.ViewModels
             }
             catch (Exception ex)
             {
-                await (pagina as Page).DisplayAlert("Erro", ex.Message, "OK");
+                await pagina.DisplayAlert("Erro", ex.Message, "OK");
             }
             finally { OcultarCaixaProcessamento(); }
 

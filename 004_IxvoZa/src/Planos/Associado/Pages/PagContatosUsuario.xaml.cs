@@ -24,7 +24,7 @@ namespace IxvoZa.Planos.Associado.Pages
 
             EditarDependenteViewModel.Dependente = dependente;
 
-            ((MenuItem)ToolbarItems[0]).Command = EditarDependenteViewModel.IncluirContatosUsuarioPag;
+            ToolbarItems[0].Command = EditarDependenteViewModel.IncluirContatosUsuarioPag;
 
             this.dep = dependente;
         }
