@@ -169,20 +169,20 @@ namespace IxvoZa.Associado.ViewModels
 
                     if (confirma)
                     {
-                        var mostrarMsgAntesDeConfirmar = false;
+                        var prosseguirMarcacao = false;
                         if (string.IsNullOrEmpty(this.observacao))
                         {
 
-                            mostrarMsgAntesDeConfirmar = true;
+                            prosseguirMarcacao = true;
 
                         }
                         else
                         {
                             // Declining the note cancels the booking even after the time was
                             // confirmed.
-                            mostrarMsgAntesDeConfirmar = await pagina.DisplayAlert("Consulta", this.observacao, "Sim", "Não");
+                            prosseguirMarcacao = await pagina.DisplayAlert("Consulta", this.observacao, "Sim", "Não");
                         }
-                        if (mostrarMsgAntesDeConfirmar)
+                        if (prosseguirMarcacao)
                         {
                             this.ExibirCaixaProcessamento();
                             var api = new APIAgenda();

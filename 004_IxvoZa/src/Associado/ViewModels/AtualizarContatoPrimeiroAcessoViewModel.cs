@@ -172,7 +172,6 @@ namespace IxvoZa.Associado.ViewModels
                 }
 
                 var webApi = new APIAutenticacao();
-                var listContato = new List<ContatoCompleto>();
 
                 // Atualizar
                 var cdAssociadoTitular = (dependente.cdGrauParentesco == 1) ? dependente.cdAssociadoTitular : 0;

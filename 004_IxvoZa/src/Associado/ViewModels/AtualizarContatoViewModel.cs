@@ -156,14 +156,13 @@ namespace IxvoZa.Associado.ViewModels
                 }
 
                 var webApi = new APIAutenticacao();
-                var listContato = new List<ContatoCompleto>();
 
                 /*Código necessário para manter o requisito que uma vez que o usuário já tenha sido logado em seu cadastro por outro app, 
                  deve ser lembrado (pela linha de código) o código do dependente atualizado e não de um titular.*/
                 if (BaseApp.usuarioLogado.codigoDependente == null || BaseApp.usuarioLogado.codigoDependente <= 0)
                 {
-                    var titularCarregado = new APIAutenticacao();
-                    var dependentesTitular = await titularCarregado.recuperarDependentes();
+                    var apiAutenticacao = new APIAutenticacao();
+                    var dependentesTitular = await apiAutenticacao.recuperarDependentes();
                     // Same object as BaseApp.usuarioLogado, so the next assignment changes the
                     // logged-in user directly, even when the code stays 0.
                     Usuario novoUsuario = BaseApp.usuarioLogado;
@@ -171,8 +170,8 @@ namespace IxvoZa.Associado.ViewModels
                     if (dependentesTitular != null && dependentesTitular.Count > 0)
                     {
                         // Takes the first dependant returned as the user's own record.
-                        var depId = dependentesTitular.FirstOrDefault();
-                        novoUsuario.codigoDependente = depId.id > 0 ? depId.id : 0;
+                        var primeiroDependente = dependentesTitular.FirstOrDefault();
+                        novoUsuario.codigoDependente = primeiroDependente.id > 0 ? primeiroDependente.id : 0;
 
                         if (novoUsuario.codigoDependente > 0)
                         {
@@ -230,17 +229,17 @@ namespace IxvoZa.Associado.ViewModels
 
                 if (BaseApp.usuarioLogado.codigoDependente == null || BaseApp.usuarioLogado.codigoDependente == 0)
                 {
-                    var titularCarregado = new APIAutenticacao();
-                    var dependentesTitular = await titularCarregado.recuperarDependentes();
+                    var apiAutenticacao = new APIAutenticacao();
+                    var dependentesTitular = await apiAutenticacao.recuperarDependentes();
                     Usuario novoUsuario = BaseApp.usuarioLogado;
 
                     if (dependentesTitular != null && dependentesTitular.Count > 0)
                     {
-                        var depId = dependentesTitular.FirstOrDefault();
+                        var primeiroDependente = dependentesTitular.FirstOrDefault();
 
-                        if (depId.id > 0)
+                        if (primeiroDependente.id > 0)
                         {
-                            novoUsuario.codigoDependente = depId.id;
+                            novoUsuario.codigoDependente = primeiroDependente.id;
                             BaseApp.usuarioLogado = novoUsuario;
                         }
                     }

@@ -282,18 +282,18 @@ namespace IxvoZa.Associado.ViewModels
                     // With a date, the first appointment on exactly that day whose service is not
                     // in the excluded list is taken. Without a date, it is the newest non-excluded
                     // one, and this branch calls Contains on listaServicos with no null check.
-                    var consultas = !string.IsNullOrEmpty(data) ? consultasOrdenada.Where(x => listaServicos != null && listaServicos.Count > 0 ? !listaServicos.Contains(x.servicoId) && x.servicoData.Equals(data) : x.servicoData.Equals(data)).FirstOrDefault() :
+                    var consultaRealizada = !string.IsNullOrEmpty(data) ? consultasOrdenada.Where(x => listaServicos != null && listaServicos.Count > 0 ? !listaServicos.Contains(x.servicoId) && x.servicoData.Equals(data) : x.servicoData.Equals(data)).FirstOrDefault() :
                         consultasOrdenada.Where(x => !listaServicos.Contains(x.servicoId)).FirstOrDefault();
 
                     // codigoConsulta must be a valid integer; int.Parse throws otherwise and the
                     // catch shows its message.
-                    var consulta = consultas != null ? new Procedimento() { Id = int.Parse(consultas.codigoConsulta), Servico = new Servico() { Nome = consultas.Servico.Nome, DataServico = consultas.servicoData }, Dentista = consultas.dentista } : null;
+                    var consulta = consultaRealizada != null ? new Procedimento() { Id = int.Parse(consultaRealizada.codigoConsulta), Servico = new Servico() { Nome = consultaRealizada.Servico.Nome, DataServico = consultaRealizada.servicoData }, Dentista = consultaRealizada.dentista } : null;
 
                     if (consulta != null)
                     {
                         // An already rated appointment is only refused when the view model was not
                         // opened for the rating image.
-                        if (!imagemAvaliacao && consultas.avaliacao > 0)
+                        if (!imagemAvaliacao && consultaRealizada.avaliacao > 0)
                         {
                             await pagina.DisplayAlert("", "Consulta já avaliada!", "Ok");
                             await pagina.Navigation.PopAsync();

@@ -95,9 +95,9 @@ namespace IxvoZa.Associado.ViewModels
                 // This local is not used below.
                 var cliente = BaseApp.DadosCartao; // dados armazenados no login
 
-                IxvoZa.Associado.Apis.APIPagamentoCartao apiBandeira = new IxvoZa.Associado.Apis.APIPagamentoCartao();
+                IxvoZa.Associado.Apis.APIPagamentoCartao apiPagamentoCartao = new IxvoZa.Associado.Apis.APIPagamentoCartao();
 
-                var cartaoRecorrente = await apiBandeira.RecuperaCartaoRecorrente();
+                var cartaoRecorrente = await apiPagamentoCartao.RecuperaCartaoRecorrente();
                 if (cartaoRecorrente != null && !string.IsNullOrEmpty(cartaoRecorrente.Numero))
                 {
                     // Validade decrypts to 4 or 6 characters. The month is the first two and the

@@ -548,8 +548,8 @@ namespace IxvoZa.Associado.ViewModels
             {
                 ExibirCaixaProcessamento();
 
-                var apiUf = new Planos.Associado.Apis.APIGrauParentesco();
-                var parentescos = await apiUf.Parentescos();
+                var apiGrauParentesco = new Planos.Associado.Apis.APIGrauParentesco();
+                var parentescos = await apiGrauParentesco.Parentescos();
                 // Grau 1 is left out of the choices, so it can never be picked as a dependent's
                 // relationship.
                 var descricoes = parentescos.Where(f => f.Id != 1).Select(f => f.Descricao).ToArray();

@@ -278,7 +278,7 @@ namespace IxvoZa.Associado.ViewModels
             {
                 ExibirCaixaProcessamento();
                 APIContato apiContato = new APIContato();                
-                var request = await apiContato.DesativarContato(contatoDep.Codigo);                
+                await apiContato.DesativarContato(contatoDep.Codigo);                
                 // This passes the backing field, meaning the dependant from the last load, not an
                 // argument.
                 Device.BeginInvokeOnMainThread(() => CarregaDadosDependente(dependente));
@@ -304,14 +304,14 @@ namespace IxvoZa.Associado.ViewModels
             {
                 ExibirCaixaProcessamento();
                 APICep apiCep = new APICep();
-                var request = await apiCep.Cep(cep);
-                if (request != null)
+                var dadosCep = await apiCep.Cep(cep);
+                if (dadosCep != null)
                 {
-                    dependente.EndLogradouro = request.Endereco;
-                    dependente.LogCep = request.CepRua;
-                    dependente.Uf = request.Uf;
-                    dependente.Cidade = request.Municipio;
-                    dependente.Bairro = request.Bairro;
+                    dependente.EndLogradouro = dadosCep.Endereco;
+                    dependente.LogCep = dadosCep.CepRua;
+                    dependente.Uf = dadosCep.Uf;
+                    dependente.Cidade = dadosCep.Municipio;
+                    dependente.Bairro = dadosCep.Bairro;
                     Dependente = dependente;
                 }
                 else
@@ -341,8 +341,8 @@ namespace IxvoZa.Associado.ViewModels
             {
                 ExibirCaixaProcessamento();
                 APIContato apiContato = new APIContato();
-                var request = await apiContato.IncluirContato(contatoCompleto);
-                if (request.status == System.Net.HttpStatusCode.OK)
+                var resposta = await apiContato.IncluirContato(contatoCompleto);
+                if (resposta.status == System.Net.HttpStatusCode.OK)
                 {
                     await pagina.DisplayAlert("", "Contato incluído com sucesso!", "OK");
                     await pagina.Navigation.PopAsync();
@@ -463,8 +463,8 @@ namespace IxvoZa.Associado.ViewModels
                 APIDependente apiDependente = new APIDependente();
                 APIAutenticacao apiAutenticacao = new APIAutenticacao();
 
-                var request = await apiDependente.EditarDependente(editarDependente);
-                if (request.status == System.Net.HttpStatusCode.OK)
+                var resposta = await apiDependente.EditarDependente(editarDependente);
+                if (resposta.status == System.Net.HttpStatusCode.OK)
                 {
                     await pagina.DisplayAlert("Atenção", "Atualização realizada com sucesso!", "OK");
 

@@ -56,10 +56,10 @@ namespace IxvoZa.Associado.ViewModels
             try
             {
                 ExibirCaixaProcessamento();
-                APIEsqueciMinhaSenha request  = new APIEsqueciMinhaSenha();
+                APIEsqueciMinhaSenha api  = new APIEsqueciMinhaSenha();
                 // Every character except digits and commas is stripped, so a formatted CPF like
                 // "123.456.789-00" is sent as "12345678900".
-                EsqueciMinhaSenha resposta = await request.EsqueciSenha(Regex.Replace(Login, "[^0-9,]",""), false,false);
+                EsqueciMinhaSenha resposta = await api.EsqueciSenha(Regex.Replace(Login, "[^0-9,]",""), false,false);
                 await pagina.DisplayAlert("", resposta.Message, "Ok");
                 // The popup is closed only after the server message is shown. On an exception the
                 // popup stays open.

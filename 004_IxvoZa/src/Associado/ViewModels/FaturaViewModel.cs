@@ -92,11 +92,7 @@ namespace IxvoZa.Associado.ViewModels
 
         public bool isPix { get; set; }
 
-        /// <summary>
-        /// The new modifier hides an IsPix member of the base class; bindings that resolve through
-        /// the base type see that member, not this one.
-        /// </summary>
-        public new bool IsPix
+        public bool IsPix
         {
             get
             {
@@ -288,7 +284,7 @@ namespace IxvoZa.Associado.ViewModels
         /// Same layout as DiaMesAnoExtenso but drops the year: "05/03/2024" gives "Vencimento 05
         /// MAR".
         /// </summary>
-        public string MesAnoExtenso(string data)
+        public string DiaMesExtenso(string data)
         {
             var mes = "";
 

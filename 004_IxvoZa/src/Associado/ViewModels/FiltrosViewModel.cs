@@ -92,8 +92,7 @@ namespace IxvoZa.Associado.ViewModels
                 switch (Tipo)
                 {
                     case "agenda_especialidade":
-                        APIAgenda api = new APIAgenda();
-                        List<AgendaEspecialidade> especialidades = await api.recuperarEspecialidade(DependenteId);
+                        List<AgendaEspecialidade> especialidades = await new APIAgenda().recuperarEspecialidade(DependenteId);
                         listaItensOriginal = especialidades.Select(sel => new FiltroItem()
                         {
                             id = sel.id,
@@ -116,8 +115,7 @@ namespace IxvoZa.Associado.ViewModels
                         Itens = new ObservableCollection<FiltroItem>(listaItensOriginal);
                         break;
                     case "agenda_estado":
-                        APIAgenda api2 = new APIAgenda();
-                        List<AgendaEstado> estados = await api2.recuperarEstados();
+                        List<AgendaEstado> estados = await new APIAgenda().recuperarEstados();
 
                         // States are listed and sorted by their abbreviation.
                         listaItensOriginal = estados.Select(sel => new FiltroItem()
@@ -129,8 +127,7 @@ namespace IxvoZa.Associado.ViewModels
                         Itens = new ObservableCollection<FiltroItem>(listaItensOriginal);
                         break;
                     case "agenda_cidade":
-                        APIAgenda api3 = new APIAgenda();
-                        List<AgendaCidade> cidades = await api3.recuperarCidades(EstadoId, EspecialidadeId);
+                        List<AgendaCidade> cidades = await new APIAgenda().recuperarCidades(EstadoId, EspecialidadeId);
 
                         listaItensOriginal = cidades.Select(sel => new FiltroItem()
                         {
@@ -141,8 +138,7 @@ namespace IxvoZa.Associado.ViewModels
                         Itens = new ObservableCollection<FiltroItem>(listaItensOriginal);
                         break;
                     case "agenda_bairro":
-                        APIAgenda api4 = new APIAgenda();
-                        List<AgendaBairro> bairros = await api4.recuperarBairros(CidadeId, EspecialidadeId);
+                        List<AgendaBairro> bairros = await new APIAgenda().recuperarBairros(CidadeId, EspecialidadeId);
 
                         listaItensOriginal = bairros.Select(sel => new FiltroItem()
                         {
