@@ -20,9 +20,7 @@ namespace IxvoZa.Associado.Apis
 
                 // Rating goes to a different service: the client is rebuilt from the "webApiV2"
                 // preference, replacing the one set by APIBase for this instance.
-                var hash = Preferences.Get("webApiV2", null);
-
-                httpRequisicao = new HttpRequisicao(hash);
+                httpRequisicao = new HttpRequisicao(Preferences.Get("webApiV2", null));
 
                 // The rating is posted as a JSON body rather than in the query string.
                 var result = await httpRequisicao.post($"/consulta", "application/json", avaliacaoConsulta);
@@ -101,12 +99,12 @@ namespace IxvoZa.Associado.Apis
             if (apiRetorno.verdadeiro)
             {
                 // Returns null when the server sends no dataObject.
-                string lstRetorno = null;
+                string retorno = null;
                 if (apiRetorno.conteudo != null)
                 {
-                    lstRetorno = apiRetorno.conteudo.ToString();                        
+                    retorno = apiRetorno.conteudo.ToString();                        
                 }
-                return lstRetorno;
+                return retorno;
             }
             else
             {

@@ -12,9 +12,7 @@ namespace IxvoZa.Associado.Apis
         {
             // The base address comes from the "webApi" preference, so it must be stored before any
             // API class is created.
-            var hash = Preferences.Get("webApi", null);
-
-            httpRequisicao = new HttpRequisicao(hash);
+            httpRequisicao = new HttpRequisicao(Preferences.Get("webApi", null));
         }
     }
 }

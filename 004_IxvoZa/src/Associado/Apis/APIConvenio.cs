@@ -12,7 +12,7 @@ namespace IxvoZa.Associado.Apis
         /// <summary>
         /// Convênios oferecidos ao associado
         /// </summary>
-        public async Task<List<Convenio>> Contato()
+        public async Task<List<Convenio>> Convenios()
         {
             var result = await httpRequisicao.post($"/convenio?token={BaseApp.usuarioLogado.tokenSessao}");
 

@@ -100,9 +100,8 @@ namespace IxvoZa.Associado.Apis
         {
             try
             {
-                var dependente = new Dependente();
                 httpRequisicao = new HttpRequisicao(Preferences.Get("webApiV2", null));
-                var resp = await httpRequisicao.post("/associados", "application/json", associado);
+                await httpRequisicao.post("/associados", "application/json", associado);
 
             }
             catch (HttpException e)
@@ -210,7 +209,6 @@ namespace IxvoZa.Associado.Apis
         {
             try
             {
-                var dependente = new Dependente();
                 httpRequisicao = new HttpRequisicao(Preferences.Get("webApiV2", null));
                 var resp = await httpRequisicao.get($"/dependentes/carenciaAtendimento?token={BaseApp.usuarioLogado.tokenSessao}&idDependente={idDependente}");
 

@@ -30,7 +30,7 @@ namespace IxvoZa.Associado.ViewModels
         public ConvenioViewModel() { }
 
         /// <summary>
-        /// Agreements are read through APIConvenio.Contato; an empty result or any error pops this
+        /// Agreements are read through APIConvenio.Convenios; an empty result or any error pops this
         /// page.
         /// </summary>
         public virtual async void CarregaConvenios()
@@ -39,7 +39,7 @@ namespace IxvoZa.Associado.ViewModels
             {
                 this.ExibirCaixaProcessamento(); 
                 var API = new APIConvenio();
-                var retorno = await API.Contato();
+                var retorno = await API.Convenios();
                 
                 if (retorno.Count > 0)
                 {

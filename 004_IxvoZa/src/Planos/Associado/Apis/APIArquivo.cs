@@ -26,17 +26,16 @@ namespace IxvoZa.Planos.Associado.Apis
                 var list = new List<Arquivo>();
                 if (retorno.verdadeiro)
                 {
-                    var modal = new JsonSerializer();
                     list = JsonConvert.DeserializeObject<List<Arquivo>>(retorno.conteudo.ToString());
                 }
 
                 return list;
             }
-            catch (Exception msg)
+            catch (Exception ex)
             {
                 // Only the message carries over, so callers always see the base Exception type
                 // without the inner exception.
-                throw new Exception(msg.Message);
+                throw new Exception(ex.Message);
             }
         }
     }

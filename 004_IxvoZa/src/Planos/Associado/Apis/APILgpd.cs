@@ -65,16 +65,16 @@ namespace IxvoZa.Planos.Associado.Apis
             var retorno = JsonConvert.DeserializeObject<ApiRetorno>(httpRetorno.conteudo);
             if (retorno.verdadeiro)
             {
-                string s = null;
+                string conteudo = null;
 
                 if (retorno.conteudo != null)
                 {
                     // The content is returned as its raw string form. A JSON object here would
                     // come back as its serialized text.
-                    s = retorno.conteudo.ToString();
+                    conteudo = retorno.conteudo.ToString();
                 }
 
-                return s;
+                return conteudo;
             }
 
             throw new System.Exception(retorno.mensagem);

@@ -22,15 +22,15 @@ namespace IxvoZa.Planos.Associado.Apis
             {
                 var httpRetorno = await httpRequisicao.post($"/buscaTokenAtendimento?token={BaseApp.usuarioLogado.tokenSessao}&codigoDependente={codigoDependente}");
 
-                ApiRetorno reg = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiRetorno>(httpRetorno.conteudo);
+                ApiRetorno retorno = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiRetorno>(httpRetorno.conteudo);
 
-                if (reg.verdadeiro)
+                if (retorno.verdadeiro)
                 {
-                    if (reg.conteudo != null)
+                    if (retorno.conteudo != null)
                     {
                         // The payload arrives as a nested JSON value, so it is serialized back to
                         // text and parsed a second time into the model.
-                        return Newtonsoft.Json.JsonConvert.DeserializeObject<TokenAtendimento>(reg.conteudo.ToString());
+                        return Newtonsoft.Json.JsonConvert.DeserializeObject<TokenAtendimento>(retorno.conteudo.ToString());
                     }
                     else
                     {

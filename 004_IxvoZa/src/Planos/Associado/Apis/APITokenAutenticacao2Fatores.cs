@@ -20,15 +20,15 @@ namespace IxvoZa.Planos.Associado.Apis
             {
                 var httpRetorno = await httpRequisicao.post($"/buscaTokenAutenticacao2Fatores?tokenSessao={BaseApp.tokenSessaoSemLogin}&codigoDependente={codigoDependente}&codigoToken={codigoToken}");
 
-                ApiRetorno reg = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiRetorno>(httpRetorno.conteudo);
+                ApiRetorno retorno = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiRetorno>(httpRetorno.conteudo);
 
-                if (reg.verdadeiro)
+                if (retorno.verdadeiro)
                 {
-                    if (reg.conteudo != null)
+                    if (retorno.conteudo != null)
                     {
                         // The inner content is reparsed from its string form, as in the other
                         // token lookups.
-                        return Newtonsoft.Json.JsonConvert.DeserializeObject<TokenAutenticacao2Fatores>(reg.conteudo.ToString());
+                        return Newtonsoft.Json.JsonConvert.DeserializeObject<TokenAutenticacao2Fatores>(retorno.conteudo.ToString());
                     }
                     else
                     {
@@ -82,11 +82,11 @@ namespace IxvoZa.Planos.Associado.Apis
                 var httpRetorno = await httpRequisicao.post($"/validarTokenAutenticacao2Fatores?tokenSessao={BaseApp.tokenSessaoSemLogin}&codigoDependente={codigoDependente}&idToken={idToken}" +
                                                             $"&cpfDependente={cpfDependente}");
 
-                ApiRetorno reg = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiRetorno>(httpRetorno.conteudo);
+                ApiRetorno retorno = Newtonsoft.Json.JsonConvert.DeserializeObject<ApiRetorno>(httpRetorno.conteudo);
 
                 // Checking the flag alone is not enough: the server may answer successfully while
                 // reporting the code as invalid in the content.
-                return reg.verdadeiro && (reg.conteudo != null) && "true".Equals(reg.conteudo.ToString(), StringComparison.InvariantCultureIgnoreCase);
+                return retorno.verdadeiro && (retorno.conteudo != null) && "true".Equals(retorno.conteudo.ToString(), StringComparison.InvariantCultureIgnoreCase);
             }
             catch (Core.Http.HttpException exc)
             {

@@ -29,9 +29,7 @@ namespace IxvoZa.Planos.Associado.ViewModels
                     return;
 
                 // remove a entrada antiga do cartão na tela de detalhes caso exista
-                System.Collections.Generic.List<PagamentoCartaoCredito> pagamentoCartoesCredito = new System.Collections.Generic.List<PagamentoCartaoCredito>();
-
-                pagamentoCartoesCredito = BaseApp.DadosCartao;
+                System.Collections.Generic.List<PagamentoCartaoCredito> pagamentoCartoesCredito = BaseApp.DadosCartao;
 
                 if(pagamentoCartaoCredito != null)
                 {

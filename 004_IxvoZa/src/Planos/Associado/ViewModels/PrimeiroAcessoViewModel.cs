@@ -91,13 +91,13 @@ namespace IxvoZa.Planos.Associado.ViewModels
                 }
 
                 APIAutenticacao api = new APIAutenticacao();
-                Dependente d = await api.validarUsuario(cpf, dataNasc, nomeCompleto, true, "");
-                if (d != null)
-                    d.cpf = cpf;
+                Dependente dependente = await api.validarUsuario(cpf, dataNasc, nomeCompleto, true, "");
+                if (dependente != null)
+                    dependente.cpf = cpf;
 
-                if (d != null && d.id > 0 && d.cdAssociadoTitular > 0)
+                if (dependente != null && dependente.id > 0 && dependente.cdAssociadoTitular > 0)
                 {
-                    await pagina.Navigation.PushAsync(new PagAtualizarContatoPrimeiroAcesso(d));
+                    await pagina.Navigation.PushAsync(new PagAtualizarContatoPrimeiroAcesso(dependente));
                 }
                 else
                 {
