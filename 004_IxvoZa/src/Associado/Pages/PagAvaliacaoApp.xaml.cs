@@ -19,8 +19,8 @@ namespace IxvoZa.Associado.Pages
 
             paginaViewModel.pagina = this;
             // On other platforms both flags stay false and no store message shows.
-            paginaViewModel.iOS = Device.RuntimePlatform == "iOS";
-            paginaViewModel.Android = Device.RuntimePlatform == "Android";
+            paginaViewModel.iOS = Device.RuntimePlatform == Device.iOS;
+            paginaViewModel.Android = Device.RuntimePlatform == Device.Android;
             paginaViewModel.reenvio = reenvio;
 
             // Replaces the view model declared in the XAML, whose platform flags are never set.

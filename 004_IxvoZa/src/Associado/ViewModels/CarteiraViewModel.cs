@@ -96,7 +96,7 @@ img {
             // a 600 px wide image becomes 1200 by 400. Margins then pull the rotated box back into
             // place. iOS uses innerWidth with extra 20 and 10 px offsets; Android uses
             // screen.width with no offsets.
-            if(Device.RuntimePlatform == "iOS")
+            if(Device.RuntimePlatform == Device.iOS)
             {
                 styleOriginal = @"
 <script>
@@ -114,7 +114,7 @@ function carregar() {
 </script>
 ";
             }
-            else if(Device.RuntimePlatform == "Android")
+            else if(Device.RuntimePlatform == Device.Android)
             {
                 styleOriginal = @"
 <script>
