@@ -220,7 +220,6 @@ namespace IxvoZa.Associado.Pages
                                     // With no dependent returned, the code shows as 0 and the
                                     // current name is kept.
                                     usuario.codigoDependente = 0;
-                                    usuario.nome = usuario.nome;
                                 }
                                 Planos.Associado.BaseApp.usuarioLogado = usuario;
                                 inicialViewModel.Nome = Planos.Associado.BaseApp.usuarioLogado.nome;

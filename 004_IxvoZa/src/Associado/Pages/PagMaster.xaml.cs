@@ -292,7 +292,6 @@ namespace IxvoZa.Associado.Pages
                             else
                             {
                                 usuarioAtual.codigoDependente = 0;
-                                usuarioAtual.nome = usuarioAtual.nome;
                             }
                             BaseApp.usuarioLogado = usuarioAtual;
                             // The home page caches the name and code, so any instance on the stack
