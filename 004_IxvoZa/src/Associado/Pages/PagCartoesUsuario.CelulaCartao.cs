@@ -92,7 +92,7 @@ namespace IxvoZa.Associado.Pages
             // The button's own BindingContext is rebound to the list's context (the page view
             // model), so the Command path above resolves RemoveCartao on the view model instead of
             // on the card item.
-            btnExcluir.SetBinding(BindableObject.BindingContextProperty, new Binding("BindingContext", source: lvtCartoes));
+            btnExcluir.SetBinding(BindableObject.BindingContextProperty, new Binding("BindingContext", source: grdCartoes));
             // The parameter comes from the grid's BindingContext, which stays the card item, so
             // the command receives the card to remove; it cannot use the button's own context,
             // which now holds the view model.
@@ -111,7 +111,7 @@ namespace IxvoZa.Associado.Pages
             // Edit opens the card in PagEditarCartaoUsuario, bound the same way as the delete button.
             var btnEditar = new ImageButton { BackgroundColor = Color.Transparent, Source = "outline_edit_black_24", HeightRequest = 55, WidthRequest = 55 };
             btnEditar.SetBinding(ImageButton.CommandProperty, nameof(CartoesUsuarioViewModel.EditarCartao));
-            btnEditar.SetBinding(BindableObject.BindingContextProperty, new Binding("BindingContext", source: lvtCartoes));
+            btnEditar.SetBinding(BindableObject.BindingContextProperty, new Binding("BindingContext", source: grdCartoes));
             btnEditar.SetBinding(ImageButton.CommandParameterProperty, new Binding("BindingContext", source: grdCartao));
             var stkEditar = new StackLayout { Orientation = StackOrientation.Vertical, Spacing = 0 };
             stkEditar.Children.Add(btnEditar);

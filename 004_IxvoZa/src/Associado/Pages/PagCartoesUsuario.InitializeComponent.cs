@@ -10,7 +10,7 @@ namespace IxvoZa.Associado.Pages
     public partial class PagCartoesUsuario : ContentPage
     {
         private Grid grdCartaoRecorrente;
-        private Grid lvtCartoes;
+        private Grid grdCartoes;
 
         private void InitializeComponent()
         {
@@ -232,13 +232,13 @@ namespace IxvoZa.Associado.Pages
             grdPrincipal.Children.Add(grdRecorrencia);
 
             // Default card list
-            lvtCartoes = new Grid { StyleId = "lvtCartoes" };
-            lvtCartoes.SetBinding(IsVisibleProperty, "MenuCartoesPadrao");
-            lvtCartoes.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
-            lvtCartoes.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
-            lvtCartoes.Children.Add(CriarListaCartoes(CriarCelulaCartao));
-            lvtCartoes.Children.Add(CriarGradeBotao("AddCartao"));
-            grdPrincipal.Children.Add(lvtCartoes);
+            grdCartoes = new Grid { StyleId = "grdCartoes" };
+            grdCartoes.SetBinding(IsVisibleProperty, "MenuCartoesPadrao");
+            grdCartoes.RowDefinitions.Add(new RowDefinition { Height = GridLength.Star });
+            grdCartoes.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
+            grdCartoes.Children.Add(CriarListaCartoes(CriarCelulaCartao));
+            grdCartoes.Children.Add(CriarGradeBotao("AddCartao"));
+            grdPrincipal.Children.Add(grdCartoes);
 
             Content = grdPrincipal;
         }
